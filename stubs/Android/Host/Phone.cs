@@ -14,7 +14,7 @@ namespace AndroidHost
 {
     public sealed partial class Phone
     {
-        readonly Dictionary<string, object> _services = new Dictionary<string, object>();
+        readonly Dictionary<string, object> _systemServices = new Dictionary<string, object>();
         readonly List<string> _notes = new List<string>();
 
         public static Phone Current { get; private set; }
@@ -116,10 +116,10 @@ namespace AndroidHost
 
         internal object GetSystemService(string name, Context context)
         {
-            lock (_services)
+            lock (_systemServices)
             {
-                if (!_services.TryGetValue(name, out var service))
-                    _services[name] = service = CreateService(name, context);
+                if (!_systemServices.TryGetValue(name, out var service))
+                    _systemServices[name] = service = CreateService(name, context);
                 return service;
             }
         }

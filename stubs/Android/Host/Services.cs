@@ -15,6 +15,10 @@ namespace AndroidHost
                 case Context.PowerService: return new PowerManager();
                 case Context.VibratorService: return new Vibrator();
                 case Context.ConnectivityService: return new Android.Net.ConnectivityManager();
+                case Context.AudioService: return new Android.Media.AudioManager();
+                case Context.NotificationService: return new Android.App.NotificationManager();
+                case Context.TelephonyService: return new Android.Telephony.TelephonyManager();
+                case Context.LayoutInflaterService: return Android.Views.LayoutInflater.From(context);
                 default: return null;
             }
         }

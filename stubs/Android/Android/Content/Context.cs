@@ -112,8 +112,8 @@ namespace Android.Content
         public Android.OS.Bundle Extras { get; private set; }
 
         public Intent SetAction(string action) { Action = action; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
+        public Intent SetType(string type) { Type = type; Data = null; return this; }
         public Intent SetPackage(string package) { Package = package; return this; }
         public Intent SetClass(Context context, Type type) { ComponentType = type; return this; }
         public Intent AddCategory(string category) { _categories.Add(category); return this; }
