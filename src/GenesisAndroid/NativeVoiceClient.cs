@@ -253,16 +253,28 @@ namespace GenesisAndroid
             // VoiceClientInit declaration. Init must run before Login, or events from the library
             // have nowhere to go.
             VoiceClientInit(
-                OnSignalCallStateChange,
-                OnSignalAudioPlayout,
-                OnSignalCallError,
-                OnSignalXmppError,
-                OnSignalXmppSocketClose,
-                OnSignalXmppStateChange,
-                OnSignalStatsUpdate,
-                OnSignalCallTrackerId,
-                OnSignalXmppMessage);
+                _onCallStateChange,
+                _onAudioPlayout,
+                _onCallError,
+                _onXmppError,
+                _onXmppSocketClose,
+                _onXmppStateChange,
+                _onStatsUpdate,
+                _onCallTrackerId,
+                _onXmppMessage);
         }
+
+        // The library calls these for the life of the process, so they are held in static fields
+        // where the garbage collector cannot take them.
+        static readonly OnSignalCallStateChangeDelegate _onCallStateChange = OnSignalCallStateChange;
+        static readonly OnSignalAudioPlayoutDelegate _onAudioPlayout = OnSignalAudioPlayout;
+        static readonly OnSignalCallErrorDelegate _onCallError = OnSignalCallError;
+        static readonly OnSignalXmppErrorDelegate _onXmppError = OnSignalXmppError;
+        static readonly OnSignalXmppSocketCloseDelegate _onXmppSocketClose = OnSignalXmppSocketClose;
+        static readonly OnSignalXmppStateChangeDelegate _onXmppStateChange = OnSignalXmppStateChange;
+        static readonly OnSignalStatsUpdateDelegate _onStatsUpdate = OnSignalStatsUpdate;
+        static readonly OnSignalCallTrackerIdDelegate _onCallTrackerId = OnSignalCallTrackerId;
+        static readonly OnSignalXmppMessageDelegate _onXmppMessage = OnSignalXmppMessage;
         
         /// <summary>
         /// The server address is used for the TURN relay on port 3478 and for the chat server on

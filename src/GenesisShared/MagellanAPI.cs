@@ -192,7 +192,7 @@ namespace GenesisShared
 			CallAPI(endPoint, requestData, success, error, timeout);
 		}
 
-		public Task<string[]> RateBlobSearchAsync(string number, string currency)
+		public Task<string[]> RateBlobSearchAsync(string number, string currency = "USD")
 		{
 			var tcs = new TaskCompletionSource<string[]>();
 			string endPoint = "rate.search";

@@ -120,12 +120,12 @@ namespace GenesisShared
 							// Unknown number, set to US number
 							numberRegion = "US";
 						}
-						location = geocoder.GetDescriptionForValidNumber(number, Locale.ENGLISH);
+						location = geocoder.GetDescriptionForValidNumber(number, Locale.English);
 						// The country name is appended only when the number's region differs from
 						// the device region and the description does not already contain it.
 						if (localeRegion != numberRegion) // SavvyUser account locale region vs. contact locale region
 						{
-							string regionName = new Locale(String.Empty, numberRegion).GetDisplayCountry(Locale.ENGLISH.Language);
+							string regionName = new Locale(String.Empty, numberRegion).GetDisplayCountry(Locale.English.Language);
 							if (!string.IsNullOrEmpty(regionName) && !location.Contains(regionName)) // If the contact region not already there
 							{
 								if (string.IsNullOrEmpty(location))	// Can happen with long distance calls to a foreign country

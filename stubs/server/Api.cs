@@ -97,7 +97,7 @@ namespace SavvyServer
             u.Password = cred;
             u.PushToken = Str(r, "PushToken"); u.Platform = Str(r, "Platform");
             u.AppVersion = Str(r, "AppVersion"); u.Locale = Str(r, "Locale");
-            Print($"Provisioned device {u.DeviceId}: user {u.Username} ({u.Platform} {u.AppVersion}, {u.Locale})");
+            Print($"Provisioned device {u.DeviceId}: user {u.Username} {string.Join(" ", new[] { u.Platform, u.AppVersion, u.Locale }.Where(x => !string.IsNullOrEmpty(x)))}".TrimEnd());
             return new JObject { ["DeviceId"] = u.DeviceId, ["Username"] = u.Username };
         }
 

@@ -139,7 +139,7 @@ namespace SavvyServer
             {
                 char digit = v == 10 ? '*' : v == 11 ? '#' : (char)('0' + v);
                 c.Digits += digit;
-                Print($"DTMF {digit} on call {c.Id} ({(leg == c.A ? c.To : c.From)})");
+                Print($"DTMF {digit} on call {c.Id} ({(leg == c.A && c.Direction == "out" ? c.To : c.From)})");
             }
         }
 

@@ -21,6 +21,29 @@ namespace MonoTouch.Foundation
 	public class NSError : Dictionary<string, string>
 	{
 	}
+
+	/// <summary>
+	/// Marks a property that UIViewController.ConnectWidgetsToOutlets fills from the view whose
+	/// tag is the property's name.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property)]
+	public sealed class OutletAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Names the iPhone action a handler stands for; on Android the handlers are joined in SetupView.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class ActionAttribute : Attribute
+	{
+		public ActionAttribute(string selector)
+		{
+			Selector = selector;
+		}
+
+		public string Selector { get; private set; }
+	}
 }
 
 namespace MonoTouch.UIKit
@@ -201,6 +224,24 @@ namespace MonoTouch.UIKit
 
 	class UIEvent
 	{
+	}
+
+	public enum UIControlState
+	{
+		Normal = 0,
+		Highlighted = 1,
+		Disabled = 2,
+		Selected = 4
+	}
+
+	public enum UIGestureRecognizerState
+	{
+		Possible,
+		Began,
+		Changed,
+		Ended,
+		Cancelled,
+		Failed
 	}
 
 	class UILabel : UIControl

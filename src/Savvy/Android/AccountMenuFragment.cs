@@ -96,7 +96,7 @@ namespace Savvy.Android
                 var country = (e2 as C3CountryEventArgs).Country;
                 CountryRatesActivity.Start((SelectCountryActivity)sender2, country);
             };
-            SelectCountryActivity.Start(Activity, handler, selectCountryForCalling: true);
+            SelectCountryActivity.Start(Activity, handler, showRate: true, keepOpen: true);
         }
 
         private void OnCallerIdClick(object sender1, EventArgs e1)

@@ -11,10 +11,12 @@ using Savvy.Android;
 using NLog.Core;
 using System.Collections.Generic;
 using System.Reflection;
+using GenesisShared;
+using MonoTouch.Foundation;
 
 namespace Savvy.Android
 {
-	public class NSLayoutConstraint
+	public class NSLayoutConstraint : MonoTouch.UIKit.NSLayoutConstraint
 	{
 	}
 
@@ -63,7 +65,7 @@ namespace Savvy.Android
 		/// Nested dismissal failures are swallowed so the hosting activity still finishes and the
 		/// callback still runs.
 		/// </summary>
-		public void DismissViewController(bool animated, Action action) 
+		public void DismissViewController(bool animated, Action completionHandler) 
 		{ 
 			logger.Info("Dismissing activity: {0}", this.Activity.Class.SimpleName);
 			try
@@ -80,7 +82,7 @@ namespace Savvy.Android
 			this.Activity.Finish();
 			// The callback runs right after Finish is requested, before the activity is actually
 			// gone.
-			if (action != null) action ();
+			if (completionHandler != null) completionHandler ();
 		}
 
 		/// <summary>
@@ -143,7 +145,13 @@ namespace Savvy.Android
 			}
 		} 
 
-		public void ReportError(string errorMessage, Action action) { }
+		/// <summary>
+		/// Shows the error; the action runs when the user dismisses it.
+		/// </summary>
+		public void ReportError(string errorMessage, Action action)
+		{
+			this.Activity.ShowMessage(StringExtension.T("Error", "Error"), errorMessage, action);
+		}
 
 		/// <summary>
 		/// Silently drops the action when the fragment is not attached to an activity.
@@ -281,13 +289,13 @@ namespace Savvy.Android
 		}
 
 		/// <summary>
-		/// A public property marked Outlet is filled from the view whose tag equals the property
+		/// A property marked Outlet, public or not, is filled from the view whose tag equals the property
 		/// name; a matching native type is set directly, otherwise a wrapper, and unmatched
 		/// properties stay unset.
 		/// </summary>
 		private void ConnectWidgetsToOutlets(ViewGroup rootView)
 		{
-			var properties = this.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+			var properties = this.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
 			foreach (var prop in properties)
 			{
 				var attrs = prop.GetCustomAttributes (false);

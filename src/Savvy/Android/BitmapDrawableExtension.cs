@@ -9,9 +9,9 @@ namespace Savvy.Android
         /// <summary>
         /// Returns null when the bitmap blur gives no image.
         /// </summary>
-        public static BitmapDrawable Blur(this BitmapDrawable drawable, bool thumbnail = false, float radius = 25f)
+        public static BitmapDrawable Blur(this BitmapDrawable drawable, bool applyStackBlur = false, float scale = 25f)
         {
-            var image = drawable.Bitmap.Blur(thumbnail, radius);
+            var image = drawable.Bitmap.Blur(applyStackBlur, scale);
             return (image != null) ? new BitmapDrawable(image) : null;
         }
 

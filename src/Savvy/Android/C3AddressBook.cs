@@ -99,12 +99,12 @@ namespace Savvy.Android
 		{
 		}
 
-        public async Task FindSavvyUsersAsync()
+        public async Task FindSavvyUsersAsync(Action successcallback = null)
         {
             // Any failure while matching is swallowed, and then the finished-matching event is not
             // raised.
             try {
-                await this.FindSavvyUsersAsync(AllContacts);
+                await this.FindSavvyUsersAsync(AllContacts, successcallback);
                 EventHub.Instance.TriggerContactsFinishedMatching ();
             }
             catch (Exception) {

@@ -19,7 +19,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 	{
 		// When the filter can show service users and none are known yet, start looking them up
 		// early so membership markers are ready by the time the list loads.
-		if ((((global::Savvy.Android.Helper.SavvyFilter.ContactFilter == global::Savvy.Android.ContactListFilters.ContactFilters.All) || (global::Savvy.Android.Helper.SavvyFilter.ContactFilter == global::Savvy.Android.ContactListFilters.ContactFilters.OnlySavvyUsers)))) {
+		if ((((global::Savvy.Android.Helper.SavvyFilter.ContactFilter == global::Savvy.Android.ContactListFilters.ContactFilters.ALL) || (global::Savvy.Android.Helper.SavvyFilter.ContactFilter == global::Savvy.Android.ContactListFilters.ContactFilters.OnlySavvyUsers)))) {
 			if ((global::GenesisShared.StateHub.Instance.AddressBook.SavvyUsers.Count == 0)) {
 				global::GenesisShared.StateHub.Instance.FindSavvyUsersAsync (null);
 			}

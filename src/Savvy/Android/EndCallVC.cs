@@ -199,8 +199,12 @@ namespace Savvy.Android
 			Close ();
 		}
 
+		/// <summary>
+		/// There is no rating screen, so after the invite or the contacts editor the screen closes.
+		/// </summary>
 		private void GoToCallRatingOrClose (object sender, EventArgs args)
 		{
+			Close ();
 		}
 
 		private void Close ()

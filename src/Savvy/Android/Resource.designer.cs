@@ -13,49 +13,6 @@ namespace Savvy.Android {
 		}
 		
 		public static void UpdateIdValues() {
-			global::SQLite.Resource.String.ApplicationName = global::Savvy.Android.Resource.String.ApplicationName;
-			global::SQLite.Resource.String.Hello = global::Savvy.Android.Resource.String.Hello;
-			global::AndroidHUD.Resource.Attribute.ahBarColor = global::Savvy.Android.Resource.Attribute.ahBarColor;
-			global::AndroidHUD.Resource.Attribute.ahBarLength = global::Savvy.Android.Resource.Attribute.ahBarLength;
-			global::AndroidHUD.Resource.Attribute.ahBarWidth = global::Savvy.Android.Resource.Attribute.ahBarWidth;
-			global::AndroidHUD.Resource.Attribute.ahCircleColor = global::Savvy.Android.Resource.Attribute.ahCircleColor;
-			global::AndroidHUD.Resource.Attribute.ahDelayMillis = global::Savvy.Android.Resource.Attribute.ahDelayMillis;
-			global::AndroidHUD.Resource.Attribute.ahRadius = global::Savvy.Android.Resource.Attribute.ahRadius;
-			global::AndroidHUD.Resource.Attribute.ahRimColor = global::Savvy.Android.Resource.Attribute.ahRimColor;
-			global::AndroidHUD.Resource.Attribute.ahRimWidth = global::Savvy.Android.Resource.Attribute.ahRimWidth;
-			global::AndroidHUD.Resource.Attribute.ahSpinSpeed = global::Savvy.Android.Resource.Attribute.ahSpinSpeed;
-			global::AndroidHUD.Resource.Attribute.ahText = global::Savvy.Android.Resource.Attribute.ahText;
-			global::AndroidHUD.Resource.Attribute.ahTextColor = global::Savvy.Android.Resource.Attribute.ahTextColor;
-			global::AndroidHUD.Resource.Attribute.ahTextSize = global::Savvy.Android.Resource.Attribute.ahTextSize;
-			global::AndroidHUD.Resource.Drawable.ic_errorstatus = global::Savvy.Android.Resource.Drawable.ic_errorstatus;
-			global::AndroidHUD.Resource.Drawable.ic_successstatus = global::Savvy.Android.Resource.Drawable.ic_successstatus;
-			global::AndroidHUD.Resource.Drawable.roundedbg = global::Savvy.Android.Resource.Drawable.roundedbg;
-			global::AndroidHUD.Resource.Drawable.roundedbgdark = global::Savvy.Android.Resource.Drawable.roundedbgdark;
-			global::AndroidHUD.Resource.Id.loadingImage = global::Savvy.Android.Resource.Id.loadingImage;
-			global::AndroidHUD.Resource.Id.loadingProgressBar = global::Savvy.Android.Resource.Id.loadingProgressBar;
-			global::AndroidHUD.Resource.Id.loadingProgressWheel = global::Savvy.Android.Resource.Id.loadingProgressWheel;
-			global::AndroidHUD.Resource.Id.textViewStatus = global::Savvy.Android.Resource.Id.textViewStatus;
-			global::AndroidHUD.Resource.Layout.loading = global::Savvy.Android.Resource.Layout.loading;
-			global::AndroidHUD.Resource.Layout.loadingimage = global::Savvy.Android.Resource.Layout.loadingimage;
-			global::AndroidHUD.Resource.Layout.loadingprogress = global::Savvy.Android.Resource.Layout.loadingprogress;
-			global::AndroidHUD.Resource.String.library_name = global::Savvy.Android.Resource.String.library_name;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel = global::Savvy.Android.Resource.Styleable.ProgressWheel;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahBarColor = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahBarColor;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahBarLength = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahBarLength;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahBarWidth = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahBarWidth;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahCircleColor = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahCircleColor;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahDelayMillis = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahDelayMillis;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahRadius = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahRadius;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahRimColor = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahRimColor;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahRimWidth = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahRimWidth;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahSpinSpeed = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahSpinSpeed;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahText = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahText;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahTextColor = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahTextColor;
-			global::AndroidHUD.Resource.Styleable.ProgressWheel_ahTextSize = global::Savvy.Android.Resource.Styleable.ProgressWheel_ahTextSize;
-			global::NLog.Android.Resource.String.ApplicationName = global::Savvy.Android.Resource.String.ApplicationName;
-			global::NLog.Android.Resource.String.Hello = global::Savvy.Android.Resource.String.Hello;
-			global::com.refractored.components.stickylistheaders.Resource.String.ApplicationName = global::Savvy.Android.Resource.String.ApplicationName;
-			global::com.refractored.components.stickylistheaders.Resource.String.Hello = global::Savvy.Android.Resource.String.Hello;
 		}
 		
 		public class Animation {
@@ -372,6 +329,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f08003f
 			public const int common_signin_btn_text_light = 2131230783;
 			
+			// aapt resource value: 0x7f080042
+			public const int contact_detail_header_background = 2131230786;
+			
 			// aapt resource value: 0x7f080031
 			public const int gainsboro = 2131230769;
 			
@@ -426,6 +386,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f080034
 			public const int stone = 2131230772;
 			
+			// aapt resource value: 0x7f080043
+			public const int tab_text_color_white = 2131230787;
+			
 			// aapt resource value: 0x7f080029
 			public const int translucence = 2131230761;
 			
@@ -434,6 +397,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f08002f
 			public const int venetian_red = 2131230767;
+			
+			// aapt resource value: 0x7f080044
+			public const int view_background = 2131230788;
 			
 			// aapt resource value: 0x7f080025
 			public const int viking = 2131230757;
@@ -614,6 +580,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f020003
 			public const int add_contacts = 2130837507;
 			
+			// aapt resource value: 0x7f0200d8
+			public const int appbar_icon = 2130837720;
+			
+			// aapt resource value: 0x7f0200d9
+			public const int blank_background = 2130837721;
+			
 			// aapt resource value: 0x7f020004
 			public const int blue_button_border_backgorund = 2130837508;
 			
@@ -733,6 +705,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f02002b
 			public const int calls_phone = 2130837547;
+			
+			// aapt resource value: 0x7f0200da
+			public const int calls_phone4 = 2130837722;
 			
 			// aapt resource value: 0x7f02002c
 			public const int calls_phone_a2a = 2130837548;
@@ -986,11 +961,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f02007e
 			public const int contacts_savvycontacts_unselect_shape = 2130837630;
 			
+			// aapt resource value: 0x7f0200db
+			public const int country_flag_lamp = 2130837723;
+			
 			// aapt resource value: 0x7f02007f
 			public const int credits_sent = 2130837631;
 			
 			// aapt resource value: 0x7f020080
 			public const int default_avatar = 2130837632;
+			
+			// aapt resource value: 0x7f0200dc
+			public const int default_avatar_img = 2130837724;
 			
 			// aapt resource value: 0x7f020081
 			public const int delete = 2130837633;
@@ -1046,6 +1027,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f020092
 			public const int ic_errorstatus = 2130837650;
 			
+			// aapt resource value: 0x7f0200dd
+			public const int ic_favorite = 2130837725;
+			
+			// aapt resource value: 0x7f0200de
+			public const int ic_launcher = 2130837726;
+			
 			// aapt resource value: 0x7f020093
 			public const int ic_plusone_medium_off_client = 2130837651;
 			
@@ -1060,6 +1047,15 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f020097
 			public const int ic_successstatus = 2130837655;
+			
+			// aapt resource value: 0x7f0200df
+			public const int ic_unfavorite = 2130837727;
+			
+			// aapt resource value: 0x7f0200e0
+			public const int Icon = 2130837728;
+			
+			// aapt resource value: 0x7f0200e1
+			public const int icon_logo_action_bar_no_back = 2130837729;
 			
 			// aapt resource value: 0x7f020098
 			public const int jump_back_to_account_menu = 2130837656;
@@ -1196,6 +1192,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0200c4
 			public const int splash_image = 2130837700;
 			
+			// aapt resource value: 0x7f0200e2
+			public const int tab_account_blue = 2130837730;
+			
+			// aapt resource value: 0x7f0200e3
+			public const int tab_account_purple = 2130837731;
+			
 			// aapt resource value: 0x7f0200c5
 			public const int tab_background = 2130837701;
 			
@@ -1204,6 +1206,18 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0200c7
 			public const int tab_background_selected_pressed = 2130837703;
+			
+			// aapt resource value: 0x7f0200e4
+			public const int tab_contacts_blue_2 = 2130837732;
+			
+			// aapt resource value: 0x7f0200e5
+			public const int tab_contacts_new = 2130837733;
+			
+			// aapt resource value: 0x7f0200e6
+			public const int tab_recents = 2130837734;
+			
+			// aapt resource value: 0x7f0200e7
+			public const int tab_recents_purple = 2130837735;
 			
 			// aapt resource value: 0x7f0200c8
 			public const int textfield_background = 2130837704;
@@ -1241,6 +1255,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0200d3
 			public const int twitter = 2130837715;
 			
+			// aapt resource value: 0x7f0200e8
+			public const int unknown_profile = 2130837736;
+			
 			// aapt resource value: 0x7f0200d4
 			public const int up_caret = 2130837716;
 			
@@ -1249,6 +1266,18 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0200d6
 			public const int US = 2130837718;
+			
+			// aapt resource value: 0x7f0200e9
+			public const int win_tab1_top = 2130837737;
+			
+			// aapt resource value: 0x7f0200ea
+			public const int win_tab1_top_selected = 2130837738;
+			
+			// aapt resource value: 0x7f0200eb
+			public const int win_tab2_top = 2130837739;
+			
+			// aapt resource value: 0x7f0200ec
+			public const int win_tab2_top_selected = 2130837740;
 			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1269,6 +1298,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0024
 			public const int CallingRates = 2131623972;
 			
+			// aapt resource value: 0x7f0e00fe
+			public const int Delete = 2131624190;
+			
+			// aapt resource value: 0x7f0e00ff
+			public const int EmailLinearLayout = 2131624191;
+			
 			// aapt resource value: 0x7f0e0027
 			public const int FeedbackAndSupport = 2131623975;
 			
@@ -1281,11 +1316,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00d7
 			public const int GiveCredit = 2131624151;
 			
+			// aapt resource value: 0x7f0e0100
+			public const int ListViewForSearch = 2131624192;
+			
 			// aapt resource value: 0x7f0e00dc
 			public const int MainContainer = 2131624156;
 			
 			// aapt resource value: 0x7f0e0025
 			public const int ManageAccount = 2131623973;
+			
+			// aapt resource value: 0x7f0e0101
+			public const int MessageLinearLayout = 2131624193;
 			
 			// aapt resource value: 0x7f0e0026
 			public const int PhoneNumbers = 2131623974;
@@ -1323,14 +1364,23 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e001f
 			public const int accountMenuContainer = 2131623967;
 			
+			// aapt resource value: 0x7f0e0102
+			public const int action_bar_container = 2131624194;
+			
 			// aapt resource value: 0x7f0e00f2
 			public const int action_call = 2131624178;
+			
+			// aapt resource value: 0x7f0e0103
+			public const int action_closeNumbers = 2131624195;
 			
 			// aapt resource value: 0x7f0e00fb
 			public const int action_edit = 2131624187;
 			
 			// aapt resource value: 0x7f0e00f4
 			public const int action_search = 2131624180;
+			
+			// aapt resource value: 0x7f0e0104
+			public const int addBalanceText = 2131624196;
 			
 			// aapt resource value: 0x7f0e001d
 			public const int addCreditsButton = 2131623965;
@@ -1344,8 +1394,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0040
 			public const int add_another_number_button = 2131624000;
 			
+			// aapt resource value: 0x7f0e0105
+			public const int add_balance_cells_group_holder = 2131624197;
+			
 			// aapt resource value: 0x7f0e00c6
 			public const int add_contact_button = 2131624134;
+			
+			// aapt resource value: 0x7f0e0106
+			public const int add_credit_button = 2131624198;
+			
+			// aapt resource value: 0x7f0e0107
+			public const int add_credits = 2131624199;
 			
 			// aapt resource value: 0x7f0e0077
 			public const int add_favorite_contacts = 2131624055;
@@ -1392,6 +1451,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0060
 			public const int avatarView = 2131624032;
 			
+			// aapt resource value: 0x7f0e0108
+			public const int avatar_view = 2131624200;
+			
 			// aapt resource value: 0x7f0e0093
 			public const int backspace = 2131624083;
 			
@@ -1404,8 +1466,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e001b
 			public const int balanceValue = 2131623963;
 			
+			// aapt resource value: 0x7f0e0109
+			public const int balance_text = 2131624201;
+			
+			// aapt resource value: 0x7f0e010a
+			public const int balance_value = 2131624202;
+			
 			// aapt resource value: 0x7f0e000e
 			public const int book_now = 2131623950;
+			
+			// aapt resource value: 0x7f0e010b
+			public const int btnNonSavvyUserInvite = 2131624203;
 			
 			// aapt resource value: 0x7f0e00be
 			public const int buttonDivider = 2131624126;
@@ -1422,6 +1493,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0071
 			public const int callButton = 2131624049;
 			
+			// aapt resource value: 0x7f0e010c
+			public const int callIcon = 2131624204;
+			
 			// aapt resource value: 0x7f0e00c2
 			public const int callTypeIcon = 2131624130;
 			
@@ -1430,6 +1504,21 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e003b
 			public const int call_details_layout_framelayout = 2131623995;
+			
+			// aapt resource value: 0x7f0e010d
+			public const int call_recent = 2131624205;
+			
+			// aapt resource value: 0x7f0e010e
+			public const int callerIDNumberCountryNameLabel = 2131624206;
+			
+			// aapt resource value: 0x7f0e010f
+			public const int callerIDNumberDialCodeLabel = 2131624207;
+			
+			// aapt resource value: 0x7f0e0110
+			public const int callerIDNumberFieldLabel = 2131624208;
+			
+			// aapt resource value: 0x7f0e0111
+			public const int callerIDNumberFlagImageview = 2131624209;
 			
 			// aapt resource value: 0x7f0e003f
 			public const int callerid_listview = 2131623999;
@@ -1442,6 +1531,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e0011
 			public const int classic = 2131623953;
+			
+			// aapt resource value: 0x7f0e0112
+			public const int closeButton = 2131624210;
 			
 			// aapt resource value: 0x7f0e003a
 			public const int close_button = 2131623994;
@@ -1521,6 +1613,33 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0059
 			public const int com_facebook_usersettingsfragment_profile_name = 2131624025;
 			
+			// aapt resource value: 0x7f0e0113
+			public const int contact = 2131624211;
+			
+			// aapt resource value: 0x7f0e0114
+			public const int contactDetail_name = 2131624212;
+			
+			// aapt resource value: 0x7f0e0115
+			public const int contactIsOrIsntSavvyUser = 2131624213;
+			
+			// aapt resource value: 0x7f0e0116
+			public const int contact_detail_address_list_view = 2131624214;
+			
+			// aapt resource value: 0x7f0e0117
+			public const int contact_detail_address_list_view_holder = 2131624215;
+			
+			// aapt resource value: 0x7f0e0118
+			public const int contact_detail_class_text = 2131624216;
+			
+			// aapt resource value: 0x7f0e0119
+			public const int contact_detail_email_list_view = 2131624217;
+			
+			// aapt resource value: 0x7f0e011a
+			public const int contact_detail_email_list_view_holder = 2131624218;
+			
+			// aapt resource value: 0x7f0e011b
+			public const int contact_detail_header_background_image_holder = 2131624219;
+			
 			// aapt resource value: 0x7f0e0066
 			public const int contact_detail_info_invite = 2131624038;
 			
@@ -1533,11 +1652,47 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0065
 			public const int contact_detail_info_savvyFreeCall_Line = 2131624037;
 			
+			// aapt resource value: 0x7f0e011c
+			public const int contact_detail_phone_list_view = 2131624220;
+			
+			// aapt resource value: 0x7f0e011d
+			public const int contact_detail_phone_text = 2131624221;
+			
+			// aapt resource value: 0x7f0e011e
+			public const int contact_detail_rate_box = 2131624222;
+			
 			// aapt resource value: 0x7f0e0063
 			public const int contact_detail_title_textview = 2131624035;
 			
+			// aapt resource value: 0x7f0e011f
+			public const int contact_header_layout = 2131624223;
+			
+			// aapt resource value: 0x7f0e0120
+			public const int contact_item_avatar = 2131624224;
+			
 			// aapt resource value: 0x7f0e007c
 			public const int contact_list_item_checkbox = 2131624060;
+			
+			// aapt resource value: 0x7f0e0121
+			public const int contact_list_listview = 2131624225;
+			
+			// aapt resource value: 0x7f0e0122
+			public const int contact_menu_add_contact = 2131624226;
+			
+			// aapt resource value: 0x7f0e0123
+			public const int contact_menu_finish = 2131624227;
+			
+			// aapt resource value: 0x7f0e0124
+			public const int contact_menu_search = 2131624228;
+			
+			// aapt resource value: 0x7f0e0125
+			public const int contact_menu_sync = 2131624229;
+			
+			// aapt resource value: 0x7f0e0126
+			public const int contact_name_txt = 2131624230;
+			
+			// aapt resource value: 0x7f0e0127
+			public const int contactsButton = 2131624231;
 			
 			// aapt resource value: 0x7f0e0086
 			public const int contacts_mainview_contentFragment = 2131624070;
@@ -1545,11 +1700,20 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0083
 			public const int contacts_switch = 2131624067;
 			
+			// aapt resource value: 0x7f0e0128
+			public const int container = 2131624232;
+			
+			// aapt resource value: 0x7f0e0129
+			public const int content = 2131624233;
+			
 			// aapt resource value: 0x7f0e0089
 			public const int countryBackground = 2131624073;
 			
 			// aapt resource value: 0x7f0e008a
 			public const int countryFlag = 2131624074;
+			
+			// aapt resource value: 0x7f0e012a
+			public const int countryFlagBackground = 2131624234;
 			
 			// aapt resource value: 0x7f0e008b
 			public const int countryName = 2131624075;
@@ -1572,6 +1736,18 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e002b
 			public const int description = 2131623979;
 			
+			// aapt resource value: 0x7f0e012b
+			public const int destinationName = 2131624235;
+			
+			// aapt resource value: 0x7f0e012c
+			public const int destinationRate = 2131624236;
+			
+			// aapt resource value: 0x7f0e012d
+			public const int destination_rates_group_holder = 2131624237;
+			
+			// aapt resource value: 0x7f0e012e
+			public const int detail_fragment_container = 2131624238;
+			
 			// aapt resource value: 0x7f0e00a1
 			public const int dial_button = 2131624097;
 			
@@ -1583,6 +1759,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e00eb
 			public const int down = 2131624171;
+			
+			// aapt resource value: 0x7f0e012f
+			public const int duration = 2131624239;
 			
 			// aapt resource value: 0x7f0e00c5
 			public const int durationLabel = 2131624133;
@@ -1601,6 +1780,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e00a8
 			public const int earn_free_twitterLinearLyout = 2131624104;
+			
+			// aapt resource value: 0x7f0e0130
+			public const int edit = 2131624240;
 			
 			// aapt resource value: 0x7f0e00cb
 			public const int editModeControls = 2131624139;
@@ -1671,8 +1853,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00c3
 			public const int eventLabel = 2131624131;
 			
+			// aapt resource value: 0x7f0e0131
+			public const int event_time = 2131624241;
+			
+			// aapt resource value: 0x7f0e0132
+			public const int event_type = 2131624242;
+			
 			// aapt resource value: 0x7f0e00c8
 			public const int events = 2131624136;
+			
+			// aapt resource value: 0x7f0e0133
+			public const int favorite = 2131624243;
 			
 			// aapt resource value: 0x7f0e0079
 			public const int favorites = 2131624057;
@@ -1680,8 +1871,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0078
 			public const int favorites_layout = 2131624056;
 			
+			// aapt resource value: 0x7f0e0134
+			public const int fb_invite_linearlayout = 2131624244;
+			
+			// aapt resource value: 0x7f0e0135
+			public const int float_button = 2131624245;
+			
 			// aapt resource value: 0x7f0e005b
 			public const int formattedAddressLabel = 2131624027;
+			
+			// aapt resource value: 0x7f0e0136
+			public const int fragment_container = 2131624246;
 			
 			// aapt resource value: 0x7f0e002e
 			public const int getFreeCredit = 2131623982;
@@ -1707,6 +1907,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00df
 			public const int headerLabel = 2131624159;
 			
+			// aapt resource value: 0x7f0e0137
+			public const int header_container = 2131624247;
+			
 			// aapt resource value: 0x7f0e0005
 			public const int holo_dark = 2131623941;
 			
@@ -1722,8 +1925,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e006e
 			public const int infoFrame = 2131624046;
 			
+			// aapt resource value: 0x7f0e0138
+			public const int info_container = 2131624248;
+			
+			// aapt resource value: 0x7f0e0139
+			public const int inviteCode = 2131624249;
+			
 			// aapt resource value: 0x7f0e00b8
 			public const int inviteContactsContainer = 2131624120;
+			
+			// aapt resource value: 0x7f0e013a
+			public const int inviteFirendCell = 2131624250;
 			
 			// aapt resource value: 0x7f0e00b6
 			public const int inviteNumbersTitle = 2131624118;
@@ -1737,11 +1949,62 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e007f
 			public const int invite_contacts_to_jion_savvy_layout = 2131624063;
 			
+			// aapt resource value: 0x7f0e013b
+			public const int invite_container = 2131624251;
+			
+			// aapt resource value: 0x7f0e013c
+			public const int invite_friends_Logo = 2131624252;
+			
+			// aapt resource value: 0x7f0e013d
+			public const int invite_friends_cell = 2131624253;
+			
 			// aapt resource value: 0x7f0e00f8
 			public const int invite_menu_actionbar_send = 2131624184;
 			
+			// aapt resource value: 0x7f0e013e
+			public const int keypad0 = 2131624254;
+			
+			// aapt resource value: 0x7f0e013f
+			public const int keypad1 = 2131624255;
+			
+			// aapt resource value: 0x7f0e0140
+			public const int keypad2 = 2131624256;
+			
+			// aapt resource value: 0x7f0e0141
+			public const int keypad3 = 2131624257;
+			
+			// aapt resource value: 0x7f0e0142
+			public const int keypad4 = 2131624258;
+			
+			// aapt resource value: 0x7f0e0143
+			public const int keypad5 = 2131624259;
+			
+			// aapt resource value: 0x7f0e0144
+			public const int keypad6 = 2131624260;
+			
+			// aapt resource value: 0x7f0e0145
+			public const int keypad7 = 2131624261;
+			
+			// aapt resource value: 0x7f0e0146
+			public const int keypad8 = 2131624262;
+			
+			// aapt resource value: 0x7f0e0147
+			public const int keypad9 = 2131624263;
+			
+			// aapt resource value: 0x7f0e0148
+			public const int keypadFragmentContainer = 2131624264;
+			
+			// aapt resource value: 0x7f0e0149
+			public const int keypadPound = 2131624265;
+			
+			// aapt resource value: 0x7f0e014a
+			public const int keypadStar = 2131624266;
+			
 			// aapt resource value: 0x7f0e0014
 			public const int large = 2131623956;
+			
+			// aapt resource value: 0x7f0e014b
+			public const int lastCellDivider = 2131624267;
 			
 			// aapt resource value: 0x7f0e00e8
 			public const int left = 2131624168;
@@ -1758,6 +2021,18 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0081
 			public const int listViewForSearch = 2131624065;
 			
+			// aapt resource value: 0x7f0e014c
+			public const int list_container = 2131624268;
+			
+			// aapt resource value: 0x7f0e014d
+			public const int listview = 2131624269;
+			
+			// aapt resource value: 0x7f0e014e
+			public const int llNonSavvyUserInviteLayout = 2131624270;
+			
+			// aapt resource value: 0x7f0e014f
+			public const int loadProgressBar = 2131624271;
+			
 			// aapt resource value: 0x7f0e00bb
 			public const int loadingImage = 2131624123;
 			
@@ -1770,6 +2045,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00c9
 			public const int locationLabel = 2131624137;
 			
+			// aapt resource value: 0x7f0e0150
+			public const int lstCountries = 2131624272;
+			
+			// aapt resource value: 0x7f0e0151
+			public const int lstCountriesForSearch = 2131624273;
+			
 			// aapt resource value: 0x7f0e002a
 			public const int mainContainer = 2131623978;
 			
@@ -1781,6 +2062,15 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e000c
 			public const int match_parent = 2131623948;
+			
+			// aapt resource value: 0x7f0e0152
+			public const int menu_fragment_container = 2131624274;
+			
+			// aapt resource value: 0x7f0e0153
+			public const int menu_new_contact = 2131624275;
+			
+			// aapt resource value: 0x7f0e0154
+			public const int menu_search = 2131624276;
 			
 			// aapt resource value: 0x7f0e0013
 			public const int monochrome = 2131623955;
@@ -1796,6 +2086,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e0017
 			public const int nameRow = 2131623959;
+			
+			// aapt resource value: 0x7f0e0155
+			public const int name_field = 2131624277;
 			
 			// aapt resource value: 0x7f0e00bf
 			public const int nextButton = 2131624127;
@@ -1845,6 +2138,54 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e009d
 			public const int number_key_star = 2131624093;
 			
+			// aapt resource value: 0x7f0e0156
+			public const int numbers_0 = 2131624278;
+			
+			// aapt resource value: 0x7f0e0157
+			public const int numbers_add = 2131624279;
+			
+			// aapt resource value: 0x7f0e0158
+			public const int numbers_button_1 = 2131624280;
+			
+			// aapt resource value: 0x7f0e0159
+			public const int numbers_button_2 = 2131624281;
+			
+			// aapt resource value: 0x7f0e015a
+			public const int numbers_button_3 = 2131624282;
+			
+			// aapt resource value: 0x7f0e015b
+			public const int numbers_button_4 = 2131624283;
+			
+			// aapt resource value: 0x7f0e015c
+			public const int numbers_button_5 = 2131624284;
+			
+			// aapt resource value: 0x7f0e015d
+			public const int numbers_button_6 = 2131624285;
+			
+			// aapt resource value: 0x7f0e015e
+			public const int numbers_button_7 = 2131624286;
+			
+			// aapt resource value: 0x7f0e015f
+			public const int numbers_button_8 = 2131624287;
+			
+			// aapt resource value: 0x7f0e0160
+			public const int numbers_button_9 = 2131624288;
+			
+			// aapt resource value: 0x7f0e0161
+			public const int numbers_cancel = 2131624289;
+			
+			// aapt resource value: 0x7f0e0162
+			public const int numbers_clear = 2131624290;
+			
+			// aapt resource value: 0x7f0e0163
+			public const int numbers_delete = 2131624291;
+			
+			// aapt resource value: 0x7f0e0164
+			public const int numbers_pound = 2131624292;
+			
+			// aapt resource value: 0x7f0e0165
+			public const int numbers_star = 2131624293;
+			
 			// aapt resource value: 0x7f0e006f
 			public const int phoneLabel = 2131624047;
 			
@@ -1856,6 +2197,15 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0e0070
 			public const int phoneTypeLabel = 2131624048;
+			
+			// aapt resource value: 0x7f0e0166
+			public const int phone_number = 2131624294;
+			
+			// aapt resource value: 0x7f0e0167
+			public const int phone_number_type = 2131624295;
+			
+			// aapt resource value: 0x7f0e0168
+			public const int phone_rate = 2131624296;
 			
 			// aapt resource value: 0x7f0e0050
 			public const int picker_subtitle = 2131624016;
@@ -1908,8 +2258,14 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e003e
 			public const int recent_call_dateails_item_view_callmessage_textview = 2131623998;
 			
+			// aapt resource value: 0x7f0e0169
+			public const int recent_event_container = 2131624297;
+			
 			// aapt resource value: 0x7f0e00d0
 			public const int recent_list_empty = 2131624144;
+			
+			// aapt resource value: 0x7f0e016a
+			public const int recent_title_txt = 2131624298;
 			
 			// aapt resource value: 0x7f0e00d5
 			public const int recentlist_editview__callicon_image = 2131624149;
@@ -1938,11 +2294,26 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00ea
 			public const int right = 2131624170;
 			
+			// aapt resource value: 0x7f0e016b
+			public const int root = 2131624299;
+			
+			// aapt resource value: 0x7f0e016c
+			public const int root_layout = 2131624300;
+			
 			// aapt resource value: 0x7f0e0008
 			public const int sandbox = 2131623944;
 			
 			// aapt resource value: 0x7f0e0003
 			public const int satellite = 2131623939;
+			
+			// aapt resource value: 0x7f0e016d
+			public const int savvyButton = 2131624301;
+			
+			// aapt resource value: 0x7f0e016e
+			public const int savvyFreeCallCell = 2131624302;
+			
+			// aapt resource value: 0x7f0e016f
+			public const int savvyFreeCallLogo = 2131624303;
 			
 			// aapt resource value: 0x7f0e0061
 			public const int savvyIndicator = 2131624033;
@@ -1953,8 +2324,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00da
 			public const int savvy_contacts_layout_listview = 2131624154;
 			
+			// aapt resource value: 0x7f0e0170
+			public const int savvy_container = 2131624304;
+			
 			// aapt resource value: 0x7f0e0085
 			public const int savvycontacts_button = 2131624069;
+			
+			// aapt resource value: 0x7f0e0171
+			public const int select_all_button = 2131624305;
+			
+			// aapt resource value: 0x7f0e0172
+			public const int select_checkbox = 2131624306;
 			
 			// aapt resource value: 0x7f0e00dd
 			public const int select_country_RelativeLayout = 2131624157;
@@ -1992,8 +2372,14 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e0034
 			public const int sms_btn = 2131623988;
 			
+			// aapt resource value: 0x7f0e0173
+			public const int startIco = 2131624307;
+			
 			// aapt resource value: 0x7f0e0009
 			public const int strict_sandbox = 2131623945;
+			
+			// aapt resource value: 0x7f0e0174
+			public const int subscription_header = 2131624308;
 			
 			// aapt resource value: 0x7f0e00a2
 			public const int talk_time = 2131624098;
@@ -2010,14 +2396,62 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0e00d2
 			public const int timeLabel = 2131624146;
 			
+			// aapt resource value: 0x7f0e0175
+			public const int time_txt = 2131624309;
+			
+			// aapt resource value: 0x7f0e0176
+			public const int title_invite_to_call = 2131624310;
+			
+			// aapt resource value: 0x7f0e0177
+			public const int toolbar = 2131624311;
+			
+			// aapt resource value: 0x7f0e0178
+			public const int transparent_layer = 2131624312;
+			
+			// aapt resource value: 0x7f0e0179
+			public const int twitter_invite_linearlayout = 2131624313;
+			
+			// aapt resource value: 0x7f0e017a
+			public const int txtCountry = 2131624314;
+			
+			// aapt resource value: 0x7f0e017b
+			public const int txtRate = 2131624315;
+			
+			// aapt resource value: 0x7f0e017c
+			public const int txtSection = 2131624316;
+			
 			// aapt resource value: 0x7f0e00e7
 			public const int up = 2131624167;
 			
 			// aapt resource value: 0x7f0e00c7
 			public const int update_contact_button = 2131624135;
 			
+			// aapt resource value: 0x7f0e017d
+			public const int verifyNumberCodeField = 2131624317;
+			
+			// aapt resource value: 0x7f0e017e
+			public const int verifyNumberCodeResendpinLabel = 2131624318;
+			
+			// aapt resource value: 0x7f0e017f
+			public const int verifyNumberCodeResendpinRow = 2131624319;
+			
+			// aapt resource value: 0x7f0e0180
+			public const int verifyNumberCodeSetButton = 2131624320;
+			
+			// aapt resource value: 0x7f0e0181
+			public const int verifyNumberCodeTimerLabel = 2131624321;
+			
+			// aapt resource value: 0x7f0e0182
+			public const int verifyNumberCodeTimerRow = 2131624322;
+			
 			// aapt resource value: 0x7f0e0036
 			public const int verify_phone_number = 2131623990;
+			
+			// aapt resource value: 0x7f0e0183
+			public const int view_referrra_code = 2131624323;
+			
+			// aapt resource value: 0x7f0e0184
+			public const int webView = 2131624324;
 			
 			// aapt resource value: 0x7f0e000d
 			public const int wrap_content = 2131623949;
@@ -2054,6 +2488,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030002
 			public const int account_menu = 2130903042;
 			
+			// aapt resource value: 0x7f030051
+			public const int activity_balance_check = 2130903121;
+			
 			// aapt resource value: 0x7f030003
 			public const int add_credits_activity = 2130903043;
 			
@@ -2066,6 +2503,15 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030006
 			public const int add_phone_number = 2130903046;
 			
+			// aapt resource value: 0x7f030052
+			public const int AddCreditsActivity = 2130903122;
+			
+			// aapt resource value: 0x7f030053
+			public const int AddCreditsCell = 2130903123;
+			
+			// aapt resource value: 0x7f030054
+			public const int AddCreditsFragment = 2130903124;
+			
 			// aapt resource value: 0x7f030007
 			public const int all_contacts_view = 2130903047;
 			
@@ -2074,6 +2520,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f030009
 			public const int balance_check_vc = 2130903049;
+			
+			// aapt resource value: 0x7f030055
+			public const int BalanceCheckVC = 2130903125;
 			
 			// aapt resource value: 0x7f03000a
 			public const int call_details_layout = 2130903050;
@@ -2150,6 +2599,24 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030022
 			public const int contact_edit_item = 2130903074;
 			
+			// aapt resource value: 0x7f030056
+			public const int contact_list = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int contact_list_layout = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int ContactDetailHeaderFragment = 2130903128;
+			
+			// aapt resource value: 0x7f030059
+			public const int ContactDetailInfoEventItem = 2130903129;
+			
+			// aapt resource value: 0x7f03005a
+			public const int ContactDetailInfoFragment = 2130903130;
+			
+			// aapt resource value: 0x7f03005b
+			public const int ContactDetailPhoneCell = 2130903131;
+			
 			// aapt resource value: 0x7f030023
 			public const int contacts_favorite_item = 2130903075;
 			
@@ -2174,8 +2641,23 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f03002a
 			public const int country_rates_fragment = 2130903082;
 			
+			// aapt resource value: 0x7f03005c
+			public const int CountryDestinationCell = 2130903132;
+			
+			// aapt resource value: 0x7f03005d
+			public const int CountryRatesActivity = 2130903133;
+			
+			// aapt resource value: 0x7f03005e
+			public const int CountryRatesFragment = 2130903134;
+			
+			// aapt resource value: 0x7f03005f
+			public const int CountryRow = 2130903135;
+			
 			// aapt resource value: 0x7f03002b
 			public const int dial_activity = 2130903083;
+			
+			// aapt resource value: 0x7f030060
+			public const int DialPad = 2130903136;
 			
 			// aapt resource value: 0x7f03002c
 			public const int dialpad_call_flow_activity = 2130903084;
@@ -2198,6 +2680,15 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030032
 			public const int end_call_vc = 2130903090;
 			
+			// aapt resource value: 0x7f030061
+			public const int fragment_account = 2130903137;
+			
+			// aapt resource value: 0x7f030062
+			public const int fragment_account_detail = 2130903138;
+			
+			// aapt resource value: 0x7f030063
+			public const int fragment_savvy_contacts = 2130903139;
+			
 			// aapt resource value: 0x7f030033
 			public const int in_call_activity = 2130903091;
 			
@@ -2210,11 +2701,23 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030036
 			public const int invite_contacts_layout = 2130903094;
 			
+			// aapt resource value: 0x7f030064
+			public const int InviteActivityView = 2130903140;
+			
 			// aapt resource value: 0x7f030037
 			public const int keypad_activity = 2130903095;
 			
 			// aapt resource value: 0x7f030038
 			public const int keypad_vc = 2130903096;
+			
+			// aapt resource value: 0x7f030065
+			public const int KeypadActivity = 2130903141;
+			
+			// aapt resource value: 0x7f030066
+			public const int KeypadVC = 2130903142;
+			
+			// aapt resource value: 0x7f030067
+			public const int ListSectionHeader = 2130903143;
 			
 			// aapt resource value: 0x7f030039
 			public const int loading = 2130903097;
@@ -2249,8 +2752,14 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030043
 			public const int recent_list_item = 2130903107;
 			
+			// aapt resource value: 0x7f030068
+			public const int RecentDetail = 2130903144;
+			
 			// aapt resource value: 0x7f030044
 			public const int recentlist_editview_item = 2130903108;
+			
+			// aapt resource value: 0x7f030069
+			public const int RecentPagerDetailEventItem = 2130903145;
 			
 			// aapt resource value: 0x7f030045
 			public const int referral_code_activity = 2130903109;
@@ -2261,6 +2770,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f030047
 			public const int savvy_main_activity = 2130903111;
 			
+			// aapt resource value: 0x7f03006a
+			public const int SavvyMain = 2130903146;
+			
 			// aapt resource value: 0x7f030048
 			public const int select_country_activity = 2130903112;
 			
@@ -2269,6 +2781,12 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f03004a
 			public const int select_country_item = 2130903114;
+			
+			// aapt resource value: 0x7f03006b
+			public const int selectcontacts = 2130903147;
+			
+			// aapt resource value: 0x7f03006c
+			public const int SelectCountry = 2130903148;
 			
 			// aapt resource value: 0x7f03004b
 			public const int simple_textview_checkbox = 2130903115;
@@ -2282,11 +2800,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f03004e
 			public const int tooltip_default = 2130903118;
 			
+			// aapt resource value: 0x7f03006d
+			public const int verify_number = 2130903149;
+			
 			// aapt resource value: 0x7f03004f
 			public const int verify_phone_number_activity = 2130903119;
 			
 			// aapt resource value: 0x7f030050
 			public const int web_view_activity = 2130903120;
+			
+			// aapt resource value: 0x7f03006e
+			public const int WebView = 2130903150;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2298,17 +2822,35 @@ namespace Savvy.Android {
 		
 		public class Menu {
 			
+			// aapt resource value: 0x7f0d000a
+			public const int account = 2131558410;
+			
 			// aapt resource value: 0x7f0d0000
 			public const int account_actionbar_menu = 2131558400;
+			
+			// aapt resource value: 0x7f0d000b
+			public const int callerid_menu = 2131558411;
 			
 			// aapt resource value: 0x7f0d0001
 			public const int calling_rates_detail_menu = 2131558401;
 			
+			// aapt resource value: 0x7f0d000c
+			public const int contact_list_menu = 2131558412;
+			
+			// aapt resource value: 0x7f0d000d
+			public const int contact_list_menu_unselectall = 2131558413;
+			
 			// aapt resource value: 0x7f0d0002
 			public const int contacts_actionbar_menu = 2131558402;
 			
+			// aapt resource value: 0x7f0d000e
+			public const int CountryRatesActivityOptionsMenu = 2131558414;
+			
 			// aapt resource value: 0x7f0d0003
 			public const int edit_contact_actionbar_menu = 2131558403;
+			
+			// aapt resource value: 0x7f0d000f
+			public const int edit_menu_actions = 2131558415;
 			
 			// aapt resource value: 0x7f0d0004
 			public const int invite_menu = 2131558404;
@@ -2322,8 +2864,14 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0d0007
 			public const int recent_actionbar_menu = 2131558407;
 			
+			// aapt resource value: 0x7f0d0010
+			public const int RecentDetail = 2131558416;
+			
 			// aapt resource value: 0x7f0d0008
 			public const int recentDetail_actionbar_menu = 2131558408;
+			
+			// aapt resource value: 0x7f0d0011
+			public const int SearchActionBar = 2131558417;
 			
 			// aapt resource value: 0x7f0d0009
 			public const int select_country_menu = 2131558409;
@@ -2347,14 +2895,32 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f060002
 			public const int dtmf_ddd_600ms_75 = 2131099650;
 			
+			// aapt resource value: 0x7f060006
+			public const int fail_tone = 2131099654;
+			
+			// aapt resource value: 0x7f060007
+			public const int high = 2131099655;
+			
+			// aapt resource value: 0x7f060008
+			public const int low = 2131099656;
+			
 			// aapt resource value: 0x7f060003
 			public const int ring_tone_a2a = 2131099651;
 			
 			// aapt resource value: 0x7f060004
 			public const int ring_tone_pstn = 2131099652;
 			
+			// aapt resource value: 0x7f060009
+			public const int ringback = 2131099657;
+			
+			// aapt resource value: 0x7f06000a
+			public const int ringback_a2a = 2131099658;
+			
 			// aapt resource value: 0x7f060005
 			public const int ringback_tone_us = 2131099653;
+			
+			// aapt resource value: 0x7f06000b
+			public const int ringtone = 2131099659;
 			
 			static Raw() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2377,6 +2943,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f090074
 			public const int AccountLowerCase = 2131296372;
+			
+			// aapt resource value: 0x7f09012b
+			public const int AccountTitle = 2131296555;
 			
 			// aapt resource value: 0x7f090075
 			public const int ActionBeforeRestarting = 2131296373;
@@ -2453,6 +3022,15 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090037
 			public const int Call = 2131296311;
 			
+			// aapt resource value: 0x7f09012c
+			public const int CallAddContactMsg = 2131296556;
+			
+			// aapt resource value: 0x7f09012d
+			public const int CallAddContactOption1 = 2131296557;
+			
+			// aapt resource value: 0x7f09012e
+			public const int CallAddContactOption2 = 2131296558;
+			
 			// aapt resource value: 0x7f0900f7
 			public const int CallAgain = 2131296503;
 			
@@ -2492,6 +3070,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09007e
 			public const int ClearFacebookAccount = 2131296382;
 			
+			// aapt resource value: 0x7f09012f
+			public const int ClearNumber = 2131296559;
+			
 			// aapt resource value: 0x7f090082
 			public const int ClearRecentCalls = 2131296386;
 			
@@ -2507,11 +3088,20 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090043
 			public const int Contacts = 2131296323;
 			
+			// aapt resource value: 0x7f090130
+			public const int ContactsTitle = 2131296560;
+			
 			// aapt resource value: 0x7f09006e
 			public const int CreateContact = 2131296366;
 			
 			// aapt resource value: 0x7f0900ff
 			public const int Decline = 2131296511;
+			
+			// aapt resource value: 0x7f090131
+			public const int Delete = 2131296561;
+			
+			// aapt resource value: 0x7f090132
+			public const int Dial = 2131296562;
 			
 			// aapt resource value: 0x7f0900a2
 			public const int DialNumbers = 2131296418;
@@ -2558,6 +3148,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090084
 			public const int FacebookAccountLowerCase = 2131296388;
 			
+			// aapt resource value: 0x7f090133
+			public const int FailedConnectInternet = 2131296563;
+			
 			// aapt resource value: 0x7f0900fa
 			public const int FailedConnectInternet_ = 2131296506;
 			
@@ -2600,6 +3193,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090048
 			public const int Fromyouraddressbook = 2131296328;
 			
+			// aapt resource value: 0x7f090134
+			public const int General_Cancel = 2131296564;
+			
+			// aapt resource value: 0x7f090135
+			public const int General_Failed = 2131296565;
+			
 			// aapt resource value: 0x7f090086
 			public const int GetFreeCredit = 2131296390;
 			
@@ -2612,8 +3211,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090101
 			public const int Hangup = 2131296513;
 			
+			// aapt resource value: 0x7f090136
+			public const int Header_Add = 2131296566;
+			
+			// aapt resource value: 0x7f090137
+			public const int Header_SelectContacts = 2131296567;
+			
 			// aapt resource value: 0x7f09001a
 			public const int Hello = 2131296282;
+			
+			// aapt resource value: 0x7f090138
+			public const int Hint_SearchTitleId = 2131296568;
 			
 			// aapt resource value: 0x7f0900d9
 			public const int IncomingCall = 2131296473;
@@ -2645,6 +3253,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0900a4
 			public const int InviteFriendsForFreeCredit = 2131296420;
 			
+			// aapt resource value: 0x7f090139
+			public const int InviteFriendsToSavvyBeforeMarch15 = 2131296569;
+			
 			// aapt resource value: 0x7f0900b7
 			public const int InvitePhoneNumbers = 2131296439;
 			
@@ -2659,6 +3270,33 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f090107
 			public const int InviteTwitterText = 2131296519;
+			
+			// aapt resource value: 0x7f09013a
+			public const int Invite_Cancelled_Request = 2131296570;
+			
+			// aapt resource value: 0x7f09013b
+			public const int Invite_Email_Message_With_InviteCode = 2131296571;
+			
+			// aapt resource value: 0x7f09013c
+			public const int Invite_Email_Subject = 2131296572;
+			
+			// aapt resource value: 0x7f09013d
+			public const int Invite_Facebook_Invite_Text = 2131296573;
+			
+			// aapt resource value: 0x7f09013e
+			public const int Invite_Failed_Request = 2131296574;
+			
+			// aapt resource value: 0x7f09013f
+			public const int Invite_Invitation_Sent = 2131296575;
+			
+			// aapt resource value: 0x7f090140
+			public const int Invite_Message_With_InviteCode = 2131296576;
+			
+			// aapt resource value: 0x7f090141
+			public const int Invite_Title = 2131296577;
+			
+			// aapt resource value: 0x7f090142
+			public const int Invite_Twitter_Invite_Text = 2131296578;
 			
 			// aapt resource value: 0x7f0900c6
 			public const int InvitesSent = 2131296454;
@@ -2680,6 +3318,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f0900b1
 			public const int MakeYourFirstFreeCall = 2131296433;
+			
+			// aapt resource value: 0x7f090143
+			public const int Make_purchase = 2131296579;
 			
 			// aapt resource value: 0x7f090089
 			public const int ManageAccount = 2131296393;
@@ -2774,6 +3415,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0900a9
 			public const int OBSlide3Claim = 2131296425;
 			
+			// aapt resource value: 0x7f09016b
+			public const int OnboardingSettingUp = 2131296619;
+			
+			// aapt resource value: 0x7f09016c
+			public const int OnboardingWelcome = 2131296620;
+			
 			// aapt resource value: 0x7f0900f3
 			public const int OneMinuteLeft = 2131296499;
 			
@@ -2804,6 +3451,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09010b
 			public const int Posted = 2131296523;
 			
+			// aapt resource value: 0x7f090144
+			public const int ProgressHUD_Tilte_OK = 2131296580;
+			
+			// aapt resource value: 0x7f090145
+			public const int Purchase_Failed = 2131296581;
+			
 			// aapt resource value: 0x7f0900ca
 			public const int Random_Savvy_number = 2131296458;
 			
@@ -2821,6 +3474,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f09008c
 			public const int RecentCalls = 2131296396;
+			
+			// aapt resource value: 0x7f090146
+			public const int RecentsTitle = 2131296582;
 			
 			// aapt resource value: 0x7f090127
 			public const int Reconnect = 2131296551;
@@ -2867,6 +3523,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09009f
 			public const int Savvy_Contacts = 2131296415;
 			
+			// aapt resource value: 0x7f090147
+			public const int Savvy_User = 2131296583;
+			
 			// aapt resource value: 0x7f090039
 			public const int Search = 2131296313;
 			
@@ -2888,6 +3547,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090111
 			public const int Send = 2131296529;
 			
+			// aapt resource value: 0x7f090148
+			public const int SendingInvites = 2131296584;
+			
 			// aapt resource value: 0x7f090109
 			public const int ServerInfo = 2131296521;
 			
@@ -2905,6 +3567,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f090093
 			public const int SwitchServerCaution = 2131296403;
+			
+			// aapt resource value: 0x7f090149
+			public const int Sync = 2131296585;
 			
 			// aapt resource value: 0x7f090094
 			public const int TermsAndPrivacy = 2131296404;
@@ -2969,11 +3634,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090098
 			public const int WantToGetFreeCredit = 2131296408;
 			
+			// aapt resource value: 0x7f09014a
+			public const int Warning = 2131296586;
+			
 			// aapt resource value: 0x7f0900b2
 			public const int WeGiveAway50C = 2131296434;
 			
 			// aapt resource value: 0x7f0900d2
 			public const int YouWillReceivePin = 2131296466;
+			
+			// aapt resource value: 0x7f09014b
+			public const int You_are_not_connected_to_our_servers = 2131296587;
 			
 			// aapt resource value: 0x7f090099
 			public const int YourAccount = 2131296409;
@@ -2987,6 +3658,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09009c
 			public const int Your_Caller_ID = 2131296412;
 			
+			// aapt resource value: 0x7f09014c
+			public const int add_credits = 2131296588;
+			
 			// aapt resource value: 0x7f09003f
 			public const int add_favorite_contacts = 2131296319;
 			
@@ -2995,6 +3669,15 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f09003e
 			public const int add_to_contacts = 2131296318;
+			
+			// aapt resource value: 0x7f09014d
+			public const int balance = 2131296589;
+			
+			// aapt resource value: 0x7f09014e
+			public const int balance_template = 2131296590;
+			
+			// aapt resource value: 0x7f09014f
+			public const int call_cannot_be_left_empty = 2131296591;
 			
 			// aapt resource value: 0x7f090059
 			public const int call_ended = 2131296345;
@@ -3158,6 +3841,9 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090018
 			public const int common_signin_button_text_long = 2131296280;
 			
+			// aapt resource value: 0x7f090150
+			public const int contact_no_number = 2131296592;
+			
 			// aapt resource value: 0x7f09005a
 			public const int contacting = 2131296346;
 			
@@ -3176,17 +3862,53 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09006b
 			public const int continue_Call = 2131296363;
 			
+			// aapt resource value: 0x7f090151
+			public const int country_calling_rates = 2131296593;
+			
+			// aapt resource value: 0x7f090152
+			public const int credit = 2131296594;
+			
 			// aapt resource value: 0x7f090068
 			public const int default_contry_name = 2131296360;
 			
+			// aapt resource value: 0x7f090153
+			public const int delete_number_error_dupilcate = 2131296595;
+			
+			// aapt resource value: 0x7f090154
+			public const int deselect_all = 2131296596;
+			
+			// aapt resource value: 0x7f090155
+			public const int error_add_number_too_many_failure = 2131296597;
+			
+			// aapt resource value: 0x7f090156
+			public const int error_alert_title = 2131296598;
+			
+			// aapt resource value: 0x7f090157
+			public const int error_incorrect_pin = 2131296599;
+			
+			// aapt resource value: 0x7f090158
+			public const int error_number_not_found = 2131296600;
+			
+			// aapt resource value: 0x7f090159
+			public const int error_number_too_many_numbers = 2131296601;
+			
+			// aapt resource value: 0x7f09015a
+			public const int error_too_many_failures = 2131296602;
+			
 			// aapt resource value: 0x7f09004f
 			public const int favorite = 2131296335;
+			
+			// aapt resource value: 0x7f09015b
+			public const int help = 2131296603;
 			
 			// aapt resource value: 0x7f090047
 			public const int invitePhoneNumbers = 2131296327;
 			
 			// aapt resource value: 0x7f0900a1
 			public const int invite_contacts = 2131296417;
+			
+			// aapt resource value: 0x7f09015c
+			public const int invite_fail = 2131296604;
 			
 			// aapt resource value: 0x7f0900a0
 			public const int invite_your_friends = 2131296416;
@@ -3197,11 +3919,17 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f090036
 			public const int library_name = 2131296310;
 			
+			// aapt resource value: 0x7f09015d
+			public const int locating = 2131296605;
+			
 			// aapt resource value: 0x7f09005c
 			public const int mute = 2131296348;
 			
 			// aapt resource value: 0x7f090055
 			public const int no_contact = 2131296341;
+			
+			// aapt resource value: 0x7f09015e
+			public const int no_free_savvy_number = 2131296606;
 			
 			// aapt resource value: 0x7f090069
 			public const int no_minutes_left = 2131296361;
@@ -3211,6 +3939,9 @@ namespace Savvy.Android {
 			
 			// aapt resource value: 0x7f090056
 			public const int phone_type = 2131296342;
+			
+			// aapt resource value: 0x7f09015f
+			public const int refresh_number_timer_text = 2131296607;
 			
 			// aapt resource value: 0x7f09005f
 			public const int resolving_location = 2131296351;
@@ -3248,14 +3979,47 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f0900bf
 			public const int scRecentTabDetail = 2131296447;
 			
+			// aapt resource value: 0x7f090160
+			public const int selectCountText = 2131296608;
+			
+			// aapt resource value: 0x7f090161
+			public const int select_all = 2131296609;
+			
+			// aapt resource value: 0x7f090162
+			public const int select_contact_back_btn = 2131296610;
+			
+			// aapt resource value: 0x7f090163
+			public const int sorry = 2131296611;
+			
 			// aapt resource value: 0x7f09005b
 			public const int speaker = 2131296347;
 			
 			// aapt resource value: 0x7f090058
 			public const int talk_time = 2131296344;
 			
+			// aapt resource value: 0x7f090164
+			public const int title_invite_to_call_all = 2131296612;
+			
+			// aapt resource value: 0x7f090165
+			public const int title_invite_to_call_by_email = 2131296613;
+			
+			// aapt resource value: 0x7f090166
+			public const int title_invite_to_call_by_phone = 2131296614;
+			
 			// aapt resource value: 0x7f090050
 			public const int united_states = 2131296336;
+			
+			// aapt resource value: 0x7f090167
+			public const int unknownButton = 2131296615;
+			
+			// aapt resource value: 0x7f090168
+			public const int verification = 2131296616;
+			
+			// aapt resource value: 0x7f090169
+			public const int verify_number_timeout_text = 2131296617;
+			
+			// aapt resource value: 0x7f09016a
+			public const int version = 2131296618;
 			
 			// aapt resource value: 0x7f090019
 			public const int wallet_buy_button_place_holder = 2131296281;

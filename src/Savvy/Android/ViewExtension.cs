@@ -40,3 +40,47 @@ namespace Savvy.Android
 		}
 	}
 }
+
+namespace Savvy.Android
+{
+	public static class ViewGroupExtension
+	{
+		/// <summary>
+		/// Runs the handler as soon as the sub-view with the id is touched (not when released).
+		/// </summary>
+		public static void AddTouchDownHandler(this View rootView, int id, System.EventHandler handler)
+		{
+			var view = rootView.FindViewById (id);
+			view.Touch += (sender, e) => {
+				if (e.Event.Action == MotionEventActions.Down) {
+					handler (view, System.EventArgs.Empty);
+				}
+			};
+		}
+
+		public static void AddTouchDownHandler(this View rootView, int id, System.Action action)
+		{
+			rootView.AddTouchDownHandler (id, (sender, e) => action ());
+		}
+
+		/// <summary>
+		/// Hides the sub-view with the id and frees its space.
+		/// </summary>
+		public static void HideSubView(this View rootView, int id)
+		{
+			rootView.FindViewById (id).Visibility = ViewStates.Gone;
+		}
+
+		/// <summary>
+		/// Shows the sub-view with the id again; animated fades it in where views animate.
+		/// </summary>
+		public static void ShowSubView(this View rootView, int id, bool animated)
+		{
+			var view = rootView.FindViewById (id);
+			view.Visibility = ViewStates.Visible;
+			if (animated) {
+				view.Alpha = 1f;
+			}
+		}
+	}
+}

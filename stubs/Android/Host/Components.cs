@@ -150,6 +150,7 @@ namespace AndroidHost
             foreach (var result in record.PendingResults.ToList()) result();
             record.PendingResults.Clear();
             record.Activity.State = ActivityState.Resumed;
+            Note("[screen] " + record.Type.Name);
             record.Activity.PerformResume();
             record.Activity.Window.DecorView.ViewTreeObserver.DispatchOnGlobalLayout();
         }

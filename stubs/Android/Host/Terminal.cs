@@ -147,9 +147,12 @@ namespace AndroidHost
             var words = new List<string>();
             var current = new StringBuilder();
             bool quoted = false, any = false;
-            foreach (var c in line)
+            for (int i = 0; i < line.Length; i++)
             {
-                if (c == '"') { quoted = !quoted; any = true; }
+                char c = line[i];
+                bool closes = quoted && c == '"' && (i + 1 == line.Length || line[i + 1] == ' ');
+                if (c == '"' && !any) { quoted = true; any = true; }
+                else if (closes) quoted = false;
                 else if (c == ' ' && !quoted) { if (any) words.Add(current.ToString()); current.Clear(); any = false; }
                 else { current.Append(c); any = true; }
             }

@@ -174,7 +174,7 @@ namespace Android.App
     }
 
     /// <summary>Delivers an intent later on the app's behalf (here: a broadcast).</summary>
-    public class PendingIntent : Java.Lang.Object
+    public class PendingIntent : Java.Lang.Object, Android.OS.IParcelable
     {
         PendingIntent(Intent intent, bool broadcast) { Intent = intent; IsBroadcast = broadcast; }
         internal Intent Intent { get; }
