@@ -15,12 +15,14 @@ namespace Savvy.Tests
     /// </summary>
     public sealed class PhoneFixture : IDisposable
     {
+        /// <summary>The server's port: 5222 as the app dials it, unless VOICECLIENT_PORT says otherwise.</summary>
+        public static readonly int Port = int.Parse(Environment.GetEnvironmentVariable("VOICECLIENT_PORT") ?? "5222");
         public static readonly string Root = Path.Combine(Path.GetTempPath(), "savvy-tests-" + Guid.NewGuid().ToString("N"));
 
         public PhoneFixture()
         {
             Server = new Server(new ServerSettings {
-                Port = 5222, DataDir = Path.Combine(Root, "server"), EchoToConsole = false,
+                Port = Port, DataDir = Path.Combine(Root, "server"), EchoToConsole = false,
                 RingDelaySeconds = 0.5, NoAnswerTimeoutSeconds = 3, IncomingRingTimeoutSeconds = 3,
                 Products = ServerSettings.Load().Products });
             Server.Start();
