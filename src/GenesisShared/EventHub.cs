@@ -194,24 +194,26 @@ namespace GenesisShared
 				logger.Error ("XmppMessageReceived: not JSON from {0}: {1}", remoteJid, message);
 				return;
 			}
-			_handler.Post (() => RouteMessage (remoteJid, data));
-		}
-
-		private void RouteMessage(string remoteJid, Dictionary<string, object> data)
-		{
 			if (remoteJid.StartsWith (CallServiceJid)) {
+				// A call's cause comes before its last state, on the same thread, and is kept in
+				// that order.
 				var call = CallHub.Instance.GetCall (null, Convert.ToUInt32 (data ["CallId"]));
 				if (call != null && data.ContainsKey ("Cause")) {
 					call.NativeCause = data ["Cause"].ToString ();
 				}
 			} else if (remoteJid.Contains (ApiDomainSuffix)) {
-				if (!data.ContainsKey ("Error")) {
-					ApiResponse?.Invoke (data);
-				} else if (IsRedirect (data)) {
-					Redirect (data);
-				} else {
-					ApiError?.Invoke (data);
-				}
+				_handler.Post (() => RouteApiMessage (data));
+			}
+		}
+
+		private void RouteApiMessage(Dictionary<string, object> data)
+		{
+			if (!data.ContainsKey ("Error")) {
+				ApiResponse?.Invoke (data);
+			} else if (IsRedirect (data)) {
+				Redirect (data);
+			} else {
+				ApiError?.Invoke (data);
 			}
 		}
 

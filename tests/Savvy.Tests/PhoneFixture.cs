@@ -55,11 +55,12 @@ namespace Savvy.Tests
             }
         }
 
-        /// <summary>The screen once it shows the text.</summary>
+        /// <summary>The screen once it shows the text (then settled, as a person would look before acting).</summary>
         public string WaitForScreen(string text, int timeoutMillis = 15000)
         {
             string screen = null;
             WaitUntil(() => (screen = Phone.Screen()).Contains(text), "'" + text + "' on screen", timeoutMillis);
+            Phone.WaitIdle();
             return screen;
         }
 
@@ -77,7 +78,7 @@ namespace Savvy.Tests
         public void Dispose()
         {
             Server.Stop();
-            Assert.Empty(Phone.Crashes);
+            Assert.True(Phone.Crashes.Count == 0, string.Join("\n", Phone.Crashes));
         }
     }
 

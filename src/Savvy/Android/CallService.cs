@@ -426,7 +426,7 @@ namespace Savvy.Android
         /// <summary>
         /// The call has ended: its record says how (connected, cancelled, missed) and for how long.
         /// </summary>
-        private async void OnCallEnding(C3CallState call)
+        private void OnCallEnding(C3CallState call)
         {
             call.TimerElapsed -= OnTimerElapsed;
             C3AudioManager.Instance.StopPlay(false);
@@ -451,11 +451,12 @@ namespace Savvy.Android
                 call.Record.MarkAsIncomingMissedAsync();
                 Raise(CallMissed, call);
             }
-            Raise(CallEnded, call);
+            // The record is saved before anyone hears that the call ended.
             if (call.Record.Id != 0)
             {
-                await call.Record.UpdateAsync();
+                call.Record.UpdateAsync().Wait();
             }
+            Raise(CallEnded, call);
         }
 
         private void OnCallCleanUp(C3CallState call)

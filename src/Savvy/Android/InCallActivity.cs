@@ -53,6 +53,16 @@ namespace Savvy.Android
 		}
 
 		/// <summary>
+		/// The EndCall segue: the end-of-call screen takes this screen's place.
+		/// </summary>
+		public void HandleSegueEndCall(Dictionary<string, object> data, Dictionary<string, EventHandler> events)
+		{
+			((SavvyApp)Application).RegisterActivityParameters (typeof(EndCallActivity), data);
+			StartActivity (new Intent (this, typeof(EndCallActivity)));
+			Finish ();
+		}
+
+		/// <summary>
 		/// The contacts editor and picker answer the dial pad.
 		/// </summary>
 		protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)

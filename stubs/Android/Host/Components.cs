@@ -113,6 +113,7 @@ namespace AndroidHost
             if (activity.IsFinishing) { Finish(next); return; }
             activity.State = ActivityState.Started;
             activity.PerformStart();
+            if (activity.IsFinishing) { Finish(next); return; }
             Resume(next);
             if (previous != null && _stack.Contains(previous))
             {
@@ -189,6 +190,8 @@ namespace AndroidHost
                     else caller.Activity.PerformActivityResult(record.RequestCode, code, data);
                 });
             }
+            // An activity that is finishing already is not shown again on the way back.
+            while (wasTop && _stack.Count > 0 && _stack.Last().Activity.IsFinishing) Destroy(_stack.Last());
             var next = _stack.LastOrDefault();
             if (wasTop && next != null)
             {

@@ -129,7 +129,7 @@ namespace Android.App
 
         // The host drives the lifecycle through these.
         internal void PerformCreate(Bundle state) => OnCreate(state);
-        internal void PerformStart() { OnStart(); FragmentManager.MoveTo(ActivityState.Started); }
+        internal void PerformStart() { FragmentManager.ExecutePendingTransactions(); OnStart(); FragmentManager.MoveTo(ActivityState.Started); }
         internal void PerformRestart() => OnRestart();
         internal void PerformResume() { OnResume(); FragmentManager.MoveTo(ActivityState.Resumed); OnPostResume(); }
         internal void PerformPause() { FragmentManager.MoveTo(ActivityState.Started); OnPause(); }

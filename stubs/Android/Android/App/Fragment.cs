@@ -153,10 +153,10 @@ namespace Android.App
         public FragmentTransaction AddToBackStack(string name) => this;
         public bool IsEmpty => Operations.Count == 0;
 
+        /// <summary>Runs on the UI thread after the current message, or when the activity starts.</summary>
         public int Commit()
         {
-            var ops = Operations.ToList();
-            Phone.Current.Post(() => { foreach (var op in ops) op(); });
+            _manager.Enqueue(Operations.ToList());
             return 0;
         }
         public int CommitAllowingStateLoss() => Commit();
@@ -169,10 +169,28 @@ namespace Android.App
         internal readonly List<Fragment> Active = new List<Fragment>();
         internal FragmentManager(Activity activity) { _activity = activity; }
 
+        readonly List<List<Action>> _pending = new List<List<Action>>();
+
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+        internal void Enqueue(List<Action> operations)
+        {
+            _pending.Add(operations);
+            Phone.Current.Post(() => ExecutePendingTransactions());
+        }
         public Fragment FindFragmentById(int id) => Active.LastOrDefault(f => f.Id == id);
         public Fragment FindFragmentByTag(string tag) => Active.LastOrDefault(f => f.Tag == tag);
-        public bool ExecutePendingTransactions() => false;
+        public bool ExecutePendingTransactions()
+        {
+            bool any = _pending.Count > 0;
+            while (_pending.Count > 0)
+            {
+                var operations = _pending[0];
+                _pending.RemoveAt(0);
+                foreach (var op in operations) op();
+            }
+            return any;
+        }
 
         internal void AddFragment(Fragment fragment, int containerId, string tag)
         {
