@@ -53,7 +53,7 @@ namespace Savvy.Android
 
 			LoadContactInfo ();
 
-			this.SetupActionBar (Resource.Id.toolbar, true);
+			this.SetupActionBar (Resource.String.RecentsTitle, true);
 		}
 
 		private IMenu _menu;

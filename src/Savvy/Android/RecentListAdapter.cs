@@ -196,7 +196,7 @@ namespace Savvy.Android
             }
             // ContactId is known to have a value here, since GetView only calls this method when
             // it does.
-            starIcon.Visibility = Helper.CheckIsSavvyUserByContactID(record.ContactId.Value) ? ViewStates.Gone : ViewStates.Visible;
+            starIcon.Visibility = Helper.CheckIsSavvyUserByContactID(record.ContactId.Value) ? ViewStates.Visible : ViewStates.Gone;
         }
     }
 }

@@ -1,12 +1,137 @@
-// TEMP skeleton (step 4 replaces it)
+using System.Linq;
+
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+using GenesisShared;
+
 namespace Savvy.Android
 {
-	public class RecentListFragment : global::Android.App.Fragment
+	/// <summary>
+	/// The Recents tab: the merged call history, newest first, read again whenever the tab shows
+	/// and when a call ends. Its Edit item starts the edit mode, where the checked rows (with the
+	/// calls merged into them) can be deleted.
+	/// </summary>
+	public class RecentListFragment : Fragment
 	{
-		public RecentListFragment(bool firstRun) { }
-		public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
+		private bool _firstRun;
+		private ListView _listView;
+		private C3CallRecord[] _records = new C3CallRecord[0];
+		private RecentEditActionMode _editMode;
+
+		public RecentListFragment (bool firstRun)
 		{
-			return new global::Android.Widget.TextView(Activity) { Text = "recents" };
+			_firstRun = firstRun;
+		}
+
+		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			var view = inflater.Inflate (Resource.Layout.recent_list_fragment, container, false);
+			var emptyView = view.FindViewById<TextView> (Resource.Id.recent_list_empty);
+			emptyView.SetText (_firstRun ? Resource.String.MakeYourFirstFreeCall : Resource.String.NoRecentCall);
+			_listView = view.FindViewById<ListView> (Resource.Id.listView);
+			_listView.EmptyView = emptyView;
+			_listView.ItemClick += (sender, e) => {
+				if (_editMode == null) {
+					RecentDetailActivity.Start (Activity, _records [e.Position]);
+				}
+			};
+			EventHub.Instance.CallEnded += OnCallEnded;
+			return view;
+		}
+
+		public override void OnActivityCreated (Bundle savedInstanceState)
+		{
+			base.OnActivityCreated (savedInstanceState);
+			SetHasOptionsMenu (true);
+		}
+
+		public override void OnResume ()
+		{
+			base.OnResume ();
+			RefreshAsync ();
+		}
+
+		public override void OnDestroyView ()
+		{
+			EventHub.Instance.CallEnded -= OnCallEnded;
+			// The edit mode belongs to this list, so it does not outlive the tab.
+			if (_editMode != null) {
+				_editMode._mode.Finish ();
+			}
+			base.OnDestroyView ();
+		}
+
+		/// <summary>
+		/// As the other tabs do, the menu is made afresh here, after the fragments added before
+		/// this one have prepared theirs.
+		/// </summary>
+		public override void OnPrepareOptionsMenu (IMenu menu)
+		{
+			base.OnPrepareOptionsMenu (menu);
+			menu.Clear ();
+			new MenuInflater (Activity).Inflate (Resource.Menu.recent_actionbar_menu, menu);
+		}
+
+		public override bool OnOptionsItemSelected (IMenuItem item)
+		{
+			if (item.ItemId != Resource.Id.action_edit) {
+				return false;
+			}
+			foreach (var record in _records) {
+				record.IsFlagged = false;
+			}
+			_editMode = new RecentEditActionMode ();
+			_editMode.OnPressDelteteBtn = DeleteFlaggedAsync;
+			_editMode.OnDestory = () => {
+				_editMode = null;
+				ShowRecords ();
+			};
+			Activity.StartActionMode (_editMode);
+			ShowRecords ();
+			return true;
+		}
+
+		/// <summary>
+		/// From the voice library's thread.
+		/// </summary>
+		private void OnCallEnded (C3CallState call)
+		{
+			var activity = Activity;
+			if (activity != null) {
+				activity.RunOnUiThread (RefreshAsync);
+			}
+		}
+
+		private async void RefreshAsync ()
+		{
+			var records = await C3CallRecord.GetEnrichedListAsync ();
+			if (Activity == null) {
+				return;
+			}
+			_records = records.ToArray ();
+			ShowRecords ();
+		}
+
+		private void ShowRecords ()
+		{
+			var adapter = new RecentListAdapter (Activity, _records, _editMode != null);
+			adapter.ItemSelectd = () => _editMode.SetTitleStr (_records.Count (r => r.IsFlagged));
+			_listView.Adapter = adapter;
+		}
+
+		/// <summary>
+		/// The checked rows are taken before the edit mode ends; each delete removes the merged
+		/// calls of its row too.
+		/// </summary>
+		private async void DeleteFlaggedAsync ()
+		{
+			foreach (var record in _records.Where (r => r.IsFlagged).ToList ()) {
+				await record.DeleteAsync ();
+			}
+			RefreshAsync ();
 		}
 	}
 }
