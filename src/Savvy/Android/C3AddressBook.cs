@@ -20,6 +20,28 @@ namespace Savvy.Android
 			Favorites  = new List<C3Contact>();
 			Frequents  = new List<C3Contact>();
 			AllContacts = new List<C3Contact>();
+			global::Android.App.Application.Context.ContentResolver.RegisterContentObserver(global::Android.Provider.ContactsContract.Contacts.ContentUri, true, new ContactsObserver(this));
+		}
+
+		/// <summary>
+		/// Told by the contacts provider of every change of contacts; asks for the address book to
+		/// be checked and hands the change on to ExternalChange, on the UI thread.
+		/// </summary>
+		private class ContactsObserver : global::Android.Database.ContentObserver
+		{
+			private C3AddressBook _addressBook;
+
+			public ContactsObserver(C3AddressBook addressBook)
+				: base(new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper))
+			{
+				_addressBook = addressBook;
+			}
+
+			public override void OnChange(bool selfChange)
+			{
+				StateHub.Instance.ShouldCheckAddressBook = true;
+				_addressBook.ExternalChange(this, EventArgs.Empty);
+			}
 		}
 
 		public List<C3Contact> Favorites { get; private set; }
@@ -95,8 +117,26 @@ namespace Savvy.Android
 			}
 		}
 
+		/// <summary>
+		/// Reads the named contacts from the provider. The list is replaced only once all are read,
+		/// so each contact keeps its Savvy-user flag from the list it replaces.
+		/// </summary>
 		public async Task LoadContactsAsync()
 		{
+			var contacts = new List<C3Contact>();
+			var cursor = global::Android.App.Application.Context.ContentResolver.Query(global::Android.Provider.ContactsContract.Contacts.ContentUri,
+				new string[] { "_id" }, CursorHelper.FilterSelectWithContactFilter(new ContactListFilters()), null, null);
+			try {
+				while (cursor.MoveToNext()) {
+					var contact = C3Contact.WithContactId(cursor.GetLong(0));
+					if (contact != null)
+						contacts.Add(contact);
+				}
+			} finally {
+				cursor.Close();
+			}
+			AllContacts.Clear();
+			AllContacts.AddRange(contacts);
 		}
 
         public async Task FindSavvyUsersAsync(Action successcallback = null)

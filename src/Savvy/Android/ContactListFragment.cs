@@ -161,7 +161,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			// change, and the edited id is reset to -1 so this happens once.
 			if ((this._editContactID != -1)) {
 				this.LoaderManager.RestartLoader (0, null, this);
-				this.LoaderManager.GetLoader (this._editContactID).ForceLoad ();
+				this.LoaderManager.GetLoader (0).ForceLoad ();
 				this._editContactID = -1;
 			}
 			// Restores the scroll position saved in OnListItemClick so the user returns to the
@@ -292,9 +292,10 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 	public override void OnPrepareOptionsMenu (global::Android.Views.IMenu menu)
 	{
 		base.OnPrepareOptionsMenu (menu);
-		// The menu is rebuilt from scratch each time, so items depend only on the current mode.
-		menu.Clear ();
+		// The menu is rebuilt from scratch each time, so items depend only on the current mode;
+		// on the main screen's other tabs the activity's own menu stays.
 		if ((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.ToggleMultiSelection)) {
+			menu.Clear ();
 			global::Android.Views.MenuInflater inflater;
 			inflater = new global::Android.Views.MenuInflater (this.Activity);
 			inflater.Inflate (global::Savvy.Android.Resource.Menu.contact_list_menu_unselectall, menu);
@@ -315,6 +316,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 				}
 			});
 		} else if ((global::Savvy.Android.SavvyMainActivity.TabId == 1)) {
+			menu.Clear ();
 			global::Android.Views.MenuInflater inflater;
 			inflater = new global::Android.Views.MenuInflater (this.Activity);
 			inflater.Inflate (global::Savvy.Android.Resource.Menu.contact_list_menu, menu);
@@ -346,6 +348,11 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 				}
 				this.OnSelectMutipleOver (_adapter.GetSelectContactIDs ());
 			}
+			return true;
+		}
+		if ((itemId == global::Savvy.Android.Resource.Id.contact_menu_sync)) {
+			// Matches the contacts against the service again, then shows the new markers.
+			global::GenesisShared.StateHub.Instance.FindSavvyUsersAsync (new global::System.Action (this.RefreshAdapter));
 			return true;
 		}
 		return base.OnOptionsItemSelected (item);

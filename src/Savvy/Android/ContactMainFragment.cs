@@ -89,8 +89,8 @@ namespace Savvy.Android
 			// handler is attached again each time.
 			var contactFragment = new ContactListFragment ();
 			contactFragment.OnListResume += () => {
-				// if need refresh
-				if (Helper.ReFreshContactList)
+				// if need refresh (while the contacts tab shows; else the next list resumes with it)
+				if (Helper.ReFreshContactList && IsAdded)
 				{
 					// update value
 					Helper.ReFreshContactList = false;

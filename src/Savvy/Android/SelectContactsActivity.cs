@@ -122,7 +122,7 @@ namespace Savvy.Android
 									currentItem.IsFavorite = item.Value;
 								}
 							}
-							Helper.ToShowAllContact();
+							Helper.ToLastFilter();
 							Finish();
 						}
 						else
@@ -188,9 +188,9 @@ namespace Savvy.Android
         {
             if (Helper.SavvyFilter.ItemSelection == ContactListFilters.ItemSelections.ToggleMultiSelection && Helper.SavvyFilter.SearchFilters==ContactListFilters.SearchFilter.AllFavorites)
             {
-                // Leaving favourites editing by Back resets the filter to show all contacts, like
-                // the save path does.
-                Helper.ToShowAllContact();
+                // Leaving favourites editing by Back puts back the filter from before the picker
+                // (all contacts), like the save path does.
+                Helper.ToLastFilter();
             }
 
             base.OnBackPressed();

@@ -101,7 +101,7 @@ namespace AndroidHost
                     foreach (var v in Visible(child)) yield return v;
         }
 
-        /// <summary>A shown view by id name, tag or text (in that order of preference).</summary>
+        /// <summary>A shown view by id name, tag or text or hint (in that order of preference).</summary>
         public View FindView(string name)
         {
             var activity = TopActivity ?? throw new InvalidOperationException("no activity on screen");
@@ -113,6 +113,7 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => TagText(v) == name)
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text, name, StringComparison.OrdinalIgnoreCase))
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Hint, name, StringComparison.OrdinalIgnoreCase))
+                ?? views.FirstOrDefault(v => v is SearchView s && string.Equals(s.QueryHint, name, StringComparison.OrdinalIgnoreCase))
                 ?? throw new InvalidOperationException("no view '" + name + "' on screen");
         }
 
