@@ -32,6 +32,23 @@ namespace Savvy.Android
             base.OnCreate(savedInstanceState);
         }
 
+        public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
+        {
+            var view = inflater.Inflate(Resource.Layout.account_menu, container, false);
+
+            _getFreeCredit = view.FindViewById<TableRow>(Resource.Id.GetFreeCredit);
+            _getFreeCredit.Click += OnInviteFriendsClick;
+            view.FindViewById(Resource.Id.ReferralCode).Click += OnReferralCodeClick;
+            view.FindViewById(Resource.Id.CallingRates).Click += OnCallingRatesClick;
+            view.FindViewById(Resource.Id.PhoneNumbers).Click += OnCallerIdClick;
+            view.FindViewById(Resource.Id.ManageAccount).Click += OnGetCreditsClick;
+            view.FindViewById(Resource.Id.FeedbackAndSupport).Click += OnHelpClick;
+            ShowVersionInfo(view.FindViewById<TextView>(Resource.Id.VersionInfo));
+            AddTooltips();
+
+            return view;
+        }
+
         public override void OnResume()
         {
             base.OnResume();

@@ -4027,6 +4027,12 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09009e
 			public const int were_you_invite = 2131296414;
 			
+			// aapt resource value: 0x7f091300
+			public const int purchase_succeeded = 2131301120;
+			
+			// aapt resource value: 0x7f091301
+			public const int referral_code_claimed = 2131301121;
+			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

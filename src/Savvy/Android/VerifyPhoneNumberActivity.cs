@@ -280,6 +280,7 @@ namespace Savvy.Android
 		#endregion
 		void Close ()
 		{
+			Helper.ReOpenSavvyMainAitivtyAndClearTop (this, 2);
 		}
 	}
 }

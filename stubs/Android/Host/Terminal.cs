@@ -113,6 +113,7 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => TagText(v) == name)
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text, name, StringComparison.OrdinalIgnoreCase))
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Hint, name, StringComparison.OrdinalIgnoreCase))
+                ?? views.FirstOrDefault(v => v is SearchView s && string.Equals(s.QueryHint, name, StringComparison.OrdinalIgnoreCase))
                 ?? throw new InvalidOperationException("no view '" + name + "' on screen");
         }
 
