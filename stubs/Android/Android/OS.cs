@@ -133,7 +133,7 @@ namespace Android.OS
                 case Java.Lang.Object o: return o;
                 case string s: return s;
                 case int i: return i;
-                case long l: return l;
+                case long l: return new Java.Lang.Long(l);
                 case bool b: return b;
                 case double d: return d;
                 default: return new Java.Lang.String(value is Array a ? string.Join(",", a.Cast<object>()) : value.ToString());

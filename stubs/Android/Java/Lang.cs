@@ -47,6 +47,30 @@ namespace Java.Lang
         public String(string value) : base(value) { }
     }
 
+    /// <summary>A boxed long, convertible as Xamarin.Android's Java.Lang.Long is (Convert.ToInt32 and the like).</summary>
+    public sealed class Long : Object, IConvertible
+    {
+        public Long(long value) : base(value) { }
+        long V => (long)Value;
+        public TypeCode GetTypeCode() => TypeCode.Int64;
+        public bool ToBoolean(IFormatProvider provider) => V != 0;
+        public byte ToByte(IFormatProvider provider) => Convert.ToByte(V);
+        public char ToChar(IFormatProvider provider) => Convert.ToChar(V);
+        public DateTime ToDateTime(IFormatProvider provider) => throw new InvalidCastException();
+        public decimal ToDecimal(IFormatProvider provider) => V;
+        public double ToDouble(IFormatProvider provider) => V;
+        public short ToInt16(IFormatProvider provider) => Convert.ToInt16(V);
+        public int ToInt32(IFormatProvider provider) => Convert.ToInt32(V);
+        public long ToInt64(IFormatProvider provider) => V;
+        public sbyte ToSByte(IFormatProvider provider) => Convert.ToSByte(V);
+        public float ToSingle(IFormatProvider provider) => V;
+        public string ToString(IFormatProvider provider) => V.ToString(provider);
+        public object ToType(Type conversionType, IFormatProvider provider) => Convert.ChangeType(V, conversionType, provider);
+        public ushort ToUInt16(IFormatProvider provider) => Convert.ToUInt16(V);
+        public uint ToUInt32(IFormatProvider provider) => Convert.ToUInt32(V);
+        public ulong ToUInt64(IFormatProvider provider) => Convert.ToUInt64(V);
+    }
+
     public sealed class Boolean : Object
     {
         public Boolean(bool value) : base(value) { }
