@@ -244,6 +244,7 @@ namespace Savvy.Tests
         public void DialingAPartialNumberPlacesNoCall()
         {
             var calls = _f.Server.Calls.Count;
+            var crashes = _f.Phone.Crashes.Count;
             _f.Server.SetFreeCall(_f.Username, true);
             SetBalance(20000);
             OpenDialPad();
@@ -252,7 +253,7 @@ namespace Savvy.Tests
             _f.WaitUntil(() => _f.Phone.TopActivity is SavvyMainActivity || _f.Phone.Screen().Contains("dialog:"), "the call screen to give up");
             if (_f.Phone.Screen().Contains("dialog:")) _f.Do("dialog OK");
             Assert.Equal(calls, _f.Server.Calls.Count);
-            Assert.Empty(_f.Phone.Crashes);
+            Assert.Equal(crashes, _f.Phone.Crashes.Count);
         }
     }
 }

@@ -65,14 +65,11 @@ namespace Savvy.Android
 		}
 
 		/// <summary>
-		/// As the other tabs do, the menu is made afresh here, after the fragments added before
-		/// this one have prepared theirs.
+		/// The list adds its Edit item to the main screen's menu.
 		/// </summary>
-		public override void OnPrepareOptionsMenu (IMenu menu)
+		public override void OnCreateOptionsMenu (IMenu menu, MenuInflater inflater)
 		{
-			base.OnPrepareOptionsMenu (menu);
-			menu.Clear ();
-			new MenuInflater (Activity).Inflate (Resource.Menu.recent_actionbar_menu, menu);
+			inflater.Inflate (Resource.Menu.recent_actionbar_menu, menu);
 		}
 
 		public override bool OnOptionsItemSelected (IMenuItem item)

@@ -62,7 +62,8 @@ namespace AndroidHost
         protected TextView Line(string text) { var v = new TextView(this) { Text = text }; Screen.AddView(v); return v; }
         protected EditText Field(string tag, string value) { var v = new EditText(this) { Tag = tag, Text = value ?? string.Empty, Hint = tag }; Screen.AddView(v); return v; }
         protected void Action(string text, Action onClick) { var b = new Button(this) { Text = text, Tag = text }; b.Click += (s, e) => onClick(); Screen.AddView(b); }
-        protected void Done(string note, Intent data = null) { Phone.Current.Note(note); SetResult(Result.Ok, data); Finish(); }
+        /// <summary>Notes what the app did; only an app that saves something answers Ok (messaging and e-mail give no result).</summary>
+        protected void Done(string note, Intent data = null) { Phone.Current.Note(note); if (data != null) SetResult(Result.Ok, data); Finish(); }
     }
 
     public class ContactsEditorActivity : BuiltInActivity
