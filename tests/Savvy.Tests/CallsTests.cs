@@ -240,6 +240,46 @@ namespace Savvy.Tests
             _f.Do("tap DismissButton");
         }
 
+        int CanMakeCall(string number, int? rate, bool isA2A = false) =>
+            _f.Phone.Run(() => StateHub.Instance.CallService.CanMakeCall(number, rate, isA2A, null)).Result;
+
+        [Fact]
+        public void CanMakeCallSaysWhetherToDialWarnOrGiveUp()
+        {
+            Assert.Equal(0, CanMakeCall(Number, 200));
+            Assert.Equal(2, CanMakeCall("99912345678", null));
+            SetBalance(400);
+            Assert.Equal(4, CanMakeCall(Number, null));
+            SetBalance(199);
+            Assert.Equal(5, CanMakeCall(Number, 200));
+            Assert.Equal(0, CanMakeCall(Number, null, isA2A: true));
+            _f.Server.SetFreeCall(_f.Username, true);
+            Assert.Equal(0, CanMakeCall("99912345678", null));
+            var settings = _f.Server.Settings;
+            _f.Server.Stop();
+            _f.WaitUntil(() => !EventHub.Instance.XmppConnected(), "the connection to drop");
+            Assert.Equal(1, CanMakeCall(Number, 200));
+            _f.Restart(settings);
+            _f.WaitUntil(() => EventHub.Instance.XmppConnected(), "the connection to come back");
+        }
+
+        [Fact]
+        public void HangingUpBeforeTheAnswerCancelsTheCall()
+        {
+            _f.Server.SetFarEnd("+12015550155", "noanswer");
+            OpenDialPad();
+            Type("2015550155");
+            _f.WaitForScreen("$0.02/min");
+            _f.Do("tap DialButton");
+            _f.WaitForScreen("CallStatusLabel \"Ringing\"");
+            _f.Do("tap HangupButton");
+            _f.WaitForScreen("== EndCallActivity");
+            var record = _f.Phone.Run(() => StateHub.Instance.Database.QueryAsync<C3CallRecord>("select * from C3CallRecord where PhoneNumber = ? order by Id desc limit 1", "12015550155").Result.Single());
+            Assert.Equal(C3CallRecord.CallOutcome.OUT_CANCELLED, record.Outcome);
+            Assert.Equal(0, LastServerCall().Charged);
+            _f.Do("tap DismissButton");
+        }
+
         [Fact]
         public void DialingAPartialNumberPlacesNoCall()
         {
