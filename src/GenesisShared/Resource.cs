@@ -6,7 +6,8 @@ namespace GenesisShared
     /// </summary>
     public static class Resource
     {
-        public const int Id_balance = global::Savvy.Android.Resource.String.balance;
+        /// <summary>Shown in place of the balance while the first call is free.</summary>
+        public const int Id_balance = global::Savvy.Android.Resource.String.YourFirstCallIsFree;
         public const int Id_credit = global::Savvy.Android.Resource.String.credit;
         public const int Id_help = global::Savvy.Android.Resource.String.help;
         public const int Id_InviteFriendsToSavvyBeforeMarch15 = global::Savvy.Android.Resource.String.InviteFriendsToSavvyBeforeMarch15;

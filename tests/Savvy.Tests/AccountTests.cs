@@ -90,7 +90,7 @@ namespace Savvy.Tests
             }
             _f.Do("tab 0");
             _f.Do("tab 2");
-            Assert.Contains("#balance_text \"Balance\"", _f.WaitForScreen("#name_field \"Account Tester\""));
+            Assert.Contains("#balance_text \"Your first call is free\"", _f.WaitForScreen("#name_field \"Account Tester\""));
         }
 
         [Fact]

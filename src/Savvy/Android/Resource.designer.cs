@@ -3670,9 +3670,6 @@ namespace Savvy.Android {
 			// aapt resource value: 0x7f09003e
 			public const int add_to_contacts = 2131296318;
 			
-			// aapt resource value: 0x7f09014d
-			public const int balance = 2131296589;
-			
 			// aapt resource value: 0x7f09014e
 			public const int balance_template = 2131296590;
 			
