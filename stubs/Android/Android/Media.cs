@@ -16,7 +16,6 @@ namespace Android.Media
     {
         public Mode Mode { get; set; } = Mode.Normal;
         public bool SpeakerphoneOn { get; set; }
-        public bool MicrophoneMute { get; set; }
         public IOnAudioFocusChangeListener FocusHolder { get; private set; }
 
         public AudioFocusRequest RequestAudioFocus(IOnAudioFocusChangeListener listener, Stream streamType, AudioFocus durationHint)

@@ -1,12 +1,8 @@
-// Stand-ins for namespaces the app imports: the telephony manager answers from the host's locale;
-// the others are imported but not called (one plain type each so the imports resolve).
+// Stand-ins for namespaces the app imports but does not call: one plain type each so the imports
+// resolve.
 namespace Android.Telephony
 {
-    public class TelephonyManager : Java.Lang.Object
-    {
-        public string NetworkCountryIso => Java.Util.Locale.Default.Country.ToLowerInvariant();
-        public string SimCountryIso => NetworkCountryIso;
-    }
+    public class TelephonyManager : Java.Lang.Object { }
 }
 
 namespace Android.Text.Style { public class ForegroundColorSpan : Java.Lang.Object { public ForegroundColorSpan(Android.Graphics.Color color) { } } }

@@ -47,16 +47,6 @@ namespace Android.Net
         public IList<string> PathSegments { get; }
         public string LastPathSegment => PathSegments.Count == 0 ? null : PathSegments[PathSegments.Count - 1];
 
-        public string GetQueryParameter(string key)
-        {
-            foreach (var pair in (Query ?? string.Empty).Split('&'))
-            {
-                var kv = pair.Split(new[] { '=' }, 2);
-                if (Decode(kv[0]) == key) return kv.Length > 1 ? Decode(kv[1]) : string.Empty;
-            }
-            return null;
-        }
-
         public static Uri WithAppendedPath(Uri baseUri, string pathSegment) => Parse(baseUri._text.TrimEnd('/') + "/" + pathSegment);
 
         /// <summary>Percent-encodes all but letters, digits and _-!.~'()*, as Android's Uri.encode does.</summary>
@@ -83,16 +73,12 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected { get; set; } = true;
-        public bool IsAvailable => IsConnected;
-        public string TypeName => "WIFI";
     }
 
     /// <summary>The host switches the network on and off; apps read it here.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
-        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
         readonly NetworkInfo _network = new NetworkInfo();
         public NetworkInfo ActiveNetworkInfo => _network.IsConnected ? _network : null;
-        public bool NetworkConnected { get => _network.IsConnected; set => _network.IsConnected = value; }
     }
 }

@@ -142,12 +142,9 @@ namespace Android.OS
 
         public void PutString(string key, string value) => _map[key] = value;
         public void PutInt(string key, int value) => _map[key] = value;
-        public void PutLong(string key, long value) => _map[key] = value;
-        public void PutBoolean(string key, bool value) => _map[key] = value;
         public string GetString(string key) => GetValue(key)?.ToString();
         public int GetInt(string key, int defaultValue = 0) => GetValue(key) is int i ? i : defaultValue;
         public long GetLong(string key, long defaultValue = 0) => GetValue(key) is long l ? l : GetValue(key) is int i ? i : defaultValue;
-        public bool GetBoolean(string key, bool defaultValue = false) => GetValue(key) is bool b ? b : defaultValue;
         public override string ToString() => "Bundle[" + string.Join(", ", _map.Select(kv => kv.Key + "=" + kv.Value)) + "]";
     }
 
@@ -160,10 +157,7 @@ namespace Android.OS
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Kitkat;
-            public static string Release => "4.4";
         }
-        public static string Manufacturer => "Stand-in";
-        public static string Model => "Terminal Phone";
     }
 
     public interface IBinder : Android.Runtime.IJavaObject { }
@@ -184,7 +178,6 @@ namespace Android.OS
             int _count;
             public WakeLock(string tag) { Tag = tag; }
             public string Tag { get; }
-            public bool IsHeld => _count > 0;
             public void Acquire() => Interlocked.Increment(ref _count);
             public void Release()
             {
@@ -196,8 +189,6 @@ namespace Android.OS
 
     public class Vibrator : Java.Lang.Object
     {
-        public int Vibrations { get; private set; }
-        public bool HasVibrator => true;
-        public void Vibrate(long milliseconds) => Vibrations++;
+        public void Vibrate(long milliseconds) => AndroidHost.Phone.Current.Note("[vibrate] " + milliseconds + " ms");
     }
 }

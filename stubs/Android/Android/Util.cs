@@ -22,7 +22,6 @@ namespace Android.Util
                 case ComplexUnitType.Sp: return value * metrics.ScaledDensity;
                 case ComplexUnitType.Pt: return value * metrics.DensityDpi / 72f;
                 case ComplexUnitType.In: return value * metrics.DensityDpi;
-                case ComplexUnitType.Mm: return value * metrics.DensityDpi / 25.4f;
                 default: return value;
             }
         }

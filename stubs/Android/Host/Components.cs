@@ -32,7 +32,6 @@ namespace AndroidHost
         /// <summary>The activity on top of the back stack (null on the home screen).</summary>
         public Activity TopActivity => _stack.LastOrDefault()?.Activity;
         public IReadOnlyList<Activity> Activities => _stack.Select(r => r.Activity).ToList();
-        public IEnumerable<Service> RunningServices => _services.Values;
 
         ActivityRecord RecordOf(Activity activity) => _stack.FirstOrDefault(r => r.Activity == activity);
 

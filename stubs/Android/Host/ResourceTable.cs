@@ -100,7 +100,6 @@ namespace AndroidHost
         }
 
         public string DrawablePath(int id) => FindFile("drawable", id);
-        public string RawPath(int id) => FindFile("raw", id);
         public string LayoutPath(int id) => FindFile("layout", id, ".xml") ?? throw new InvalidOperationException("No layout file for resource #0x" + id.ToString("x"));
         public string MenuPath(int id) => FindFile("menu", id, ".xml") ?? throw new InvalidOperationException("No menu file for resource #0x" + id.ToString("x"));
     }

@@ -6,8 +6,6 @@ namespace AndroidHost
 {
     public sealed partial class Phone
     {
-        public Android.Net.ConnectivityManager Connectivity => (Android.Net.ConnectivityManager)GetSystemService(Context.ConnectivityService, null);
-
         object CreateService(string name, Context context)
         {
             switch (name)
@@ -17,7 +15,6 @@ namespace AndroidHost
                 case Context.ConnectivityService: return new Android.Net.ConnectivityManager();
                 case Context.AudioService: return new Android.Media.AudioManager();
                 case Context.NotificationService: return new Android.App.NotificationManager();
-                case Context.TelephonyService: return new Android.Telephony.TelephonyManager();
                 case Context.LayoutInflaterService: return Android.Views.LayoutInflater.From(context);
                 default: return null;
             }

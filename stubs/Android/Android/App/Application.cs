@@ -12,7 +12,6 @@ namespace Android.App
         /// <summary>The application context, set by the host when it boots the app.</summary>
         public static Android.Content.Context Context { get; internal set; }
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -21,7 +20,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool Debuggable { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -30,7 +28,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
         public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
@@ -52,16 +49,12 @@ namespace Android.App
         public string[] Actions { get; }
         public string[] Categories { get; set; }
         public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataMimeType { get; set; }
-        public int Priority { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class PermissionAttribute : Attribute
     {
         public string Name { get; set; }
-        public string ProtectionLevel { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]

@@ -87,7 +87,6 @@ namespace Android.App
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(Text(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.Buttons.Add((text, -2, handler)); return this; }
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Text(textId), handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.Buttons.Add((text, -3, handler)); return this; }
             public AlertDialog Create() => _dialog;
             public AlertDialog Show() { _dialog.Show(); return _dialog; }
         }
@@ -109,7 +108,6 @@ namespace Android.App
         internal int Icon { get; private set; }
         internal IReadOnlyList<Tab> Tabs => _tabs;
         public Tab SelectedTab { get; private set; }
-        public int TabCount => _tabs.Count;
 
         public ActionBarNavigationMode NavigationMode
         {
@@ -120,16 +118,13 @@ namespace Android.App
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
         public void SetHomeButtonEnabled(bool enabled) { }
         public void SetDisplayShowHomeEnabled(bool showHome) { }
-        public void SetDisplayShowTitleEnabled(bool showTitle) { }
         public void SetIcon(int resId) => Icon = resId;
         public void SetLogo(int resId) { }
         public void SetHasEmbeddedTabs(bool hasEmbeddedTabs) => HasEmbeddedTabs = hasEmbeddedTabs;
         public void Show() { }
-        public void Hide() { }
 
         public Tab NewTab() => new Tab(this);
         public void AddTab(Tab tab) { tab.Position = _tabs.Count; _tabs.Add(tab); }
-        public Tab GetTabAt(int index) => _tabs[index];
 
         /// <summary>In tabs mode, unselects the old tab and selects the new one in one fragment transaction.</summary>
         public void SetSelectedNavigationItem(int position) => SelectTab(_tabs[position]);
@@ -181,7 +176,6 @@ namespace Android.App
         internal bool IsBroadcast { get; }
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent, true);
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, int flags) => new PendingIntent(intent, true);
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent, false);
         public void Send()
         {
             if (IsBroadcast) Phone.Current.SendBroadcast(Intent);

@@ -27,7 +27,6 @@ namespace Android.App
         public int Id { get; internal set; }
         public bool HasOptionsMenu { get; private set; }
         public bool IsAdded => Activity != null && State > ActivityState.Initialized && !Removing;
-        public bool IsResumed => State == ActivityState.Resumed;
         public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         internal ActivityState State { get; set; }
         internal bool Removing { get; set; }
@@ -150,7 +149,6 @@ namespace Android.App
         public FragmentTransaction Remove(Fragment fragment) { Operations.Add(() => _manager.RemoveFragment(fragment)); return this; }
         public FragmentTransaction Detach(Fragment fragment) { Operations.Add(() => _manager.DetachFragment(fragment)); return this; }
         public FragmentTransaction Attach(Fragment fragment) { Operations.Add(() => _manager.AttachFragment(fragment)); return this; }
-        public FragmentTransaction AddToBackStack(string name) => this;
         public bool IsEmpty => Operations.Count == 0;
 
         /// <summary>Runs on the UI thread after the current message, or when the activity starts.</summary>
@@ -159,7 +157,6 @@ namespace Android.App
             _manager.Enqueue(Operations.ToList());
             return 0;
         }
-        public int CommitAllowingStateLoss() => Commit();
     }
 
     /// <summary>The activity's fragments; each follows the activity's state.</summary>
@@ -178,8 +175,6 @@ namespace Android.App
             _pending.Add(operations);
             Phone.Current.Post(() => ExecutePendingTransactions());
         }
-        public Fragment FindFragmentById(int id) => Active.LastOrDefault(f => f.Id == id);
-        public Fragment FindFragmentByTag(string tag) => Active.LastOrDefault(f => f.Tag == tag);
         public bool ExecutePendingTransactions()
         {
             bool any = _pending.Count > 0;

@@ -27,8 +27,6 @@ namespace Android.App
         public virtual bool OnUnbind(Intent intent) => false;
         public virtual void OnDestroy() { }
         public void StopSelf() => Phone.Current.StopSelf(this);
-        public void StartForeground(int id, Notification notification) => ((NotificationManager)GetSystemService(NotificationService)).Notify(id, notification);
-        public void StopForeground(bool removeNotification) { }
     }
 
     public abstract class IntentService : Service
@@ -91,6 +89,5 @@ namespace Android.App
         internal readonly SortedDictionary<int, Notification> Posted = new SortedDictionary<int, Notification>();
         public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
-        public void CancelAll() { lock (Posted) Posted.Clear(); }
     }
 }

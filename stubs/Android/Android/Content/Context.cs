@@ -49,7 +49,7 @@ namespace Android.Content
     public enum ActivityFlags
     {
         NoHistory = 0x40000000, SingleTop = 0x20000000, NewTask = 0x10000000, ClearTop = 0x04000000,
-        ForwardResult = 0x02000000, ReorderToFront = 0x00020000, NoAnimation = 0x00010000, ClearTask = 0x00008000
+        ClearTask = 0x00008000
     }
 
     public class ComponentName : Java.Lang.Object
@@ -72,18 +72,13 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionEdit = "android.intent.action.EDIT";
         public const string ActionInsert = "android.intent.action.INSERT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionCall = "android.intent.action.CALL";
-        public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionSendto = "android.intent.action.SENDTO";
-        public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraCc = "android.intent.extra.CC";
         public const string ExtraBcc = "android.intent.extra.BCC";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
@@ -134,11 +129,6 @@ namespace Android.Content
         public Intent PutExtra(string name, double value) => Put(name, value);
         public Intent PutExtra(string name, Android.OS.IParcelable value) => Put(name, value);
         public Intent PutExtra(string name, Android.OS.Bundle value) => Put(name, value);
-        public Intent PutExtras(Android.OS.Bundle extras)
-        {
-            foreach (var key in extras.KeySet()) Put(key, extras.GetValue(key));
-            return this;
-        }
 
         public bool HasExtra(string name) => Extras != null && Extras.ContainsKey(name);
         object Extra(string name) => Extras?.GetValue(name);

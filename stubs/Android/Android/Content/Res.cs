@@ -35,7 +35,6 @@ namespace Android.Content.Res
         }
 
         public string GetString(int id, params object[] args) => string.Format(GetString(id), args);
-        public string GetText(int id) => GetString(id);
 
         public Android.Graphics.Color GetColor(int id)
         {
@@ -52,7 +51,6 @@ namespace Android.Content.Res
                 return new Android.Graphics.Drawables.BitmapDrawable(Android.Graphics.BitmapFactory.DecodeStream(stream)) { ResourceName = _table.NameOf(id) };
         }
 
-        public Stream OpenRawResource(int id) => File.OpenRead(_table.RawPath(id) ?? throw new NotFoundException("Raw resource ID #0x" + id.ToString("x")));
 
         public class NotFoundException : Java.Lang.Exception
         {
@@ -65,7 +63,6 @@ namespace Android.Content.Res
         readonly string _root;
         internal AssetManager(string root) { _root = root; }
         public Stream Open(string fileName) => File.OpenRead(Path.Combine(_root, fileName));
-        public string[] List(string path) => Directory.Exists(Path.Combine(_root, path)) ? Directory.GetFileSystemEntries(Path.Combine(_root, path)).Select(Path.GetFileName).ToArray() : new string[0];
     }
 }
 

@@ -14,9 +14,6 @@ namespace Android.Graphics
         public byte B => (byte)ToArgb;
 
         public static Color White => new Color(255, 255, 255);
-        public static Color Black => new Color(0, 0, 0);
-        public static Color Transparent => new Color(0, 0, 0, 0);
-        public static Color Gray => new Color(136, 136, 136);
 
         public static Color ParseColor(string text)
         {

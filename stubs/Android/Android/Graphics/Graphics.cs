@@ -13,7 +13,6 @@ namespace Android.Graphics
         public Bitmap(int width, int height) { Width = width; Height = height; _pixels = new int[width * height]; }
         public int Width { get; }
         public int Height { get; }
-        public bool IsRecycled { get; private set; }
 
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
@@ -32,8 +31,6 @@ namespace Android.Graphics
             return result;
         }
 
-        public int GetPixel(int x, int y) => _pixels[y * Width + x];
-        public void SetPixel(int x, int y, int color) => _pixels[y * Width + x] = color;
         public void GetPixels(int[] pixels, int offset, int stride, int x, int y, int width, int height)
         {
             for (int row = 0; row < height; row++)
@@ -44,7 +41,6 @@ namespace Android.Graphics
             for (int row = 0; row < height; row++)
                 Array.Copy(pixels, offset + row * stride, _pixels, (y + row) * Width + x, width);
         }
-        public void Recycle() => IsRecycled = true;
     }
 
     public static class BitmapFactory
@@ -79,8 +75,6 @@ namespace Android.Graphics
         public void DrawRect(RectF rect, Paint paint) { }
         public void DrawText(string text, float x, float y, Paint paint) { }
         public void DrawPath(Path path, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
-        public void DrawColor(Color color) { }
     }
 
     [Flags]

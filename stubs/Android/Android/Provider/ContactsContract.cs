@@ -25,7 +25,6 @@ namespace Android.Provider
                 public const string Id = "_id";
                 public const string DisplayName = "display_name";
                 public const string Starred = "starred";
-                public const string HasPhoneNumber = "has_phone_number";
                 public const string PhotoUri = "photo_uri";
             }
 
@@ -138,7 +137,6 @@ namespace Android.Provider
                 public const string ContentItemType = "vnd.android.cursor.item/postal-address_v2";
                 public const string FormattedAddress = "data1";
                 public const string Street = "data4";
-                public const string Pobox = "data5";
                 public const string Neighborhood = "data6";
                 public const string City = "data7";
                 public const string Region = "data8";

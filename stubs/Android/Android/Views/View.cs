@@ -106,8 +106,6 @@ namespace Android.Views
         public virtual void SetBackgroundColor(Color color) => Background = new ColorDrawableRef(color.ToString());
         public void SetLayerType(LayerType layerType, Paint paint) { }
         public void Invalidate() { }
-        public void RequestLayout() { }
-        public bool RequestFocus() => true;
         public void RefreshDrawableState() => OnCreateDrawableState(0);
         protected virtual int[] OnCreateDrawableState(int extraSpace) => new int[extraSpace];
         protected static int[] MergeDrawableStates(int[] baseState, int[] additionalState)
@@ -161,7 +159,6 @@ namespace Android.Views
     {
         public MotionEvent(MotionEventActions action) { Action = action; }
         public MotionEventActions Action { get; }
-        public MotionEventActions ActionMasked => Action;
     }
 
     public class KeyEvent : Java.Lang.Object
@@ -192,7 +189,6 @@ namespace Android.Views
         }
 
         public virtual void RemoveView(View child) { if (_children.Remove(child)) child.Parent = null; }
-        public void RemoveViewAt(int index) => RemoveView(_children[index]);
         public virtual void RemoveAllViews() { foreach (var c in _children) c.Parent = null; _children.Clear(); }
 
         internal IReadOnlyList<View> Children => _children;
@@ -211,20 +207,10 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width { get; set; }
             public int Height { get; set; }
-        }
-
-        public class MarginLayoutParams : LayoutParams
-        {
-            public MarginLayoutParams(int width, int height) : base(width, height) { }
-            public int TopMargin { get; set; }
-            public int BottomMargin { get; set; }
-            public int LeftMargin { get; set; }
-            public int RightMargin { get; set; }
         }
     }
 
@@ -232,9 +218,6 @@ namespace Android.Views
     {
         readonly List<IOnGlobalLayoutListener> _listeners = new List<IOnGlobalLayoutListener>();
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => _listeners.Add(listener);
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => _listeners.Remove(listener);
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) => _listeners.Remove(listener);
-        public bool IsAlive => true;
         /// <summary>The host calls this after each layout pass it plays.</summary>
         public void DispatchOnGlobalLayout() { foreach (var l in _listeners.ToList()) l.OnGlobalLayout(); }
 

@@ -38,9 +38,7 @@ namespace Android.Widget
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual bool IsEmpty => Count == 0;
-        public virtual bool HasStableIds => false;
         public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke();
-        public virtual void NotifyDataSetInvalidated() => DataSetChanged?.Invoke();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -118,7 +116,6 @@ namespace Android.Widget
         public bool FastScrollEnabled { get; set; }
         public int DividerHeight { get; set; } = 1;
         public int FirstVisiblePosition => 0;
-        public ChoiceMode ChoiceMode { get; set; }
 
         public IListAdapter Adapter
         {
@@ -172,8 +169,6 @@ namespace Android.Widget
             PerformItemClick(GetChildAt(position), position, _adapter.GetItemId(position));
         }
     }
-
-    public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
 
     public class SearchView : LinearLayout
     {

@@ -38,7 +38,6 @@ namespace Android.Widget
         public void SetText(string text, BufferType type) => Text = text;
         public void SetText(int resId) => Text = Context.Resources.GetString(resId);
         public void SetTextColor(Color color) => TextColor = color;
-        public void SetSingleLine(bool singleLine) { }
     }
 
     public class EditText : TextView
@@ -121,8 +120,6 @@ namespace Android.Widget
             ScaleType(string name) { _name = name; }
             public static readonly ScaleType Center = new ScaleType("CENTER");
             public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
-            public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
             public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
             public override string ToString() => _name;
         }
@@ -144,10 +141,6 @@ namespace Android.Widget
     {
         public LinearLayout(Context context) : base(context) { }
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public new class LayoutParams : ViewGroup.MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height) { }
-        }
     }
 
     public class RelativeLayout : ViewGroup
