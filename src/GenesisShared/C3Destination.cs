@@ -7,7 +7,6 @@ namespace GenesisShared
 	public class C3Destination : BaseModel
 	{
 		public string Name { get; set; }
-		public string Prefix { get; set; }
 		public int Amount { get; set; }
 	}
 }

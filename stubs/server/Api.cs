@@ -228,8 +228,7 @@ namespace SavvyServer
             foreach (var c in _countries.OrderBy(c => c.Name, StringComparer.Ordinal))
             {
                 int Min(string type) => c.Destinations.Where(d => d.Type == type).Select(d => d.Amount).DefaultIfEmpty(0).Min();
-                var dests = new JArray(c.Destinations.SelectMany(d => d.Prefixes.Select(p =>
-                    new JObject { ["Name"] = d.Name, ["Prefix"] = p, ["Amount"] = d.Amount })));
+                var dests = new JArray(c.Destinations.Select(d => new JObject { ["Name"] = d.Name, ["Amount"] = d.Amount }));
                 rates.Add(new JObject
                 {
                     ["Name"] = c.Name, ["CountryCode"] = c.CountryCode, ["Prefix"] = c.Prefix,

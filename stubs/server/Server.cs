@@ -108,7 +108,7 @@ namespace SavvyServer
                 var d = Digits(number);
                 var u = NewUser(name);
                 if (d.Length > 0) { Unverify(d); u.Numbers.Add(new VerifiedNumber { CountryCode = CountryOf(d), PhoneNumber = d }); }
-                Print($"Added user {u.Username} ({u.Name}) with +{d}");
+                Print($"Added user {u.Username} ({u.Name}) with +{d}, invite code {u.InviteCode}");
                 Save();
                 return u;
             }
@@ -148,7 +148,7 @@ namespace SavvyServer
                 case "users":
                     foreach (var u in _data.Users)
                         Print($"{u.Username,-7} {(u.Name == "" ? "-" : u.Name),-16} balance {u.Balance,7} free {(u.FreeCall ? "yes" : "no "),-3} " +
-                              $"numbers [{string.Join(", ", u.Numbers.Select(n => "+" + n.PhoneNumber))}] {(u.Online ? "online" : "offline")}");
+                              $"numbers [{string.Join(", ", u.Numbers.Select(n => "+" + n.PhoneNumber))}] invite code {u.InviteCode} {(u.Online ? "online" : "offline")}");
                     if (_data.Users.Count == 0) Print("no users");
                     break;
                 case "calls":

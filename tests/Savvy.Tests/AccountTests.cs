@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Vending.Billing;
 using GenesisShared;
 using Xunit;
@@ -261,7 +262,8 @@ namespace Savvy.Tests
         public void AFriendsCodeCreditsTheAccountOnceAndABadCodeIsRefused()
         {
             var balance = Me.Balance;
-            var friend = _f.Server.AddUser("Referring Friend", "+15550106677");
+            var code = Regex.Match(_f.Server.Command("adduser Referring Friend +15550106677"), "invite code (\\w+)").Groups[1].Value;
+            Assert.Contains("invite code " + code, _f.Server.Command("users"));
             OpenAccountTab();
             try
             {
@@ -272,7 +274,7 @@ namespace Savvy.Tests
                 _f.Do("dialog OK");
                 Assert.Equal(balance, Me.Balance);
 
-                _f.Do("type GiveCredit " + friend.InviteCode.ToLowerInvariant());
+                _f.Do("type GiveCredit " + code.ToLowerInvariant());
                 _f.Do("tap GetCredit");
                 _f.WaitForScreen("dialog: Success");
                 Assert.Equal(balance + _f.Server.Settings.InviteCredit, Me.Balance);
@@ -281,7 +283,7 @@ namespace Savvy.Tests
                 _f.WaitUntil(() => _f.Phone.TopActivity is Savvy.Android.SavvyMainActivity, "the account screen");
 
                 _f.Do("tap ReferralCode");
-                _f.Do("type GiveCredit " + friend.InviteCode);
+                _f.Do("type GiveCredit " + code);
                 _f.Do("tap GetCredit");
                 _f.WaitForScreen("This code cannot be claimed");
                 Assert.Equal(balance + _f.Server.Settings.InviteCredit, Me.Balance);
@@ -307,6 +309,7 @@ namespace Savvy.Tests
                 for (int i = 0; i < rate.SectionTitles.Count; i++)
                     Assert.StartsWith(rate.SectionTitles[i], rate.AllCountries[rate.SectionPositions[i]].LocalizedName);
                 Assert.Equal(rate.SectionTitles.Count, rate.AllCountries.Select(c => c.LocalizedName[0]).Distinct().Count());
+                Assert.Equal(new[] { "Germany - Landline", "Germany - Mobile" }, rate.AllCountries.Single(c => c.Name == "Germany").Destinations.Select(d => d.Name));
 
                 _f.Do("menu action_search");
                 _f.Do("type Search united");

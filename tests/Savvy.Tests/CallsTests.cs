@@ -87,6 +87,20 @@ namespace Savvy.Tests
             _f.Do("longtap numbers_delete");
             _f.Do("tap DialButton");
             Assert.Contains("NumberLabel \"(201) 555-0123\"", _f.WaitForScreen("DialCodeLabel \"1\""));
+
+            // Add to Existing Contact: a single pick over all contacts, the editor on it with the number, then its name.
+            _f.Do("contact add \"Ann Lee\" +12015550111");
+            _f.Do("longtap numbers_delete");
+            Type("2015550129");
+            var filter = Helper.SavvyFilter.ItemSelection;
+            _f.Do("tap ContactNameButton");
+            _f.Do("dialog item 1");
+            Assert.DoesNotContain("#select_all_button", _f.WaitForScreen("Ann Lee"));
+            _f.Do("tap Ann Lee");
+            Assert.Contains("tag=phone \"+12015550129\"", _f.WaitForScreen("ContactsEditorActivity"));
+            _f.Do("tap Save");
+            _f.WaitForScreen("ContactNameButton \"Ann Lee\"");
+            Assert.Equal(filter, Helper.SavvyFilter.ItemSelection);
         }
 
         [Fact]
@@ -108,6 +122,7 @@ namespace Savvy.Tests
             var screen = _f.WaitForScreen("== EndCallActivity");
             Assert.Contains("CallStatusLabel \"Ended\"", screen);
             Assert.Contains("DurationLabel \"0:0", screen);
+            _f.WaitUntil(() => !((global::Android.Media.AudioManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.AudioService)).SpeakerphoneOn, "the speaker off for the next call");
             Assert.Equal(200, LastServerCall().Charged);
             Assert.Equal(19800, _f.Server.FindUser(_f.Username).Balance);
             var record = _f.Phone.Run(() => StateHub.Instance.Database.QueryAsync<C3CallRecord>("select * from C3CallRecord order by Id desc limit 1").Result.Single());
@@ -292,6 +307,7 @@ namespace Savvy.Tests
             _f.Do("tap DialButton");
             _f.WaitUntil(() => _f.Phone.TopActivity is SavvyMainActivity || _f.Phone.Screen().Contains("dialog:"), "the call screen to give up");
             if (_f.Phone.Screen().Contains("dialog:")) _f.Do("dialog OK");
+            _f.Phone.WaitIdle(300);
             Assert.Equal(calls, _f.Server.Calls.Count);
             Assert.Equal(crashes, _f.Phone.Crashes.Count);
         }

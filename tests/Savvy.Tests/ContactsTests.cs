@@ -56,7 +56,12 @@ namespace Savvy.Tests
         {
             _f.Do("contact add \"Mira Quill\" +15553020002,+15553020003 mira@example.com,mira@work.example.com \"2 Elm St\"");
             _f.Do("contact add \"Lena Quill\" +442071230004");
-            AddAppUserContact("Opal Quill", "+15553020001");
+            _f.Do("contact add \"Opal Quill\" +15553020001");
+            AllContacts("Opal Quill");
+            // Opal starts to use the app; the address book is matched again while the list shows, and the list marks her.
+            _f.Server.AddUser("Opal Quill", "+15553020001");
+            _f.Phone.Run(() => StateHub.Instance.AddressBook.FindSavvyUsersAsync());
+            _f.WaitUntil(() => Marked(_f.Phone.Screen(), "Opal Quill"), "the mark on the list shown");
             var all = AllContacts("Opal Quill");
             Assert.True(all.IndexOf("Favorites") < all.IndexOf("Lena Quill") && all.IndexOf("Lena Quill") < all.IndexOf("Mira Quill") && all.IndexOf("Mira Quill") < all.IndexOf("Opal Quill"), all);
             Assert.True(Marked(all, "Opal Quill") && !Marked(all, "Mira Quill"), all);

@@ -462,6 +462,7 @@ namespace Savvy.Android
         private void OnCallCleanUp(C3CallState call)
         {
             CallHub.Instance.RemoveCall(call);
+            C3AudioManager.Instance.EnableSpeaker(false);
             C3AudioManager.Instance.PlayCallEndedSound();
             ((NotificationManager)GetSystemService(NotificationService)).Cancel(NotificationId);
             Raise(CallCleanedUp, call);

@@ -108,7 +108,8 @@ namespace Savvy.Android
 
         public static void SelectContact(Activity context)
         {
-            SelectContactsActivity.Start(context);
+            Helper.ToShowFavorite();
+            StartActivityForResult(context, new Intent(context, typeof(SelectContactsActivity)), (int)RequestCode.SelectContact);
         }
 
         public static async Task UpdateRecent(long? contactId)

@@ -146,7 +146,24 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 	{
 		base.OnStart ();
 		this.RefreshAdapter ();
+		global::GenesisShared.EventHub.Instance.ContactsFinishedMatching += this.OnContactsMatched;
+		global::GenesisShared.EventHub.Instance.NativeAddressBookChanged += this.OnContactsMatched;
 		global::GenesisShared.GoogleAnalyticsHelper.LogScreen ("All Contacts");
+	}
+
+	public override void OnStop ()
+	{
+		global::GenesisShared.EventHub.Instance.ContactsFinishedMatching -= this.OnContactsMatched;
+		global::GenesisShared.EventHub.Instance.NativeAddressBookChanged -= this.OnContactsMatched;
+		base.OnStop ();
+	}
+
+	private void OnContactsMatched ()
+	{
+		// With no contacts there is nothing to mark, and a reload would only match them again.
+		if ((global::GenesisShared.StateHub.Instance.AddressBook.AllContacts.Count > 0)) {
+			this.Activity.RunOnUiThread (this.RefreshAdapter);
+		}
 	}
 
 	public override void OnResume ()

@@ -99,6 +99,8 @@ namespace Savvy.Android {
 			// Widths read before layout has settled can be zero, which would size the buttons to
 			// nothing.
 			await Task.Delay(100);	// seems like we need this delay to make sure the button is wide enough, otherwise it'll be empty
+			if (View == null)
+				return;
 
 			// support Japanese text
             var imageButton = View.FindViewById<ImageButton>(Resource.Id.numbers_delete);

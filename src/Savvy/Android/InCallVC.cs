@@ -182,6 +182,8 @@ namespace Savvy.Android
       // real. Example: a 1080 px grid, a 200 px button and 20 dp = 60 px at density 3 give each
       // button layout (1080 - 200 - 120) / 2 = 380 px.
       await Task.Delay(100);
+      if (View == null)
+        return;
       var outputMetrics = Resources.DisplayMetrics;
       var dipsToPixels = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, outputMetrics);
       var bl = View.FindViewById<ImageButton>(2131624116);
