@@ -368,8 +368,9 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			return true;
 		}
 		if ((itemId == global::Savvy.Android.Resource.Id.contact_menu_sync)) {
-			// Matches the contacts against the service again, then shows the new markers.
-			global::GenesisShared.StateHub.Instance.FindSavvyUsersAsync (new global::System.Action (this.RefreshAdapter));
+			// Matches the contacts against the service again; the list shows the new markers when
+			// the matching finishes (OnContactsMatched).
+			global::GenesisShared.StateHub.Instance.FindSavvyUsersAsync (null);
 			return true;
 		}
 		return base.OnOptionsItemSelected (item);
