@@ -141,9 +141,10 @@ namespace GenesisShared
                     _timer = new System.Timers.Timer(1000);
                     _timer.Elapsed += OnTimerElapsed;
                     _timer.Start ();
-                    // Backdating by one second makes the first tick report about 1 s instead of 0
-                    // s, and it keeps the minute keep-alive off the first tick.
-                    _timerStartedOn = DateTime.Now.AddSeconds(-1);
+                    // Backdating by half a second makes the first tick report about 1.5 s (shown
+                    // 0:01) and puts every tick between whole seconds, so timer jitter neither
+                    // repeats nor skips a second; it keeps the minute keep-alive off the first tick.
+                    _timerStartedOn = DateTime.Now.AddSeconds(-0.5);
 
                     _logger.Debug ("Sending keepalive for call to {0} right after it's answered.", this.UUID);
                     // One keep-alive is sent as soon as the call is answered, before the first
@@ -184,8 +185,7 @@ namespace GenesisShared
                     _timerStartedOn, currentTime, this.Duration, this.Duration.TotalSeconds, this.Duration.ToCompactString ());
 
                 // Seconds rolls over to 0 once a minute (60 s, 120 s, and so on), so an outbound
-                // call sends a keep-alive about every minute. A tick that skips the exact second
-                // misses that minute's ping.
+                // call sends a keep-alive every minute, on the one tick whose Seconds is 0.
                 if (this.Duration.Seconds == 0 && this.Outbound == true)
                 {
                     _logger.Debug ("Sending keepalive for call to {0} every minute at {1}.", this.UUID, this.Duration);

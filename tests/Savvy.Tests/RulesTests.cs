@@ -55,8 +55,9 @@ namespace Savvy.Tests
             Assert.Equal("Answered", answered.State);
             Assert.True(answered.IsAnswered);
             _f.WaitUntil(() => { lock (ticks) return ticks.Count > 0; }, "the first tick", 3000);
-            // The start is backdated by a second: the first tick reports its own delay plus one second.
-            Assert.InRange(ticks[0].TotalSeconds, 1.9, 5);
+            // The start is backdated by half a second: the first tick reports its own delay plus half
+            // a second.
+            Assert.InRange(ticks[0].TotalSeconds, 1.4, 5);
 
             answered.NativeState = 12;
             Assert.Equal("Ended", answered.State);
