@@ -44,6 +44,9 @@ namespace Savvy.Tests
         /// <summary>Whether the name shows in the favourites, above the list of all contacts.</summary>
         static bool InFavorites(string screen, string name) => screen.Contains(name) && screen.IndexOf(name) < screen.IndexOf("#txtSection \"All Contacts\"");
 
+        // The list shows at once and is rebuilt when the address book has reloaded the change.
+        void WaitUntilShown(Func<string, bool> condition, string what) => _f.WaitUntil(() => condition(_f.Phone.Screen()), what);
+
         void HangUpAndGoHome()
         {
             _f.WaitForScreen("#hangup_button");
@@ -126,20 +129,22 @@ namespace Savvy.Tests
             _f.Do("contact add \"Ugo Quince\" +15553020032");
             OpenDetail("Uma Quince");
             _f.Do("menu favorite");
-            Assert.True(InFavorites(AllContacts("Uma Quince"), "Uma Quince"));
+            AllContacts("Uma Quince");
+            WaitUntilShown(screen => InFavorites(screen, "Uma Quince"), "Uma among the favourites");
 
             _f.Do("tap Add favorites");
             _f.WaitForScreen("SelectContactsActivity");
             _f.Do("check Ugo Quince");
             _f.Do("check Uma Quince");
             _f.Do("menu contact_menu_finish");
-            var list = _f.WaitForScreen("SavvyMainActivity");
-            Assert.True(InFavorites(list, "Ugo Quince") && !InFavorites(list, "Uma Quince"), list);
+            _f.WaitForScreen("SavvyMainActivity");
+            WaitUntilShown(list => InFavorites(list, "Ugo Quince") && !InFavorites(list, "Uma Quince"), "Ugo alone among the favourites");
 
             _f.Do("tap Ugo Quince");
             _f.WaitUntil(() => _f.Phone.TopActivity is ContactDetailActivity, "the detail of Ugo");
             _f.Do("menu favorite");
-            Assert.False(InFavorites(AllContacts("Ugo Quince"), "Ugo Quince"));
+            AllContacts("Ugo Quince");
+            WaitUntilShown(screen => !InFavorites(screen, "Ugo Quince"), "Ugo out of the favourites");
         }
 
         [Fact]
