@@ -264,13 +264,15 @@ namespace Savvy.Android
             call.UUID = Guid.NewGuid().ToString();
             CallHub.Instance.LastDialedNumber = dialNumber;
             _freeCallBefore = StateHub.Instance.FreeCallAvailable;
-            _logger.Info("MakeCall: {0} ({1})", call.RemoteJid, call.UUID);
-            NativeVoiceClient.VoiceClientCallWithTrackerId(call.RemoteJid, call.UUID);
-            ShowNotification(call);
-
+            // The record is written before dialing, so a call hung up while ringing has a record
+            // to mark as cancelled.
             var a2aName = isA2A && contact == null ? await FindA2ANameAsync(dialNumber) : null;
             call.Record = await C3CallRecord.NewOutgoingCallAsync(dialNumber, contact, a2aName);
             call.RecordId = call.Record.Id;
+
+            _logger.Info("MakeCall: {0} ({1})", call.RemoteJid, call.UUID);
+            NativeVoiceClient.VoiceClientCallWithTrackerId(call.RemoteJid, call.UUID);
+            ShowNotification(call);
         }
 
         /// <summary>
