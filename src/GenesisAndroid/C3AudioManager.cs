@@ -102,11 +102,10 @@ namespace GenesisAndroid
 
 		public void PlayDTMFSound(Char keyCode)
 		{
-			// Builds names such as "dtmf-5", "dtmf-star" or "dtmf-pound"; the identifier is looked
-			// up in the system resources, not this app's.
-			var rawResource = $"dtmf-{(keyCode == '*' ? "star" : (keyCode == '#' ? "pound" : keyCode.ToString()))}";
+			// Builds names such as "dtmf_5", "dtmf_star" or "dtmf_pound", the app's own raw sounds.
+			var rawResource = $"dtmf_{(keyCode == '*' ? "star" : (keyCode == '#' ? "pound" : keyCode.ToString()))}";
 			logger.Debug ("PlayDTMFSound: keyCode={0}, sound={1}", keyCode, rawResource);
-			Play(Android.Content.Res.Resources.System.GetIdentifier(rawResource, "raw", string.Empty));
+			Play(_context.Resources.GetIdentifier(rawResource, "raw", _context.PackageName));
 		}
 
 		public void PlayLoop(int resource, Stream stream = Stream.VoiceCall)
@@ -117,9 +116,9 @@ namespace GenesisAndroid
 
 		public void Play(int resource, Stream stream = Stream.VoiceCall, bool looping = false, bool endSession = false, Action onComplete = null)
 		{
-			// Playback is prepared on a thread-pool thread, so calls return at once and
-			// overlapping requests may race over _player.
-			ThreadPool.QueueUserWorkItem(async (o) => await PlayAsync(resource, stream, looping, endSession, onComplete));
+			// Playback is prepared on the calling thread, so a stop that follows at once finds the
+			// player and stops it; requests from two threads may still race over _player.
+			PlayAsync(resource, stream, looping, endSession, onComplete);
         }
 
 		public void StartCall()

@@ -177,7 +177,7 @@ namespace GenesisAndroid
 
         public static void OnSignalXmppSocketClose(int state)
         {
-            logger.Trace("native callback", string.Format("OnSignalXmppSocketClose: state={0}", state));
+            logger.Trace("OnSignalXmppSocketClose: state={0}", state);
             // The socket can close without a state change being reported first, so the cached
             // state is cleared here. IsKnownToBeConnected then stops reporting a live session.
             ResetXmppState();

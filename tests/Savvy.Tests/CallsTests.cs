@@ -115,6 +115,7 @@ namespace Savvy.Tests
             _f.Do("tap KeypadButton");
             _f.WaitForScreen("NumberField");
             _f.Do("tap keypad5");
+            _f.WaitUntil(() => _f.Phone.Notes.Contains("[sound] dtmf_5 on VoiceCall"), "the key's tone");
             _f.Do("tap keypadPound");
             _f.WaitUntil(() => LastServerCall().Digits == "5#", "the server to get the digits");
             _f.Do("tap closeButton");

@@ -80,6 +80,18 @@ namespace Savvy.Tests
             lock (ticks) Assert.Equal(ticksAtEnd, ticks.Count);
         }
 
+        [Fact]
+        public void ARingbackStoppedAtOnceByTheAnswerNeverPlays()
+        {
+            int before = _f.Phone.Notes.Count;
+            // From the voice library's thread, as the call service turns ringing and answer into sound.
+            C3AudioManager.Instance.StartRingbackTone(false);
+            C3AudioManager.Instance.StartCall();
+            _f.Phone.WaitIdle(300);
+            C3AudioManager.Instance.StopPlay();
+            Assert.DoesNotContain(_f.Phone.Notes.Skip(before), n => n.StartsWith("[sound] ringback"));
+        }
+
         [Theory]
         [InlineData("Normal Clearing", "Ended", false, false)]
         [InlineData("No Answer", "No Answer", true, true)]

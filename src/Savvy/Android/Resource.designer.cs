@@ -2886,6 +2886,42 @@ namespace Savvy.Android {
 		
 		public class Raw {
 			
+			// aapt resource value: 0x7f06000c
+			public const int dtmf_0 = 2131099660;
+			
+			// aapt resource value: 0x7f06000d
+			public const int dtmf_1 = 2131099661;
+			
+			// aapt resource value: 0x7f06000e
+			public const int dtmf_2 = 2131099662;
+			
+			// aapt resource value: 0x7f06000f
+			public const int dtmf_3 = 2131099663;
+			
+			// aapt resource value: 0x7f060010
+			public const int dtmf_4 = 2131099664;
+			
+			// aapt resource value: 0x7f060011
+			public const int dtmf_5 = 2131099665;
+			
+			// aapt resource value: 0x7f060012
+			public const int dtmf_6 = 2131099666;
+			
+			// aapt resource value: 0x7f060013
+			public const int dtmf_7 = 2131099667;
+			
+			// aapt resource value: 0x7f060014
+			public const int dtmf_8 = 2131099668;
+			
+			// aapt resource value: 0x7f060015
+			public const int dtmf_9 = 2131099669;
+			
+			// aapt resource value: 0x7f060016
+			public const int dtmf_pound = 2131099670;
+			
+			// aapt resource value: 0x7f060017
+			public const int dtmf_star = 2131099671;
+			
 			// aapt resource value: 0x7f060000
 			public const int dtmf_dd_200ms_40 = 2131099648;
 			
