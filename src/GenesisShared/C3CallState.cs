@@ -70,9 +70,10 @@ namespace GenesisShared
                 case  15:   // NUA_STATUS_REVOKED:
                 case  16:   // supposeadly this option exists but no sign of it: NUA_STATUS_TIMEOUT:
 
-                    // Only a call that was active when it ended counts as Ended and has its timer
-                    // stopped; ending from any other state is reported as No Answer.
-                    if (this.PreviousNativeState == 17)
+                    // Only a call that was answered (its timer was started) counts as Ended and has
+                    // its timer stopped, also when a second end state follows; ending a call never
+                    // answered is reported as No Answer.
+                    if (_timerStartedOn != default(DateTime))
                     {
                         this.State = "Ended".T("Ended");
                         // A cause already set is kept, so a specific reason such as USER_BUSY is
@@ -93,10 +94,13 @@ namespace GenesisShared
                     }
                     break;
 
-                // These states leave State, the cause and the timer unchanged.
+                // These states leave State and the cause unchanged; 18 ends the call, so its timer
+                // stops.
                 case  13:   // NUA_STATUS_FAILED
                 case  14:   // NUA_STATUS_TERMINATING_NEED_BYE:
+                    break;
                 case  18:   // CALL_ENDED;
+                    this.StopTimer();
                     break;
                 default:
                     break;

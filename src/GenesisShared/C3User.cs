@@ -50,7 +50,7 @@ namespace GenesisShared
                 if (_useSystemCallerID != value) {
                     _useSystemCallerID = value;
                     _userCallerID = string.Empty;
-                    _api.SetCallerID (true, string.Empty, (response) => {
+                    _api.SetCallerID (value, string.Empty, (response) => {
 
                     });
                 }

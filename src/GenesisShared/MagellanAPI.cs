@@ -41,8 +41,8 @@ namespace GenesisShared
 
 			EventHub.Instance.ApiResponse += OnApiResponse;
 			EventHub.Instance.ApiError += OnApiError;
-			// When the connection drops, every pending request is reported as timed out and then
-			// forgotten.
+			// When the connection drops, every pending request is forgotten and reported as timed
+			// out.
 			EventHub.Instance.ConnectionLost += Reset;
 			// On a redirect, pending requests are resent with the same ids, so replies to the new
 			// send still match the existing entries and timers.
@@ -59,18 +59,26 @@ namespace GenesisShared
 		{
 			// Entries are sent again as they are, and their timers keep running from the first
 			// send; a resend does not extend the timeout.
-			foreach (InflightRequest request in _inflightsByRequestId.Values)
+			lock (_inflightsByRequestId)
 			{
-				EventHub.Instance.SendMessage(request.Endpoint + "@api.bridelin.io", request.RequestData);
+				foreach (InflightRequest request in _inflightsByRequestId.Values)
+				{
+					EventHub.Instance.SendMessage(request.Endpoint + "@api.bridelin.io", request.RequestData);
+				}
 			}
 		}
 
 		public void Reset()
 		{
-			// OnTimeout runs while the dictionary is being enumerated, and the clear comes only
-			// after the loop. A callback that starts a new request during this loop modifies the
-			// dictionary mid-enumeration, which throws.
-			foreach (InflightRequest request in _inflightsByRequestId.Values)
+			// The table is emptied before any OnTimeout runs, so a callback may start a new
+			// request, which stays pending.
+			List<InflightRequest> requests;
+			lock (_inflightsByRequestId)
+			{
+				requests = new List<InflightRequest>(_inflightsByRequestId.Values);
+				_inflightsByRequestId.Clear();
+			}
+			foreach (InflightRequest request in requests)
 			{
 				request.RequestTimer.Dispose();
 				if (request.OnTimeout != null)
@@ -78,7 +86,6 @@ namespace GenesisShared
 					request.OnTimeout.Invoke();
 				}
 			}
-			_inflightsByRequestId.Clear();
 		}
 
 
@@ -120,7 +127,10 @@ namespace GenesisShared
 				inflight.RequestTimer = new Timer(OnResponseTimer, requestId, responseTimeout * 1000, -1);
 				// Add throws on a duplicate id; the counter never repeats an id within one
 				// instance.
-				_inflightsByRequestId.Add(requestId, inflight);
+				lock (_inflightsByRequestId)
+				{
+					_inflightsByRequestId.Add(requestId, inflight);
+				}
 			}
 			// This writes into the caller's dictionary, so a dictionary reused across calls
 			// carries the last id. Echo copies its input for this reason.
@@ -465,6 +475,9 @@ namespace GenesisShared
 				},
 				(errorCode, errorReason, errorMessage) => {
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
+				},
+				() => {
+					tcs.TrySetException(new TimeoutException("API request timed out"));
 				}
 			);
 			return tcs.Task;
@@ -487,6 +500,9 @@ namespace GenesisShared
 				},
 				(errorCode, errorReason, errorMessage) => {
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
+				},
+				() => {
+					tcs.TrySetException(new TimeoutException("API request timed out"));
 				}
 			);
 			return tcs.Task;
@@ -516,6 +532,9 @@ namespace GenesisShared
 				},
 				(errorCode, errorReason, errorMessage) => {
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
+				},
+				() => {
+					tcs.TrySetException(new TimeoutException("API request timed out"));
 				}
 			);
 			return tcs.Task;
@@ -536,19 +555,21 @@ namespace GenesisShared
 		private void OnApiResponse(Dictionary<string, object> responseDict) {
 			if (responseDict.ContainsKey("RequestId")) {
 				string requestId = responseDict["RequestId"].ToString();
-				if (_inflightsByRequestId.ContainsKey(requestId)) {
-					InflightRequest inflight = _inflightsByRequestId[requestId];
-					// Multi-response requests stay registered and keep their single timer. They
-					// leave the dictionary only on error, timeout or reset, and the timer still
-					// fires after the timeout even if replies keep arriving.
-					if (!inflight.MultiResponse) {
-						// The entry is removed before the callback runs, so a callback that issues
-						// new requests or throws leaves a consistent table.
-						inflight.RequestTimer.Dispose();
-						_inflightsByRequestId.Remove(requestId);
-					}
-					if (inflight.OnSuccess != null) {
-						inflight.OnSuccess.Invoke(responseDict);
+				lock (_inflightsByRequestId) {
+					if (_inflightsByRequestId.ContainsKey(requestId)) {
+						InflightRequest inflight = _inflightsByRequestId[requestId];
+						// Multi-response requests stay registered and keep their single timer. They
+						// leave the dictionary only on error, timeout or reset, and the timer still
+						// fires after the timeout even if replies keep arriving.
+						if (!inflight.MultiResponse) {
+							// The entry is removed before the callback runs, so a callback that issues
+							// new requests or throws leaves a consistent table.
+							inflight.RequestTimer.Dispose();
+							_inflightsByRequestId.Remove(requestId);
+						}
+						if (inflight.OnSuccess != null) {
+							inflight.OnSuccess.Invoke(responseDict);
+						}
 					}
 				}
 			}
@@ -557,43 +578,46 @@ namespace GenesisShared
 		private void OnApiError(Dictionary<string, object> responseDict) {
 			if (responseDict.ContainsKey("RequestId")) {
 				string requestId = responseDict["RequestId"].ToString();
-				if (_inflightsByRequestId.ContainsKey(requestId)) {
-					InflightRequest inflight = _inflightsByRequestId[requestId];
-					// "Error" must be a JSON object with a "Type" key, otherwise this throws.
-					Dictionary<string, object> errorDict = (responseDict["Error"] as JObject).ToObject<Dictionary<string, object>>();
-					ErrorCode errCode;
-					// Type must match an ErrorCode name or number, e.g. "503" or
-					// "SERVICE_UNAVAILABLE". Any other value returns here and leaves the request
-					// pending until its timer fires.
-					if (!Enum.TryParse(errorDict["Type"].ToString(), out errCode)) {
-						return;
+				lock (_inflightsByRequestId) {
+					if (_inflightsByRequestId.ContainsKey(requestId)) {
+						InflightRequest inflight = _inflightsByRequestId[requestId];
+						// "Error" must be a JSON object with a "Type" key, otherwise this throws.
+						Dictionary<string, object> errorDict = (responseDict["Error"] as JObject).ToObject<Dictionary<string, object>>();
+						ErrorCode errCode;
+						// Type names an ErrorCode by name or number, e.g. "503" or
+						// "SERVICE_UNAVAILABLE". Any other value is passed on as code 0.
+						if (!Enum.TryParse(errorDict["Type"].ToString(), out errCode)) {
+							errCode = default(ErrorCode);
+						}
+						string reason = !errorDict.ContainsKey("Reason")? string.Empty : errorDict["Reason"].ToString();
+						string message = !errorDict.ContainsKey("Message")? string.Empty : errorDict["Message"].ToString();
+						if (inflight.OnError!=null) {
+							inflight.OnError.Invoke(errCode, reason, message);
+						}
+						// In contrast to the success path, the entry is removed after the error
+						// callback, so an exception thrown by the callback leaves it pending.
+						inflight.RequestTimer.Dispose();
+						_inflightsByRequestId.Remove(requestId);
 					}
-					string reason = !errorDict.ContainsKey("Reason")? string.Empty : errorDict["Reason"].ToString();
-					string message = !errorDict.ContainsKey("Message")? string.Empty : errorDict["Message"].ToString();
-					if (inflight.OnError!=null) {
-						inflight.OnError.Invoke(errCode, reason, message);
-					}
-					// In contrast to the success path, the entry is removed after the error
-					// callback, so an exception thrown by the callback leaves it pending.
-					inflight.RequestTimer.Dispose();
-					_inflightsByRequestId.Remove(requestId);
 				}
 			}
 		}
 
 		/// <summary>
 		/// This runs on a thread-pool thread while the other handlers touch the same dictionary,
-		/// and no lock is taken.
+		/// so each of them takes the dictionary's lock.
 		/// </summary>
 		private void OnResponseTimer(object state) {
 			string requestId = (string)state;
-			if (_inflightsByRequestId.ContainsKey(requestId)) {
-				InflightRequest inflight = _inflightsByRequestId[requestId];
-				inflight.RequestTimer.Dispose();
-				if (inflight.OnTimeout != null) {
-					inflight.OnTimeout.Invoke();
+			lock (_inflightsByRequestId) {
+				if (_inflightsByRequestId.ContainsKey(requestId)) {
+					InflightRequest inflight = _inflightsByRequestId[requestId];
+					inflight.RequestTimer.Dispose();
+					if (inflight.OnTimeout != null) {
+						inflight.OnTimeout.Invoke();
+					}
+					_inflightsByRequestId.Remove(requestId);
 				}
-				_inflightsByRequestId.Remove(requestId);
 			}
 		}
 

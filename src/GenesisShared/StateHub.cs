@@ -23,7 +23,7 @@ namespace GenesisShared
 		
 		private StateHub ()  
 		{
-			DefaultBackdrop = new UIImage(C3Context.Resources, "drawable-hdpi/calls_background_1");
+			DefaultBackdrop = new UIImage(global::Android.Graphics.BitmapFactory.DecodeResource(C3Context.Resources, Savvy.Android.Resource.Drawable.calls_background_1));
 			ShouldCheckAddressBook = false;
 			CreateEmptyAddressBook ();
 			StartCallService();
@@ -87,11 +87,11 @@ namespace GenesisShared
 		
 		public async System.Threading.Tasks.Task LoadAddressBookAsync(bool matchSavvyUser = true)
 		{
-			// Loads only once; the constructor already sets an empty book, so this body runs only
-			// if AddressBook was cleared to null.
-			if (this.AddressBook == null)
+			// Loads only once: the constructor already sets an empty book, which is filled here
+			// while it holds no contacts.
+			if (this.AddressBook == null || this.AddressBook.AllContacts.Count == 0)
 			{
-				this.AddressBook = new C3AddressBook ();
+				this.AddressBook = this.AddressBook ?? new C3AddressBook ();
 				await this.AddressBook.LoadContactsAsync ();
 				if (matchSavvyUser)
 				{

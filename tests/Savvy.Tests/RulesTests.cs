@@ -81,6 +81,21 @@ namespace Savvy.Tests
         }
 
         [Fact]
+        public void AnAnsweredCallStaysEndedThroughASecondEndStateAndStopsTickingWhenItEndsWithout()
+        {
+            var twice = new C3CallState("12015550123", null, null, false, null);
+            foreach (var state in new[] { 1, 17, 10, 12 }) twice.NativeState = state;
+            Assert.Equal("Ended", twice.State);
+
+            int ticks = 0;
+            var dropped = new C3CallState("12015550123", null, null, false, null);
+            dropped.TimerElapsed += c => Interlocked.Increment(ref ticks);
+            foreach (var state in new[] { 1, 17, 18 }) dropped.NativeState = state;
+            Thread.Sleep(1300);
+            Assert.Equal(0, Volatile.Read(ref ticks));
+        }
+
+        [Fact]
         public void ARingbackStoppedAtOnceByTheAnswerNeverPlays()
         {
             int before = _f.Phone.Notes.Count;
@@ -352,14 +367,14 @@ namespace Savvy.Tests
             Assert.Equal(new[] { "SERVICE_UNAVAILABLE||" }, failed.Errors);
             Assert.Empty(failed.Replies);
             Assert.Equal(new[] { "USER_ERROR|LOW_BALANCE|Add credit" }, typed.Errors);
-            Assert.Empty(odd.Errors);
+            Assert.Equal(new[] { "0|x|" }, odd.Errors);
 
-            // An error of no known type leaves its request to the timer, which also ends the multi-response one.
-            _f.WaitUntil(() => multi.Timeouts == 1 && odd.Timeouts == 1, "the timeouts", 3000);
+            // The timer ends the multi-response one.
+            _f.WaitUntil(() => multi.Timeouts == 1, "the timeout", 3000);
             Deliver(new { RequestId = ids[0], Part = 4 });
             Thread.Sleep(200);
             Assert.Equal(2, multi.Replies.Count);
-            Assert.Equal(0, failed.Timeouts + typed.Timeouts);
+            Assert.Equal(0, failed.Timeouts + typed.Timeouts + odd.Timeouts);
         }
 
         [Fact]
@@ -385,6 +400,21 @@ namespace Savvy.Tests
             _f.WaitUntil(() => after.Replies.Count == 1, "a later echo", 5000);
             Deliver(new { RequestId = request["RequestId"] });
             Assert.Equal(2, pending.Replies.Count);
+        }
+
+        [Fact]
+        public void AResetEndsTheTasksOfPendingRequestsAndKeepsARequestStartedByATimeout()
+        {
+            var again = new Probe();
+            var api = _f.Phone.Run(() => new MagellanAPI());
+            Task[] tasks = null;
+            _f.Phone.Run(() => {
+                tasks = new Task[] { api.GetSessionAuthTokenAsync(), api.GetInviteCodeAsync(), api.ClaimInvitationAsync("NOCODE") };
+                api.CallAPI("echo", Request(), again.Success, null, () => api.CallAPI("echo", Request(), again.Success));
+                api.Reset(); // as a lost connection does, before any reply is routed
+            });
+            Assert.All(tasks, t => Assert.IsType<TimeoutException>(Assert.Throws<AggregateException>(() => t.Wait(2000)).InnerException));
+            _f.WaitUntil(() => again.Replies.Count == 1, "the echo asked for again", 5000);
         }
 
         #endregion

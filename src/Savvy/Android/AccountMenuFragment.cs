@@ -126,8 +126,17 @@ namespace Savvy.Android
             PackageInfo info = Activity.PackageManager.GetPackageInfo(Activity.PackageName, 0);
 
             // A session token is fetched for each click; it is escaped because it travels as a
-            // query value.
-            var secret = await new MagellanAPI().GetSessionAuthTokenAsync();
+            // query value. Without one (an error, a timeout, a lost connection) nothing opens.
+            string secret;
+            try
+            {
+                secret = await new MagellanAPI().GetSessionAuthTokenAsync();
+            }
+            catch (Exception e)
+            {
+                Logger.Error("OnGetCreditsClick: {0}", e.Message);
+                return;
+            }
             var urlBase = StateHub.Instance.WebURLBase;
             var url = new StringBuilder(urlBase);
             url.Append("/account/authenticate/validate?")
