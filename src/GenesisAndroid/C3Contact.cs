@@ -194,7 +194,7 @@ namespace GenesisAndroid
                             name = ExtractContactName (cursor);
                         } else if (mimeType.Contains ("phone")) {
                             phones.Add (ExtractPhoneNumber (cursor));
-                        } else if (mimeType.Contains ("address")) {
+                        } else if (mimeType.Contains ("postal-address")) {
                             addresses.Add (ExtractAddress (cursor));
                         } else if (mimeType.Contains ("photo")) {
                             avatar = cursor.GetString (cursor.GetColumnIndex (ContactsContract.Data.InterfaceConsts.PhotoUri));
