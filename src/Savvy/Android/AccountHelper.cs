@@ -9,12 +9,14 @@ namespace Savvy.Android
 	public static class AccountHelper
 	{
 		/// <summary>
-		/// forceLoad is passed through to StateHub. By default a cached user may be used.
+		/// forceLoad is passed through to StateHub. By default a cached user may be used. When the
+		/// account cannot be read (no user comes back), the view is left as it is.
 		/// </summary>
 		public static async Task LoadAndShowBalanceAsync(TextView view, bool forceLoad = false)
 		{
 			var user = await StateHub.Instance.GetUserInfoAsync(forceLoad);
-			AccountHelper._ShowBalance(view, user);
+			if (user != null)
+				AccountHelper._ShowBalance(view, user);
 			
 		}
 		
