@@ -172,6 +172,13 @@ namespace Savvy.Tests
             _f.Do("tap Save");
             _f.WaitForScreen("#contactDetail_name \"Cara Renamed\"");
             Assert.IsType<RecentDetailActivity>(_f.Phone.TopActivity);
+
+            // An edit given up in the editor leaves the contact to the menu.
+            _f.Do("menu edit");
+            _f.WaitForScreen("Contacts: edit contact");
+            _f.Do("back");
+            _f.Do("menu favorite");
+            Assert.True(_f.Phone.Run(() => C3Contact.WithContactId(cara).IsFavorite));
         }
 
         [Fact]

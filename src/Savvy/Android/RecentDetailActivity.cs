@@ -109,12 +109,12 @@ namespace Savvy.Android
 
 		protected override void OnActivityResult (int requestCode, Result resultCode, Intent data)
 		{
-			if (resultCode != Result.Ok) {
+			if (resultCode != Result.Ok && requestCode != 2) {
 				return;
 			}
 			switch (requestCode) {
-			// Request code 2 reloads the contact info. LoadContactInfo fetches the contact again,
-			// because the edit handler cleared the cache.
+			// Request code 2 reloads the contact info, also when the edit was cancelled.
+			// LoadContactInfo fetches the contact again, because the edit handler cleared the cache.
 			case 2:
 				{
 					LoadContactInfo ();
