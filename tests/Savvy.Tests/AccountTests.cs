@@ -327,8 +327,38 @@ namespace Savvy.Tests
                 _f.Do("back");
                 _f.Do("tap United Kingdom - Mobile");
                 _f.WaitUntil(() => _f.Phone.TopActivity is Savvy.Android.InCallActivity, "the dial pad");
+
+                // Back in the list with the search cleared, a row picks the country it shows.
+                _f.Do("back");
+                _f.Do("back");
+                _f.Do("type Search ");
+                _f.Do("row lstCountries 0");
+                _f.WaitForScreen("#countryName \"" + rate.AllCountries[0].LocalizedName + " +");
             }
             finally { Home(); }
+        }
+
+        [Fact]
+        public void SearchingTheCountriesBeforeTheRatesHaveLoadedWaitsForThem()
+        {
+            var settings = _f.Server.Settings;
+            _f.Server.Stop();
+            _f.WaitUntil(() => !EventHub.Instance.XmppConnected(), "the connection to drop");
+            try
+            {
+                _f.Phone.Run(() => StateHub.Instance.Rate.AllCountries.Clear());   // as at start, before the rates load
+                OpenAccountTab();
+                _f.Do("tap CallingRates");
+                _f.Do("menu action_search");
+                _f.Do("type Search ger");
+                Assert.Contains("#loadProgressBar", _f.Phone.Screen());
+            }
+            finally
+            {
+                _f.Restart(settings);
+                _f.WaitUntil(() => EventHub.Instance.XmppConnected(), "the connection to come back");
+                Home();
+            }
         }
 
         [Fact]

@@ -74,7 +74,8 @@ namespace Savvy.Android
 
 			_allItems = StateHub.Instance.Rate.AllCountries.ToArray();
 			// Starts as the full list so clicks on the indexed list map straight to _allItems
-			// positions; the search handler replaces it with the filtered array.
+			// positions; the search handler replaces it with the filtered array, and with the full
+			// list again when the search is cleared.
 			_displayedItems = _allItems;
 			_sections = StateHub.Instance.Rate.SectionTitles.ToArray();
 			_positions = StateHub.Instance.Rate.SectionPositions.ToArray();
@@ -106,6 +107,9 @@ namespace Savvy.Android
 
 			_searchView.QueryTextChange += (s, e) => 
 			{
+				// Until the rates have loaded there are no lists to search or show.
+				if (_allItems == null)
+					return;
 				if (!String.IsNullOrEmpty(e.NewText))
 				{
 					// Case-insensitive prefix match on the localized name, so "ger" matches a name
@@ -117,6 +121,7 @@ namespace Savvy.Android
 				}
 				else
 				{
+					_displayedItems = _allItems;
 					_listViewForSearch.Visibility = ViewStates.Invisible;
 					_listView.Visibility = ViewStates.Visible;
 				}
