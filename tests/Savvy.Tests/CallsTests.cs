@@ -77,7 +77,7 @@ namespace Savvy.Tests
             Assert.Contains("NumberLabel\n", _f.Phone.Screen().Replace("NumberLabel \"\"", "NumberLabel"));
             Type("011447700900123");
             screen = _f.WaitForScreen("DialCodeLabel \"44\"");
-            Assert.Contains("NumberLabel \"07700 900123\"", screen);
+            Assert.Contains("NumberLabel \"7700900123\"", screen);
             _f.Do("tap SelectCountryButton");
             _f.WaitForScreen("lstCountries");
             _f.Do("row lstCountries 0");
@@ -87,6 +87,10 @@ namespace Savvy.Tests
             _f.Do("longtap numbers_delete");
             _f.Do("tap DialButton");
             Assert.Contains("NumberLabel \"(201) 555-0123\"", _f.WaitForScreen("DialCodeLabel \"1\""));
+            _f.Do("tap ContactNameButton");
+            _f.Do("dialog item 0");
+            Assert.Contains("tag=phone \"+12015550123\"", _f.WaitForScreen("Contacts: new contact"));
+            _f.Do("back");
 
             // Add to Existing Contact: a single pick over all contacts, the editor on it with the number, then its name.
             _f.Do("contact add \"Ann Lee\" +12015550111");

@@ -371,8 +371,9 @@ namespace Savvy.Android {
                 if (_countryDialCode == "1" && _regionForCurrentNumber == null)
                     _regionForCurrentNumber = "US";
                 // The typed digits, including any 00/011 prefix and country code, are replaced by
-                // the national form, so the dial code and the number are not shown twice.
-                _nationalNumber = _phoneNumberUtil.Format(_parsedNumber, PhoneNumberFormat.NATIONAL);
+                // the national significant digits (no formatting, no trunk prefix), so the dial
+                // code and the number are not shown twice.
+                _nationalNumber = _phoneNumberUtil.GetNationalSignificantNumber(_parsedNumber);
                 _formatter = new AsYouTypeFormatter(_regionForCurrentNumber);
                 ResetNumberDisplay();
             }
