@@ -88,6 +88,10 @@ namespace Savvy.Tests
                 _f.Do("broadcast com.google.android.c2dm.intent.RECEIVE payload={\"call\":\"waiting\"}");
                 _f.WaitUntil(() => pushed != null, "the pushed message");
                 Assert.Equal("waiting", pushed["call"]);
+                pushed = null;
+                _f.Do("broadcast com.google.android.c2dm.intent.RECEIVE payload={\"call\":\"held\",\"from\":\"service\"} from=12345");
+                _f.WaitUntil(() => pushed != null, "the message whose payload shares a key with an extra");
+                Assert.Equal("held", pushed["call"]);
             }
             finally { EventHub.Instance.PushNotificationReceived -= handler; }
             var notes = _f.Phone.Notes.Count;

@@ -29,7 +29,8 @@ namespace Savvy.Android
                         {
                             // A malformed payload is logged and skipped, keeping other extras. A
                             // payload key equal to an existing key makes Add throw, which is also
-                            // caught, dropping the rest of the payload.
+                            // caught, dropping the rest of the payload. A top-level extra read after
+                            // the payload replaces the payload's entry of the same key.
                             try
                             {
                                 var d = JsonConvert.DeserializeObject<Dictionary<string, string>>(valueObj.ToString());
@@ -46,7 +47,7 @@ namespace Savvy.Android
                             }
                         }
                     }
-                    else dictionary.Add(key, valueObj);
+                    else dictionary[key] = valueObj;
                 }
             }
 
