@@ -177,6 +177,9 @@ namespace Savvy.Android {
             if (sender.State == UIGestureRecognizerState.Began) {
                 _nationalNumber = string.Empty;
                 ResetNumberDisplay();
+                ParseAndDetectRegionChange();
+                UpdateCallingRateAsync();
+                MatchContactAsync();
             }
         }
 
