@@ -61,10 +61,11 @@ namespace Savvy.Android
 		
 		#region Menu
 		/// <summary>
-		/// The menu is inflated on every prepare. Returning true keeps it shown.
+		/// The menu is cleared and inflated again on every prepare. Returning true keeps it shown.
 		/// </summary>
 		public override bool OnPrepareOptionsMenu (IMenu menu)
 		{
+			menu.Clear ();
 			MenuInflater.Inflate(Resource.Menu.CountryRatesActivityOptionsMenu, menu);	
 			return true;
 		}

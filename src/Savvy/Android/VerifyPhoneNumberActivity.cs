@@ -113,6 +113,7 @@ namespace Savvy.Android
 		#region Events
 		public override bool OnPrepareOptionsMenu (IMenu menu)
 		{
+			menu.Clear ();
 			MenuInflater.Inflate (Resource.Menu.callerid_menu, menu);
 			return true;
 		}
