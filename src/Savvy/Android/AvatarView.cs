@@ -66,6 +66,8 @@ namespace Savvy.Android
                 {
                     _initials = contact.GetInitial();
                 }
+
+                Invalidate();
             }
         }
 
@@ -90,8 +92,8 @@ namespace Savvy.Android
         /// <param name="radius">Max radius / corner radius.  If the default negative value is used then it will split the difference on width/height.  Otherwise, it will use the provided value</param>
         public Bitmap Render(int width, int height, float radius = -1.0f)
         {
-            // The render radius is used only when none was set before; a radius already derived in
-            // GenerateMaskPath is kept.
+            // The render radius is used only when none was set before; GenerateMaskPath derives one
+            // from the size for each mask without keeping it.
             if (_radius < 0.0f && radius >= 0.0f)
                 _radius = radius; 
 
@@ -158,11 +160,10 @@ namespace Savvy.Android
         {
             // A negative radius becomes half the shorter side, which turns the rounded rectangle
             // into a circle or pill; 80×60 gives 30.
-            if (_radius < 0)
-                _radius = Math.Min (w, h) / 2.0f;
+            var radius = _radius < 0 ? Math.Min (w, h) / 2.0f : _radius;
             
             _maskPath = new Path();
-            _maskPath.AddRoundRect(new RectF(0, 0, w, h), _radius, _radius, Path.Direction.Cw);
+            _maskPath.AddRoundRect(new RectF(0, 0, w, h), radius, radius, Path.Direction.Cw);
             // Inverse fill makes the path cover everything outside the rounded rectangle, so the
             // clear paint erases the corners.
             _maskPath.SetFillType(Path.FillType.InverseWinding);
@@ -185,6 +186,7 @@ namespace Savvy.Android
 
                 if (stream != null)
                 {
+                    stream.Dispose();
                     base.SetImageURI(uri);
                     return true;
                 }
