@@ -36,6 +36,8 @@ namespace Savvy.Android
         public int RemainingMinutes { get; set; }
         public Action OnContinue { get; set; }
 
+        private Timer _autoDismissTimer;
+
         #region Controller Methods
 
         public override void ViewDidLoad()
@@ -112,10 +114,11 @@ namespace Savvy.Android
         {
             base.ViewDidAppear(animated);
 
-            // An automatic alert closes itself after 15 seconds and then runs OnContinue.
-            if (AutoDismiss)
+            // An automatic alert closes itself 15 seconds after it first appears and then runs
+            // OnContinue; appearing again on a resume starts no other timer.
+            if (AutoDismiss && _autoDismissTimer == null)
             {
-                var timer = new Timer(15 * 1000);
+                var timer = _autoDismissTimer = new Timer(15 * 1000);
                 timer.Elapsed += (source, e) =>
                 {
                     // The timer is closed in its first Elapsed event, so it fires at most once.
