@@ -39,6 +39,8 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 	public global::System.Action OnItemChecked;
 	public global::System.Action OnListResume;
 	private global::Savvy.Android.ContactListAdapter _adapter;
+	private global::Savvy.Android.ContactListAdapter _itemCheckedAdapter;
+	private global::Android.Database.ICursor _favoritesCursor;
 	private global::Android.Widget.SearchView _searchView;
 	private string _searchFilter;
 	private global::Android.Widget.ListView _listViewForSearch;
@@ -71,7 +73,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 
 	/// <summary>
 	/// Probes for the phonebook_label column by running a query that uses it; any exception from
-	/// the provider counts as the column being absent. The returned cursor is not kept.
+	/// the provider counts as the column being absent. The returned cursor is closed at once.
 	/// </summary>
 	private static global::System.Boolean PhonebookLabelExists ()
 	{
@@ -79,6 +81,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		try {
 			global::Android.Database.ICursor cursor;
 			cursor = global::Android.App.Application.Context.ContentResolver.Query (global::Android.Provider.ContactsContract.Contacts.ContentUri, new global::System.String[] {"phonebook_label"}, "(phonebook_label='David')", null, null);
+			cursor.Close ();
 			ret = true;
 		} catch (global::System.Exception) {
 
@@ -108,12 +111,12 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			id = (global::System.Int32)e.Id;
 			if ((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.OpenContactDetail)) {
 				global::Savvy.Android.ContactDetailActivity.Start (this.Activity, id);
-				// Combine adds a new handler on every tap, so the static OnContactChanged
-				// accumulates handlers across taps; the last edited id is stored for OnResume to
+				// The handler replaces any earlier one, so the static OnContactChanged holds only the
+				// list that opened the detail last; the last edited id is stored for OnResume to
 				// reload.
-				global::Savvy.Android.ContactDetailActivity.OnContactChanged = (global::System.Action<global::System.Int32>)global::System.Delegate.Combine (global::Savvy.Android.ContactDetailActivity.OnContactChanged, new global::System.Action<System.Int32> ((global::System.Int32 cid) => {
+				global::Savvy.Android.ContactDetailActivity.OnContactChanged = new global::System.Action<System.Int32> ((global::System.Int32 cid) => {
 					this._editContactID = cid;
-				}));
+				});
 			} else if ((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.ReturnSelected)) {
 				this.ReturnSelectedContact (id);
 			}
@@ -193,7 +196,11 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		// Favourites are shown at the top only in detail mode and not when listing service users;
 		// every other mode uses the indexed adapter.
 		if (((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.OpenContactDetail) && (global::Savvy.Android.Helper.SavvyFilter.ContactFilter != global::Savvy.Android.ContactListFilters.ContactFilters.OnlySavvyUsers))) {
-			cursor = global::Savvy.Android.ContactListFragment.QueryFavoriteContacts ();
+			// The favourites cursor of the adapter being replaced is closed; each start opens a new one.
+			if ((_favoritesCursor != null)) {
+				_favoritesCursor.Close ();
+			}
+			cursor = _favoritesCursor = global::Savvy.Android.ContactListFragment.QueryFavoriteContacts ();
 			_adapter = new global::Savvy.Android.ContactListWithFavoritesAdapter (this.Activity, cursor);
 		} else {
 			_adapter = new global::Savvy.Android.views.contacts.ContactListIndexedAdapter (this.Activity);
@@ -324,14 +331,17 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			this.SetActivityActionBarTitileBySelectContactCount ();
 			this.Activity.ActionBar.SetHomeButtonEnabled (true);
 			this.Activity.ActionBar.SetDisplayHomeAsUpEnabled (true);
-			// A new handler is attached on every menu preparation, so the title update and
-			// OnItemChecked can fire more than once per check.
-			_adapter.OnItemChecked += new global::System.Action  (() => {
-				this.SetActivityActionBarTitileBySelectContactCount ();
-				if ((this.OnItemChecked != null)) {
-					this.OnItemChecked.Invoke ();
-				}
-			});
+			// The handler is attached once per adapter, so preparing the menu again does not make
+			// the title update and OnItemChecked fire more than once per check.
+			if ((_itemCheckedAdapter != _adapter)) {
+				_itemCheckedAdapter = _adapter;
+				_adapter.OnItemChecked += new global::System.Action  (() => {
+					this.SetActivityActionBarTitileBySelectContactCount ();
+					if ((this.OnItemChecked != null)) {
+						this.OnItemChecked.Invoke ();
+					}
+				});
+			}
 		} else if ((global::Savvy.Android.SavvyMainActivity.TabId == 1)) {
 			menu.Clear ();
 			global::Android.Views.MenuInflater inflater;
