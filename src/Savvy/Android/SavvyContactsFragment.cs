@@ -66,7 +66,7 @@ namespace Savvy.Android
 			{
                 try
                 {
-					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, GenesisShared.StateHub.Instance.AddressBook.AllContacts);
+					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, contactist);
                 }
                 catch (Exception e)
                 {
