@@ -42,7 +42,7 @@ namespace Savvy.Android
             else
             {
                 fragment = context as Fragment;
-                if (fragment != null)
+                if (fragment != null && fragment.Activity != null)
                 {
                     application = fragment.Activity.Application;
                 }
