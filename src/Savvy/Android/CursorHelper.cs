@@ -133,7 +133,7 @@ namespace Savvy.Android
                 return null;
              // Ordering is by string value, so numeric columns sort lexically, e.g. "10" before
              // "9".
-             return  (from op in cursorDatas orderby op[orderby_columnIndex].ToString() select op).ToList<string[]>();
+             return  (from op in cursorDatas orderby op[orderby_columnIndex] select op).ToList<string[]>();
         }
 
           
