@@ -28,8 +28,8 @@ namespace Savvy.Android
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            // Rows are reused. Every field is set on each call, so no stale text remains except
-            // the rate, which is only written after a successful lookup.
+            // Rows are reused. Every field is set on each call; the rate is cleared and written
+            // after a successful lookup, only while the row still shows the looked-up number.
             if (convertView == null)
             {
                 convertView = LayoutInflater.From(this.Context).
@@ -61,6 +61,8 @@ namespace Savvy.Android
             classText.Text = phone.GetLocalizedLabel(this.Context.Resources);
             // Not awaited. The row is returned at once and the rate text is set when the lookup
             // completes.
+            rateText.Text = string.Empty;
+            rateText.Tag = normalizedNumber;
             UpdateRateAsync(phone, normalizedNumber, rateText);
             return convertView;
         }
@@ -68,11 +70,11 @@ namespace Savvy.Android
         private async Task UpdateRateAsync(C3Contact.Phone phone, string pureNumber, TextView rateTextView)
         {
             int? fetchedRate = await StateHub.Instance.Store.LookUpRateAsync(pureNumber);
-            // No rate is stored as 0 so the call code always has a value. The text view is then
-            // left as it is.
+            // No rate is stored as 0 so the call code always has a value. The text view then stays
+            // empty.
             phone.Rate = fetchedRate == null ? 0 : (int)fetchedRate;
 
-            if (fetchedRate == null)
+            if (fetchedRate == null || rateTextView.Tag.ToString() != pureNumber)
                 return;
 
             rateTextView.Text = C3Rate.FormatCallingRate((int)fetchedRate, false);
