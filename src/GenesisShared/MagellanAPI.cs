@@ -477,7 +477,7 @@ namespace GenesisShared
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
 				},
 				() => {
-					tcs.TrySetException(new TimeoutException("API request timed out"));
+					tcs.TrySetCanceled();
 				}
 			);
 			return tcs.Task;
@@ -502,7 +502,7 @@ namespace GenesisShared
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
 				},
 				() => {
-					tcs.TrySetException(new TimeoutException("API request timed out"));
+					tcs.TrySetCanceled();
 				}
 			);
 			return tcs.Task;
@@ -534,7 +534,7 @@ namespace GenesisShared
 					tcs.TrySetException(new Exception("API request failed: " + errorReason));
 				},
 				() => {
-					tcs.TrySetException(new TimeoutException("API request timed out"));
+					tcs.TrySetCanceled();
 				}
 			);
 			return tcs.Task;

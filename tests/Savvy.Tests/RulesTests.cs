@@ -413,7 +413,7 @@ namespace Savvy.Tests
                 api.CallAPI("echo", Request(), again.Success, null, () => api.CallAPI("echo", Request(), again.Success));
                 api.Reset(); // as a lost connection does, before any reply is routed
             });
-            Assert.All(tasks, t => Assert.IsType<TimeoutException>(Assert.Throws<AggregateException>(() => t.Wait(2000)).InnerException));
+            Assert.All(tasks, t => Assert.IsType<TaskCanceledException>(Assert.Throws<AggregateException>(() => t.Wait(2000)).InnerException));
             _f.WaitUntil(() => again.Replies.Count == 1, "the echo asked for again", 5000);
         }
 
