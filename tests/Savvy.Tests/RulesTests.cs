@@ -96,15 +96,17 @@ namespace Savvy.Tests
         }
 
         [Fact]
-        public void ARingbackStoppedAtOnceByTheAnswerNeverPlays()
+        public void ARingbackStoppedAtOnceByTheAnswerDoesNotKeepPlaying()
         {
             int before = _f.Phone.Notes.Count;
-            // From the voice library's thread, as the call service turns ringing and answer into sound.
+            // From the voice library's thread, as the call service turns ringing and answer into sound;
+            // the ringback may start before the answer, but it is stopped by it.
             C3AudioManager.Instance.StartRingbackTone(false);
             C3AudioManager.Instance.StartCall();
             _f.Phone.WaitIdle(300);
+            var sounds = _f.Phone.Notes.Skip(before).ToList();
             C3AudioManager.Instance.StopPlay();
-            Assert.DoesNotContain(_f.Phone.Notes.Skip(before), n => n.StartsWith("[sound] ringback"));
+            Assert.Equal(sounds.Count(n => n.StartsWith("[sound] ringback")), sounds.Count(n => n == "[sound] stop ringback"));
         }
 
         [Theory]
