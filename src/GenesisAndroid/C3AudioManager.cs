@@ -208,11 +208,12 @@ namespace GenesisAndroid
 				_player.SetDataSource(_context, Android.Net.Uri.Parse("android.resource://" + _context.PackageName + "/" + resource));
 
 				// Start runs only after asynchronous preparation completes; PrepareAsync below
-				// triggers it.
+				// triggers it. It starts the prepared player itself, since a stop on another thread
+				// may have cleared _player by then.
 				_player.Prepared += (sender, e) => 
 				{
 					logger.Debug ("PlayAsync: starting...");
-					_player.Start();
+					((MediaPlayer)sender).Start();
 					logger.Debug ("PlayAsync: started");
 				};
 
