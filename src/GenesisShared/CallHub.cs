@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace GenesisShared
 {
     /// <summary>
-    /// Process-wide list of live calls, kept in the order they were added. The list has no locking.
+    /// Process-wide list of live calls, kept in the order they were added. The list is locked
+    /// while it is read or changed, since the voice library's thread and the UI thread both use it.
     /// </summary>
     public class CallHub
     {
@@ -20,7 +21,8 @@ namespace GenesisShared
         public C3CallState AddCall(string phoneNumber, string displayNumber, GenesisAndroid.C3Contact contact,bool isA2A, string blob)
         {
             C3CallState newCall = new C3CallState (phoneNumber, displayNumber, contact, isA2A, blob);
-            this._CurrentCalls.Add (newCall);
+            lock (this._CurrentCalls)
+                this._CurrentCalls.Add (newCall);
             return newCall;
         }
 
@@ -37,7 +39,8 @@ namespace GenesisShared
         {
             C3CallState call = new C3CallState (remoteJid, nativeState, nativeCallId);
             // The call is added to the list even though the state comes from the native layer.
-            this._CurrentCalls.Add (call); // not sure this makes sense as the 'default' case
+            lock (this._CurrentCalls)
+                this._CurrentCalls.Add (call); // not sure this makes sense as the 'default' case
             return call;
         }
 
@@ -55,6 +58,7 @@ namespace GenesisShared
                 phoneNumber = phoneNumber.Substring (3);
             }
 
+            lock (this._CurrentCalls)
             foreach (C3CallState cs in this._CurrentCalls) {
                 // This is a suffix match, so a short input can match a different stored number;
                 // the first match in the list wins.
@@ -70,12 +74,14 @@ namespace GenesisShared
         {
             // The call id is used only when no JID is given. With a JID, the id is ignored.
             if (string.IsNullOrEmpty (remoteJid)) {
+                lock (this._CurrentCalls)
                 foreach (C3CallState call in this._CurrentCalls) {
                     if (call.NativeCallId == callId) {
                         return call;
                     }
                 }
             } else {
+                lock (this._CurrentCalls)
                 foreach (C3CallState call in this._CurrentCalls) {
                     if (call.RemoteJid == remoteJid) {
                         return call;
@@ -88,12 +94,14 @@ namespace GenesisShared
 
         public C3CallState GetLatestCall()
         {
-            return this._CurrentCalls.Count <= 0 ? null : this._CurrentCalls [this._CurrentCalls.Count - 1];
+            lock (this._CurrentCalls)
+                return this._CurrentCalls.Count <= 0 ? null : this._CurrentCalls [this._CurrentCalls.Count - 1];
         }
 
         public void RemoveCall(C3CallState call)
         {
-            this._CurrentCalls.Remove (call);
+            lock (this._CurrentCalls)
+                this._CurrentCalls.Remove (call);
         }
 
         public static CallHub Instance 
