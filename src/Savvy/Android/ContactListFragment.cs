@@ -197,7 +197,9 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		// every other mode uses the indexed adapter.
 		if (((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.OpenContactDetail) && (global::Savvy.Android.Helper.SavvyFilter.ContactFilter != global::Savvy.Android.ContactListFilters.ContactFilters.OnlySavvyUsers))) {
 			// The favourites cursor of the adapter being replaced is closed; each start opens a new one.
-			if ((_favoritesCursor != null)) {
+			// A fragment whose view is gone replaces no adapter (a late refresh), so its list, which
+			// may still draw once, keeps its cursor.
+			if (((_favoritesCursor != null) && (View != null))) {
 				_favoritesCursor.Close ();
 			}
 			cursor = _favoritesCursor = global::Savvy.Android.ContactListFragment.QueryFavoriteContacts ();
