@@ -7,7 +7,7 @@ using Android.Media;
 using Android.Net;
 using Android.Runtime;
 using Android.Telephony;
-using NLog.Core;
+using NLog;
 
 using GenesisShared;
 

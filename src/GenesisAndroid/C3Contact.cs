@@ -22,7 +22,7 @@ namespace GenesisAndroid
     /// </summary>
     public class C3Contact : BaseModel
     {
-        private static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("C3Contact");
+        private static NLog.Logger logger = NLog.LogManager.GetLogger ("C3Contact");
         private Boolean _isFavorite;
 
         public C3Contact ()

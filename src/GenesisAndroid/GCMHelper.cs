@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content;
-using NLog.Core;
+using NLog;
 using GenesisShared;
 using GenesisShared.CallCore;
 using Android.OS;

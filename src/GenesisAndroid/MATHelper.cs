@@ -3,7 +3,7 @@ using System;
 using MobileAppTracking;
 using Android.Gms.Analytics.Ecommerce;
 
-using NLog.Core;
+using NLog;
 using GenesisShared;
 using Android.App;
 using Android.Content;

@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using Android.Runtime;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 using System.Runtime.InteropServices;
 
 namespace GenesisAndroid

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Genesis.Data;
 using GenesisShared.CallCore;
 using Newtonsoft.Json;
-using NLog.Core;
+using NLog;
 using SQLite;
 
 namespace GenesisShared

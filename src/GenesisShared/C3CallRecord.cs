@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SQLite;
 using System.Threading.Tasks;
-using NLog.Core;
+using NLog;
 using System.Text.RegularExpressions;
 using PhoneNumbers;
 using System.Collections;

@@ -12,7 +12,7 @@ namespace GenesisShared
     /// </summary>
     public class C3CallState
     {
-        private static NLog.Core.Logger _logger = NLog.Core.LogManager.GetLogger ("C3CallState");
+        private static NLog.Logger _logger = NLog.LogManager.GetLogger ("C3CallState");
         public event Action<C3CallState> TimerElapsed = delegate { };
 
         private MagellanAPI _api;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
-using NLog.Core;
+using NLog;
 
 namespace GenesisShared.CallCore
 {

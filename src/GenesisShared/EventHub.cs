@@ -5,7 +5,7 @@ using System.Net;
 using Android.OS;
 using GenesisAndroid;
 using Genesis.Shared.Portable;
-using NLog.Core;
+using NLog;
 
 namespace GenesisShared
 {

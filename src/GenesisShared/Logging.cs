@@ -1,8 +1,8 @@
 using System.Diagnostics;
 
-using NLog.Core;
-using NLog.Core.Config;
-using NLog.Core.Targets;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
 
 namespace GenesisShared
 {
@@ -88,6 +88,7 @@ namespace GenesisShared
             _traceTarget = new NetworkTarget();
             config.AddTarget("network", _traceTarget);
             _traceTarget.Address = traceAddress;
+            _traceTarget.NewLine = true;
             // The remote target receives everything from Trace level up.
             _traceRule = new LoggingRule("*", LogLevel.Trace, _traceTarget);
             config.LoggingRules.Add(_traceRule);

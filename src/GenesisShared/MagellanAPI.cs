@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Reflection;
 using System.Threading.Tasks;
-using NLog.Core;
+using NLog;
 
 namespace GenesisShared
 {

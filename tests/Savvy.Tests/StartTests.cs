@@ -6,7 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 using SavvyServer;
 using Xunit;
 

@@ -92,7 +92,7 @@ namespace Savvy.Android
             versionInfo.Text = string.Format(GetString(GenesisShared.Resource.Id_version), appVersion, buildNumber, buildHash);
         }
 
-        static NLog.Core.Logger Logger = NLog.Core.LogManager.GetLogger("AccountMenuFragment");
+        static NLog.Logger Logger = NLog.LogManager.GetLogger("AccountMenuFragment");
 
         private void OnInviteFriendsClick(object sender1, EventArgs e1)
         {

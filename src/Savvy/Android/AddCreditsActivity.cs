@@ -63,6 +63,6 @@ namespace Savvy.Android
 			return base.OnOptionsItemSelected (item);
 		}
 		
-		static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("AddCreditsActivity");
+		static NLog.Logger logger = NLog.LogManager.GetLogger ("AddCreditsActivity");
 	}
 }

@@ -74,6 +74,6 @@ namespace Savvy.Android
 			await AccountHelper.LoadAndShowBalanceAsync (_balanceValue);
 		}
 		
-		static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("AddCreditsFragment");
+		static NLog.Logger logger = NLog.LogManager.GetLogger ("AddCreditsFragment");
 	}
 }

@@ -6,7 +6,7 @@ using GenesisAndroid;
 using GenesisShared;
 using GenesisShared.CallCore;
 using Android.Views;
-using NLog.Core;
+using NLog;
 using Android.OS;
 
 namespace Savvy.Android

@@ -8,7 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics.Drawables;
 using Savvy.Android;
-using NLog.Core;
+using NLog;
 using System.Collections.Generic;
 using System.Reflection;
 using GenesisShared;

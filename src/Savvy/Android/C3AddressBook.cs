@@ -7,7 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Newtonsoft.Json;
 using GenesisAndroid;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 
 namespace Savvy.Android
 {

@@ -3,7 +3,7 @@ using MonoTouch.UIKit;
 using GenesisShared;
 using GenesisShared.Model;
 using Savvy.Shared;
-using NLog.Core;
+using NLog;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.App;

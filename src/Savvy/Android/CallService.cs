@@ -6,7 +6,7 @@ using GenesisAndroid;
 using Android.OS;
 using Android.App;
 using Android.Content;
-using NLog.Core;
+using NLog;
 using GenesisShared;
 using Android.Graphics.Drawables;
 

@@ -121,7 +121,7 @@ namespace Savvy.Android
                     }
                     catch (Exception ex)
                     {
-                        NLog.Core.LogManager.GetLogger("ContactDetailInfoFragment").ErrorException("FreeCall Error", ex);
+                        NLog.LogManager.GetLogger("ContactDetailInfoFragment").ErrorException("FreeCall Error", ex);
                     }
                 }
                 // The message is shown if no phone matched or if every check failed.

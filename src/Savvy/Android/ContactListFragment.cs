@@ -441,7 +441,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		}
 	}
 
-	private static global::NLog.Core.Logger logger = global::NLog.Core.LogManager.GetLogger ("ContactListFragment");
+	private static global::NLog.Logger logger = global::NLog.LogManager.GetLogger ("ContactListFragment");
 	private global::System.Int32 _listviewItemIndex;
 	private global::System.Int32 _topOffset;
 

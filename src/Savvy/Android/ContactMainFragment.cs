@@ -3,7 +3,7 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 using Android.Gms.Analytics;
 using Android.Widget;
 

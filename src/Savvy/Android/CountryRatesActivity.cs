@@ -90,6 +90,6 @@ namespace Savvy.Android
 		}
 		#endregion Menu
 		
-		static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("CountryRatesActivity");
+		static NLog.Logger logger = NLog.LogManager.GetLogger ("CountryRatesActivity");
 	}
 }

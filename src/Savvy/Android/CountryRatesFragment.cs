@@ -107,6 +107,6 @@ namespace Savvy.Android
 			await AccountHelper.LoadAndShowBalanceAsync(_balanceValue);
 		}
 
-		static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("CountryRatesFragment");
+		static NLog.Logger logger = NLog.LogManager.GetLogger ("CountryRatesFragment");
 	}
 }

@@ -21,7 +21,7 @@ using System.Threading.Tasks;
 namespace Savvy.Android {
     public class DialPadVC : UIViewController
     {
-        private static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger("DialPadVC");
+        private static NLog.Logger logger = NLog.LogManager.GetLogger("DialPadVC");
 
         public const string SEGUE = "DialPad";
 
@@ -298,7 +298,7 @@ namespace Savvy.Android {
                 }
                 catch (Exception e)
                 {
-                    logger.LogException(NLog.Core.LogLevel.Debug, "UpdateCallingRateAsync", e);
+                    logger.LogException(NLog.LogLevel.Debug, "UpdateCallingRateAsync", e);
 
                     CallingRateLabel.Text = _user.FreeCallAvailable ? StringExtension.T("Free", "Free") : string.Empty;
                     TalkTimeLabel.Text = string.Empty;

@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content;
-using NLog.Core;
+using NLog;
 
 namespace Savvy.Android
 {

@@ -3,7 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 
 namespace Savvy.Android
 {

@@ -1,6 +1,6 @@
 using Android.App;
 using Android.Content;
-using NLog.Core;
+using NLog;
 
 [assembly: Permission(Name = "@PACKAGE_NAME@.permission.C2D_MESSAGE")]
 [assembly: UsesPermission(Name = "android.permission.WAKE_LOCK")]

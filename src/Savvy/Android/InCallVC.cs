@@ -14,7 +14,7 @@ using Android.Media;
 using Android.Util;
 using MonoTouch.Foundation;
 using MonoTouch.UIKit;
-using NLog.Core;
+using NLog;
 using PhoneNumbers;
 using GenesisShared;
 using GenesisAndroid;

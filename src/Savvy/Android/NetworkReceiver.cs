@@ -1,7 +1,7 @@
 using Android.App;
 using Android.Content;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 
 namespace Savvy.Android
 {

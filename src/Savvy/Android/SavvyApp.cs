@@ -5,7 +5,7 @@ using Android.App;
 using Android.Runtime;
 using GenesisAndroid;
 using GenesisShared;
-using NLog.Core;
+using NLog;
 
 namespace Savvy.Android
 {

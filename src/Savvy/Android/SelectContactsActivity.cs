@@ -10,7 +10,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using PhoneNumbers;
-using NLog.Core;
+using NLog;
 using GenesisShared;
 
 namespace Savvy.Android

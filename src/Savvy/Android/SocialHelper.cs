@@ -1,7 +1,7 @@
 using System;
 using Activity = Android.App.Activity;
 using Android.Graphics;
-using NLog.Core;
+using NLog;
 using Xamarin.Social;
 using Xamarin.Social.Services;
 

@@ -9,7 +9,7 @@ using Android.Widget;
 using GenesisShared;
 using PhoneNumbers;
 using GenesisShared.Util;
-using NLog.Core;
+using NLog;
 using Android.Content;
 using Newtonsoft.Json.Linq;
 using Android.Gms.Analytics;

@@ -4,7 +4,7 @@ using MonoTouch.UIKit;
 
 using GenesisShared;
 using Android.Webkit;
-using NLog.Core;
+using NLog;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;

@@ -27,7 +27,7 @@ namespace Savvy.Shared
 		/// </summary>
 		public const int PurchaseRequestCode = 1001;
 
-		static NLog.Core.Logger logger = NLog.Core.LogManager.GetLogger ("Store");
+		static NLog.Logger logger = NLog.LogManager.GetLogger ("Store");
 
 		private Activity _activity;
 		private List<C3Product> _products;
