@@ -60,14 +60,14 @@ namespace GenesisShared
         
         public static C3Country DefaultCountry()
         {
-            C3Country adefaultCountry = new C3Country ();
-            adefaultCountry.Name = "United States";
-            adefaultCountry.CountryCode = "US";
-            adefaultCountry.Prefix = "1";
-            adefaultCountry.Mobile = 200;
-            adefaultCountry.Landline = 200;
+            C3Country defaultCountry = new C3Country ();
+            defaultCountry.Name = "United States";
+            defaultCountry.CountryCode = "US";
+            defaultCountry.Prefix = "1";
+            defaultCountry.Mobile = 200;
+            defaultCountry.Landline = 200;
             
-            return adefaultCountry;
+            return defaultCountry;
         }
 
         private string GetIconFileBaseName()
