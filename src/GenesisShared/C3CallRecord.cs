@@ -198,7 +198,7 @@ namespace GenesisShared
 		/// <summary>
 		/// These Mark methods only change the object; UpdateAsync must follow to save them.
 		/// </summary>
-		public void MarkAsOutgoingCanceledAsync()
+		public void MarkAsOutgoingCanceled()
 		{
 			Outcome = CallOutcome.OUT_CANCELLED;
 			Duration = 0;
@@ -208,20 +208,20 @@ namespace GenesisShared
 		/// AnswerTime must be set before this call, otherwise the duration is measured from an
 		/// unset time.
 		/// </summary>
-		public void MarkAsOutgoingConnectedAsync()
+		public void MarkAsOutgoingConnected()
 		{
 			Outcome = CallOutcome.OUT_CONNECTED;
 			TimeSpan duration = DateTime.Now - AnswerTime;
 			Duration = (int)duration.TotalSeconds;
 		}
 
-		public void MarkAsIncomingMissedAsync()
+		public void MarkAsIncomingMissed()
 		{
 			Outcome = CallOutcome.IN_MISSED;
 			Duration = 0;
 		}
 
-		public void MarkAsIncomingConnectedAsync()
+		public void MarkAsIncomingConnected()
 		{
 			Outcome = CallOutcome.IN_CONNECTED;
 			TimeSpan duration = DateTime.Now - AnswerTime;

@@ -437,20 +437,20 @@ namespace Savvy.Android
             {
                 if (answered)
                 {
-                    call.Record.MarkAsOutgoingConnectedAsync();
+                    call.Record.MarkAsOutgoingConnected();
                 }
                 else if (_cancelled.Remove(call))
                 {
-                    call.Record.MarkAsOutgoingCanceledAsync();
+                    call.Record.MarkAsOutgoingCanceled();
                 }
             }
             else if (answered)
             {
-                call.Record.MarkAsIncomingConnectedAsync();
+                call.Record.MarkAsIncomingConnected();
             }
             else if (!_declined.Remove(call))
             {
-                call.Record.MarkAsIncomingMissedAsync();
+                call.Record.MarkAsIncomingMissed();
                 Raise(CallMissed, call);
             }
             // The record is saved before anyone hears that the call ended.
