@@ -240,18 +240,19 @@ namespace GenesisShared
 				PhoneNumberUtil phoneUtil = PhoneNumberUtil.GetInstance ();
 				List<string> parsedNumbers = new List<string> ();
 				for (int i = 0; i < phoneNumbers.Count; i++) {
-					string countryCode = string.Empty;
-					string nationalSignificantNumber = string.Empty;
+					string displayNumber = string.Empty;
+					string dialNumber = string.Empty;
 					try {
 						// Numbers that fail to parse are skipped, so one bad number does not stop
 						// the others from being linked.
-						phoneUtil.ParseAndPolyFormat (phoneNumbers[i], out countryCode, out nationalSignificantNumber);
+						phoneUtil.ParseAndPolyFormat (phoneNumbers[i], out displayNumber, out dialNumber);
 					} catch (Exception) {}
 
-					// Only the national significant number is compared with stored PhoneNumber
-					// values, so records are matched only if they were saved in that same form.
-					if (!string.IsNullOrEmpty (nationalSignificantNumber)) {
-						parsedNumbers.Add (nationalSignificantNumber);	
+					// Only the dial number (country code and national number, digits only) is
+					// compared with stored PhoneNumber values, so records are matched only if they
+					// were saved in that same form.
+					if (!string.IsNullOrEmpty (dialNumber)) {
+						parsedNumbers.Add (dialNumber);	
 					}
 				}
 
@@ -264,13 +265,13 @@ namespace GenesisShared
 				string sqlNumbers = string.Join (",", parsedNumbers.Select (n => "?"));
 				// Only records with no contact yet are relinked; records already tied to a contact
 				// keep it.
-				string deleteQuery = string.Format (@"update C3CallRecord set ContactId = ? where PhoneNumber in ({0}) and ContactId is NULL", sqlNumbers);
+				string updateQuery = string.Format (@"update C3CallRecord set ContactId = ? where PhoneNumber in ({0}) and ContactId is NULL", sqlNumbers);
 				// The contact id must come first in the arguments because its placeholder precedes
 				// the number placeholders.
 				List<object> queryArgs = new List<object> { contactId };
 				queryArgs.AddRange (parsedNumbers);
 
-				await StateHub.Instance.Database.ExecuteAsync (deleteQuery, queryArgs.ToArray ());
+				await StateHub.Instance.Database.ExecuteAsync (updateQuery, queryArgs.ToArray ());
 			}
 		}
 
