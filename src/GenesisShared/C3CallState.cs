@@ -28,7 +28,7 @@ namespace GenesisShared
         public string RemoteJid { get; set; }
 
         /// <summary>
-        /// Native state corresponds 1-to-1 with libsofia-sip-ua STATE_ machines
+        /// Native state is the voice library's call state, a value of NativeVoiceClient.CallState
         /// </summary>
         /// <value>int NativeState</value>
         public int NativeState {
@@ -37,38 +37,38 @@ namespace GenesisShared
             }
             set {
                 // PreviousNativeState is always written before the new value, so the branches
-                // below can tell a transition into 17 from a repeat of it.
+                // below can tell a transition into STATE_INPROGRESS from a repeat of it.
                 this.PreviousNativeState = _nativeState;
                 this._nativeState = value;
-                switch (_nativeState) {
-                case  1:    // NUA_STATUS_NULL;
+                switch ((NativeVoiceClient.CallState)_nativeState) {
+                case NativeVoiceClient.CallState.STATE_SENTINITIATE:
                     this.State = "Contacting".T("contacting");
-                    // Only states 1 and 2 set direction; 2 marks the call as incoming, which stops
-                    // the per-minute keep-alive in OnTimerElapsed.
+                    // Only the two initiate states set direction; a received initiate marks the
+                    // call as incoming, which stops the per-minute keep-alive in OnTimerElapsed.
                     this.Outbound = true;
                     break;
-                case  2:    // NUA_STATUS_THYING;
+                case NativeVoiceClient.CallState.STATE_RECEIVEDINITIATE:
                     this.State = "Ringing".T("Ringing");
                     this.Outbound = false;
                     break;
-                case  3:    // NUA_STATUS_RINGING;
+                case NativeVoiceClient.CallState.STATE_RECEIVEDINITIATE_ACK:
                     this.State = "Ringing".T("Ringing");
                     break;
-                case  17:   // NUA_STATUS_ACTIVE;
+                case NativeVoiceClient.CallState.STATE_INPROGRESS:
                     this.State = "Answered".T("Answered");
 
-                    // A repeated 17 must not restart the timer, which would reset _timerStartedOn
-                    // and send an extra keep-alive.
-                    if (this.PreviousNativeState != 17)
+                    // A repeated STATE_INPROGRESS must not restart the timer, which would reset
+                    // _timerStartedOn and send an extra keep-alive.
+                    if (this.PreviousNativeState != (int)NativeVoiceClient.CallState.STATE_INPROGRESS)
                     {
                         this.StartTimer();
                     }
                     break;
 
-                case  10:   // NUA_STATUS_TERMINATING:
-                case  12:   // NUA_STATUS_TERMINATED:
-                case  15:   // NUA_STATUS_REVOKED:
-                case  16:   // supposeadly this option exists but no sign of it: NUA_STATUS_TIMEOUT:
+                case NativeVoiceClient.CallState.STATE_SENTBUSY:
+                case NativeVoiceClient.CallState.STATE_RECEIVEDBUSY:
+                case NativeVoiceClient.CallState.STATE_SENTTERMINATE:
+                case NativeVoiceClient.CallState.STATE_RECEIVEDTERMINATE:
 
                     // Only a call that was answered (its timer was started) counts as Ended and has
                     // its timer stopped, also when a second end state follows; ending a call never
@@ -94,12 +94,12 @@ namespace GenesisShared
                     }
                     break;
 
-                // These states leave State and the cause unchanged; 18 ends the call, so its timer
-                // stops.
-                case  13:   // NUA_STATUS_FAILED
-                case  14:   // NUA_STATUS_TERMINATING_NEED_BYE:
+                // These states leave State and the cause unchanged; STATE_DEINIT ends the call,
+                // so its timer stops.
+                case NativeVoiceClient.CallState.STATE_RECEIVEDREJECT:
+                case NativeVoiceClient.CallState.STATE_SENTREDIRECT:
                     break;
-                case  18:   // CALL_ENDED;
+                case NativeVoiceClient.CallState.STATE_DEINIT:
                     this.StopTimer();
                     break;
                 default:
@@ -250,14 +250,12 @@ namespace GenesisShared
         {
             get 
             {
-                bool rval = this.NativeState == 17; // NUA_STATUS_ACTIVE
-
-                return rval;
+                return this.NativeState == (int)NativeVoiceClient.CallState.STATE_INPROGRESS;
             }
         }
 
         /// <summary>
-        /// Native cause is only good when NativeState == 18, so after it's cleared via _nua_handle, etc,
+        /// Native cause is only good when NativeState is STATE_DEINIT, so after it's cleared via _nua_handle, etc,
         /// i.e. when the call is completely ended.
         /// </summary>
         /// <value>The native cause.</value>
@@ -303,7 +301,7 @@ namespace GenesisShared
             }
         }
         /// <summary>
-        /// This is like the State, but for when the call has ended and NativeState == 18.  Cause is mapped
+        /// This is like the State, but for when the call has ended and NativeState is STATE_DEINIT.  Cause is mapped
         /// from NativeCause.
         /// </summary>
         /// <value>The cause.</value>
@@ -340,14 +338,14 @@ namespace GenesisShared
         }
 
         /// <summary>
-        /// Only makes sense when this.NativeState == 18...
+        /// Only makes sense when this.NativeState is STATE_DEINIT...
         /// </summary>
         /// <value>The status is eq.</value>
         public bool IsEnded
         {
             get
             {
-                return this.NativeState == 18; // NUA_STATUS_CALL_ENDED;
+                return this.NativeState == (int)NativeVoiceClient.CallState.STATE_DEINIT;
             }
         }
         #endregion
@@ -361,7 +359,7 @@ namespace GenesisShared
         public C3CallState(string remoteJid, int nativeState, uint nativeCallId) : this(null,null,null,true,null)
         {
             this.RemoteJid = remoteJid;
-            // This goes through the NativeState setter, so an initial state of 17 starts the timer
+            // This goes through the NativeState setter, so an initial STATE_INPROGRESS starts the timer
             // straight away.
             this.NativeState = nativeState;
             this.NativeCallId = nativeCallId;
@@ -384,7 +382,7 @@ namespace GenesisShared
             }
 
             // The backing field is set directly, which skips the state switch and the timer logic.
-            this._nativeState = 0; //NUA_STATUS_NULL
+            this._nativeState = (int)NativeVoiceClient.CallState.STATE_INIT;
             this.PreviousNativeState = this._nativeState;
             this.State = string.Empty;
 
