@@ -100,7 +100,7 @@ namespace GenesisShared
 			int responseTimeout = 20
 		)
 		{
-			Dictionary<string, object> requestDataDict = toDictionary<object>(requestData);
+			Dictionary<string, object> requestDataDict = ToDictionary<object>(requestData);
 			CallAPI(endpoint, requestDataDict, success, error, timeout, multipleResponse, responseTimeout);
 		}
 
@@ -139,11 +139,10 @@ namespace GenesisShared
 		}
 		private static DateTime _lastEcho = new DateTime(0);
 		public void Echo(Dictionary<string, object> requestData, SuccessCallback success, ErrorCallback error, TimeoutCallback timeout = null, int responseTimeout = 10) {
-			var rn = DateTime.Now;
 			_logger.Debug("#####");
 			_logger.Debug("#####");
 			_logger.Debug("#####");
-			_logger.Debug("##### Echo entered #####: _lastEcho={0}, now={1}", _lastEcho, rn);
+			_logger.Debug("##### Echo entered #####: _lastEcho={0}, now={1}", _lastEcho, DateTime.Now);
 			_logger.Debug("#####");
 			_logger.Debug("#####");
 			_logger.Debug("#####");
@@ -162,20 +161,20 @@ namespace GenesisShared
 			CallAPI(endPoint, requestData);
 		}
 
-		public void AliasAdd(string PhoneNumber, SuccessCallback success, ErrorCallback error = null, TimeoutCallback timeout = null)
+		public void AliasAdd(string phoneNumber, SuccessCallback success, ErrorCallback error = null, TimeoutCallback timeout = null)
 		{
 			string endPoint = "alias.add";
 			Dictionary<string, object> requestData = new Dictionary<string, object> {
-				{ "PhoneNumber", PhoneNumber }
+				{ "PhoneNumber", phoneNumber }
 			};
 			CallAPI(endPoint, requestData, success, error, timeout);
 		}
 
-		public void AliasConfirm(string PhoneNumber, string vCode, SuccessCallback success, ErrorCallback error = null, TimeoutCallback timeout = null)
+		public void AliasConfirm(string phoneNumber, string vCode, SuccessCallback success, ErrorCallback error = null, TimeoutCallback timeout = null)
 		{
 			string endPoint = "alias.confirm";
 			Dictionary<string, object> requestData = new Dictionary<string, object> { 
-				{ "PhoneNumber", PhoneNumber },
+				{ "PhoneNumber", phoneNumber },
 				{ "VCode", vCode } 
 			};
 			CallAPI(endPoint, requestData, success, error, timeout);
@@ -279,8 +278,6 @@ namespace GenesisShared
 				,responseTimeout: 10
 			);
 
-			// The returned awaiter is discarded, so this line does not change how callers resume.
-			tcs.Task.ConfigureAwait(false);
 			return tcs.Task;
 		}
 
@@ -419,7 +416,7 @@ namespace GenesisShared
 			CallAPI(endPoint, requestData, success, error, timeout);
 		}
 
-		public Task<Dictionary<string, SavvyUser>> FindSavvyUsersAsync(string[] hashes, Action succuscallback=default(Action))
+		public Task<Dictionary<string, SavvyUser>> FindSavvyUsersAsync(string[] hashes, Action successCallback=default(Action))
 		{
 			var tcs = new TaskCompletionSource<Dictionary<string, SavvyUser>>();
 			// Without a live connection the task is cancelled at once and nothing is sent.
@@ -432,15 +429,13 @@ namespace GenesisShared
 					endPoint,
 					requestData,
 					response => {
-						Dictionary<string, SavvyUser> users = new Dictionary<string, SavvyUser>();
-
 						// A reply without a "Matches" object throws here, before the task
 						// completes.
-						users = (response ["Matches"] as JObject).ToObject<Dictionary<String, SavvyUser>> ();
+						Dictionary<string, SavvyUser> users = (response ["Matches"] as JObject).ToObject<Dictionary<String, SavvyUser>> ();
 
 						tcs.TrySetResult(users);
-						if (succuscallback != default(Action)) {
-							succuscallback ();
+						if (successCallback != default(Action)) {
+							successCallback ();
 						}
 					},
 					(errorCode, errorReason, errorMessage) => {
@@ -627,7 +622,7 @@ namespace GenesisShared
 		/// case, is skipped. A property with a non-public getter makes GetGetMethod return null and
 		/// throws.
 		/// </summary>
-		private Dictionary<string, object> toDictionary<T> (T data) {
+		private Dictionary<string, object> ToDictionary<T> (T data) {
 			var dict = new Dictionary<string, object>();
 			PropertyInfo[] props = data.GetType().GetProperties();
 			if (props!=null && props.Length > 0) {
