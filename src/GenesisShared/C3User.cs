@@ -74,7 +74,7 @@ namespace GenesisShared
             }
         }
 
-        public void DeletePhoneNumber(C3PhoneNumber phone,SuccessCallback succes = null, ErrorCallback fail = null, TimeoutCallback timeout = null)
+        public void DeletePhoneNumber(C3PhoneNumber phone,SuccessCallback success = null, ErrorCallback fail = null, TimeoutCallback timeout = null)
         {
             // When the deleted number is the active caller ID, the user is switched back to the
             // system caller ID first.
@@ -82,7 +82,7 @@ namespace GenesisShared
                 this.UseSystemCallerID = true;
             }
 
-            _api.DeletePhoneNumber (phone.PhoneNumber, succes, fail, timeout);
+            _api.DeletePhoneNumber (phone.PhoneNumber, success, fail, timeout);
         }
 
         public void InitWithDictionary (Dictionary<string,object> apiResponse) 
