@@ -37,7 +37,7 @@ namespace GenesisShared
         /// The data argument is overwritten. The output is lowercase hex with two characters per
         /// byte, so {0x0A, 0xFF} gives "0aff".
         /// </summary>
-        public static string FromUTF8ByteArray(this string data, byte[] byteArray)
+        public static string ToHexString(this string data, byte[] byteArray)
         {
             data = string.Empty;
 
@@ -55,7 +55,7 @@ namespace GenesisShared
             var dataBytes = ToUTF8ByteArray(data);
             var sha = new SHA1Managed();
             var hashBytes = sha.ComputeHash(dataBytes);
-            return FromUTF8ByteArray(string.Empty, hashBytes);
+            return ToHexString(string.Empty, hashBytes);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace GenesisShared
             var dataBytes = ToUTF8ByteArray(data);
             var sha = new SHA256Managed();
             var hashBytes = sha.ComputeHash(dataBytes);
-            return FromUTF8ByteArray(string.Empty, hashBytes);
+            return ToHexString(string.Empty, hashBytes);
         }
 
         /// <summary>

@@ -492,7 +492,7 @@ namespace Savvy.Tests
         {
             Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", "abc".SHA1Hash());
             Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", "abc".SHA256Hash());
-            Assert.Equal("0aff", "ignored".FromUTF8ByteArray(new byte[] { 0x0A, 0xFF }));
+            Assert.Equal("0aff", "ignored".ToHexString(new byte[] { 0x0A, 0xFF }));
             Assert.Equal("No Minutes Left", "No Minutes Left!".T("NoMinutesLeft"));
             Assert.Equal("Literal", "Literal".T("NoSuchStringName"));
             Assert.Equal("Literal", "Literal".T());
