@@ -99,7 +99,7 @@ namespace GenesisShared
 		{
 			// Geocoding runs on the thread pool. An invalid number, or one with no description,
 			// gives the localized "Location Unknown".
-			var task = Task.Run(() =>
+			return Task.Run(() =>
 				{
 					string location = string.Empty;
 
@@ -142,7 +142,6 @@ namespace GenesisShared
 
 					return (!string.IsNullOrEmpty(location)) ? location : "Location Unknown".T("LocationUnknown");
 				});
-			return task;
 		}
 
 		public static async Task InitPhoneNumberUtil()
