@@ -72,8 +72,8 @@ namespace GenesisAndroid
 
         public string GetName()
         {
-            if (this.Name != null && !string.IsNullOrEmpty (this.Name.DisplayNameUno)) {
-                return this.Name.DisplayNameUno.Trim ();
+            if (this.Name != null && !string.IsNullOrEmpty (this.Name.DisplayNamePrimary)) {
+                return this.Name.DisplayNamePrimary.Trim ();
             } else if (Phones.Length > 0) {
                 return this.Phones [0].Number;
             }
@@ -88,29 +88,29 @@ namespace GenesisAndroid
 
         public string GetInitial ()
         {
-            if (this.Name == null || string.IsNullOrEmpty(this.Name.DisplayNameUno)) {
+            if (this.Name == null || string.IsNullOrEmpty(this.Name.DisplayNamePrimary)) {
                 return "#";
             }
 
             string rval;
             // A name that starts with punctuation or a digit is grouped under "#".
-            if (char.IsPunctuation(this.Name.DisplayNameUno.ElementAt(0)))
+            if (char.IsPunctuation(this.Name.DisplayNamePrimary.ElementAt(0)))
             {
                 rval = "#";
             } 
-            else if (char.IsDigit(this.Name.DisplayNameUno.ElementAt(0)))
+            else if (char.IsDigit(this.Name.DisplayNamePrimary.ElementAt(0)))
             {
                 rval = "#";
             } 
-            else if (this.Name.DisplayNameUno == this.Name.DisplayNameAlt)
+            else if (this.Name.DisplayNamePrimary == this.Name.DisplayNameAlt)
             {
                 // skip alt name/display name (if it's the same as above)..
-            rval = this.Name.DisplayNameUno.SafeSubstring (0, 1);
+            rval = this.Name.DisplayNamePrimary.SafeSubstring (0, 1);
             }
             else {
                 // Two initials are taken from the primary and alternate display names. For
                 // example, "John Smith" and "Smith, John" give "JS".
-                rval = this.Name.DisplayNameUno.SafeSubstring (0, 1) + this.Name.DisplayNameAlt.SafeSubstring (0, 1);
+                rval = this.Name.DisplayNamePrimary.SafeSubstring (0, 1) + this.Name.DisplayNameAlt.SafeSubstring (0, 1);
             }
             return rval;
         }
@@ -245,7 +245,7 @@ namespace GenesisAndroid
         {
             return new StructuredName () {
                 DisplayName = cursor.GetString (cursor.GetColumnIndex ("data1")),
-                DisplayNameUno = cursor.GetString (cursor.GetColumnIndex (ContactsContract.Data.InterfaceConsts.DisplayName)),
+                DisplayNamePrimary = cursor.GetString (cursor.GetColumnIndex (ContactsContract.Data.InterfaceConsts.DisplayName)),
                 DisplayNameAlt = cursor.GetString (cursor.GetColumnIndex (ContactsContract.Data.InterfaceConsts.DisplayNameAlt)),
                 FamilyName = cursor.GetString (cursor.GetColumnIndex (ContactsContract.CommonDataKinds.StructuredName.FamilyName)),
                 GivenName = cursor.GetString (cursor.GetColumnIndex (ContactsContract.CommonDataKinds.StructuredName.GivenName)),
@@ -289,7 +289,7 @@ namespace GenesisAndroid
         public class StructuredName
         {
             public string DisplayName { get; set; }
-            public string DisplayNameUno { get; set; }
+            public string DisplayNamePrimary { get; set; }
             public string DisplayNameAlt{ get; set; }
             public string GivenName { get; set; }
             public string FamilyName { get; set; }
