@@ -313,7 +313,7 @@ namespace GenesisAndroid
         /// Holds the last session state the native side reported, as an int value of SessionState.
         /// It starts at XMPP_STATE_NONE, which is 0.
         /// </summary>
-        static int xmppState = 0;
+        static int xmppState = (int)SessionState.XMPP_STATE_NONE;
         public static Boolean IsKnownToBeConnected()
         {
             return xmppState == (int)SessionState.XMPP_STATE_OPEN;
