@@ -282,8 +282,8 @@ namespace GenesisAndroid
         /// </summary>
         public static void Login(string username, string password, IPAddress serverAddress, bool useRandomResource = false)
         {
-            string turn = serverAddress.ToString();
-            logger.Trace("VoiceClientLogin: Username={0}, Password=****, Host={1}", username, turn);
+            string host = serverAddress.ToString();
+            logger.Trace("VoiceClientLogin: Username={0}, Password=****, Host={1}", username, host);
             // A failure raised while the native login call is being made is only logged. The
             // caller gets no error, and success is signalled later through
             // OnSignalXmppStateChange.
@@ -291,10 +291,10 @@ namespace GenesisAndroid
                 VoiceClientLogin(username,
                                  password,
                                  "stun.l.google.com:19302",
-                                 turn + ":3478",
+                                 host + ":3478",
                                  "TURN_USERNAME",
                                  "TURN_PASSWORD",
-                                 turn,
+                                 host,
                                  5222,
                                  0,
                                  useRandomResource);
