@@ -16,11 +16,11 @@ namespace Savvy.Android
 		{
 			var user = await StateHub.Instance.GetUserInfoAsync(forceLoad);
 			if (user != null)
-				AccountHelper._ShowBalance(view, user);
+				AccountHelper.ShowBalance(view, user);
 			
 		}
 		
-		private static void _ShowBalance(TextView view, C3User user)
+		private static void ShowBalance(TextView view, C3User user)
 		{
 			// Balance is stored in ten-thousandths of a unit. For example, 12345 shows as 1.2345
 			// before the template formats it.
