@@ -204,7 +204,7 @@ namespace Savvy.Android {
             }
 
             this.PerformSegueWithData(InCallVC.SEGUE, new Dictionary<string, object>() {
-                {"Fragment", 1}, {"Contact", _contact}, {"PhoneType", _phoneType},
+                {"Fragment", InCallActivity.InCallFragment}, {"Contact", _contact}, {"PhoneType", _phoneType},
                 {"ParsedNumber", _parsedNumber}, {"Number", _phoneNumberUtil.FormatForDisplayNoSpace(_countryDialCode, _nationalNumber)},
                 {"Rate", _callingRate}, {"isA2A", _isA2A}, {"Blob", _blob},
 				{"UnwindTarget", this.UnwindTarget},

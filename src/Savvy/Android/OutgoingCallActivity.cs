@@ -29,7 +29,7 @@ namespace Savvy.Android
 			// one, the base screen opens with no number set.
 			if (data != null && !string.IsNullOrEmpty(data.SchemeSpecificPart))
 			{
-				InCallActivity.SetData(this, typeof(OutgoingCallActivity), 1, data.SchemeSpecificPart, null, null, null, null, false, null);
+				InCallActivity.SetData(this, typeof(OutgoingCallActivity), InCallActivity.InCallFragment, data.SchemeSpecificPart, null, null, null, null, false, null);
 			}
 			base.OnCreate(bundle);
 		}
