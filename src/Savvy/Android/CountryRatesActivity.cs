@@ -78,9 +78,8 @@ namespace Savvy.Android
 				OnBackPressed ();
 				break;
 			case Resource.Id.action_call:
-				// Returns to the main activity, clearing this screen off the stack. The 2 is
-				// passed through as given.
-				this.ReOpenSavvyMainAitivtyAndClearTop(2);
+				// Returns to the main activity's account tab, clearing this screen off the stack.
+				this.ReOpenSavvyMainAitivtyAndClearTop((int)GenesisApp.MainActivity.Tabs.TAB_ACCOUNT);
 				break;
 			default:
 				return base.OnOptionsItemSelected(item);
