@@ -512,13 +512,13 @@ namespace Savvy.Android {
 			if (resultCode != Result.Ok)
 				return false;
 
-			// Request codes 1 and 2 come back from creating or selecting a contact, so the number
-			// is matched again to pick up the new contact. Code 3 returns an existing contact's
-			// id, which is then opened for editing with the number attached.
-			if (requestCode == 1 || requestCode == 2) {
-				MatchContactAsync (); // user has created/selected a contact
+			// Creating or editing a contact brings it back, so the number is matched again to pick
+			// up the contact. Selecting returns an existing contact's id, which is then opened for
+			// editing with the number attached.
+			if (requestCode == (int)ContactHelper.RequestCode.CreateContact || requestCode == (int)ContactHelper.RequestCode.EditContact) {
+				MatchContactAsync (); // user has created/edited a contact
 				return true;
-			} else if (requestCode == 3) { 	
+			} else if (requestCode == (int)ContactHelper.RequestCode.SelectContact) { 	
 				// add number to existing contact, we may be called in other context and cannot use the "PerformSegue(DialPadVC.SEGUE)" version
 				int contactId = data.GetIntExtra("ContactId", 0);
 				this.OnContactAction (contactId, new Dictionary<string, object> () {
