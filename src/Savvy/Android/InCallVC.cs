@@ -179,30 +179,30 @@ namespace Savvy.Android
       base.ViewDidAppear(animated);
 
       // The short delay lets the layout finish measuring first, so the Width values read below are
-      // real. Example: a 1080 px grid, a 200 px button and 20 dp = 60 px at density 3 give each
-      // button layout (1080 - 200 - 120) / 2 = 380 px.
+      // real. Example: a 1080 px grid, a 200 px hang-up button and 20 dp = 60 px at density 3 give
+      // the calling rate and talk time layouts (1080 - 200 - 120) / 2 = 380 px each.
       await Task.Delay(100);
       if (View == null)
         return;
       var outputMetrics = Resources.DisplayMetrics;
-      var dipsToPixels = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, outputMetrics);
-      var bl = View.FindViewById<ImageButton>(2131624116);
-      var gl = (GridLayout)bl.Parent;
-      var fullWidth = (gl.Width - bl.Width - dipsToPixels * 2) / 2;
+      var strut = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, outputMetrics);
+      var hangupButton = View.FindViewById<ImageButton>(2131624116);
+      var grid = (GridLayout)hangupButton.Parent;
+      var sideWidth = (grid.Width - hangupButton.Width - strut * 2) / 2;
 
-      var muteButtonLayout = View.FindViewById<LinearLayout>(2131624096);
-      var muteButtonLayoutParams = muteButtonLayout.LayoutParameters;
-      muteButtonLayoutParams.Width = fullWidth;
-      muteButtonLayout.LayoutParameters = muteButtonLayoutParams;
-      var mlabel = (TextView)muteButtonLayout.GetChildAt(0);
-      mlabel.Text = GetString(2131296343);
+      var callingRateLayout = View.FindViewById<LinearLayout>(2131624096);
+      var callingRateLayoutParams = callingRateLayout.LayoutParameters;
+      callingRateLayoutParams.Width = sideWidth;
+      callingRateLayout.LayoutParameters = callingRateLayoutParams;
+      var callingRateTitle = (TextView)callingRateLayout.GetChildAt(0);
+      callingRateTitle.Text = GetString(2131296343);
 
-      var keypadButtonLayout = View.FindViewById<LinearLayout>(2131624098);
-      var keypadButtonLayoutParams = keypadButtonLayout.LayoutParameters;
-      keypadButtonLayoutParams.Width = fullWidth;
-      keypadButtonLayout.LayoutParameters = keypadButtonLayoutParams;
-      var klabel = (TextView)keypadButtonLayout.GetChildAt(0);
-      klabel.Text = GetString(2131296344);
+      var talkTimeLayout = View.FindViewById<LinearLayout>(2131624098);
+      var talkTimeLayoutParams = talkTimeLayout.LayoutParameters;
+      talkTimeLayoutParams.Width = sideWidth;
+      talkTimeLayout.LayoutParameters = talkTimeLayoutParams;
+      var talkTimeTitle = (TextView)talkTimeLayout.GetChildAt(0);
+      talkTimeTitle.Text = GetString(2131296344);
     }
 
     //////////////////// events handler ////////////////////////
