@@ -39,11 +39,11 @@ namespace Savvy.Android
 			var flagBack = view.FindViewById<ImageView>(Resource.Id.countryFlagBackground);
 			// Blur may return null. In that case the fixed lamp drawable is stretched to fill the
 			// background instead.
-			var bluredFlagIcon = flagIcon.Blur(true, 25f);
-			if (bluredFlagIcon != null)
+			var blurredFlagIcon = flagIcon.Blur(true, 25f);
+			if (blurredFlagIcon != null)
 			{
 				flagBack.SetScaleType(ImageView.ScaleType.CenterCrop);
-				flagBack.SetImageBitmap(bluredFlagIcon);
+				flagBack.SetImageBitmap(blurredFlagIcon);
 			}
 			else
 			{
