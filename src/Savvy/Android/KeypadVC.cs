@@ -110,10 +110,10 @@ namespace Savvy.Android {
 
 		[Action("NumberKeyPressed:")]
 		private void NumberKeyPressed (NSObject sender) {
-			UIButton butt = (UIButton)sender;
+			UIButton button = (UIButton)sender;
 			// The button's Tag holds the key's character code, so the digit and symbol come
 			// straight from the tag.
-			char letter = (char)butt.Tag;
+			char letter = (char)button.Tag;
 
 			NumberField.Text += letter;
 
