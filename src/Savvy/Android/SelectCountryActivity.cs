@@ -27,7 +27,7 @@ namespace Savvy.Android
 		ListView _listViewForSearch;
 		SearchView _searchView;
 
-		ProgressBar _loadprogressBar;
+		ProgressBar _loadProgressBar;
 
 		public SelectCountryActivity()
 		{
@@ -62,7 +62,7 @@ namespace Savvy.Android
 			base.OnCreate (bundle);
 
 			SetContentView (Resource.Layout.SelectCountry);
-			_loadprogressBar = FindViewById<ProgressBar>(Resource.Id.loadProgressBar);
+			_loadProgressBar = FindViewById<ProgressBar>(Resource.Id.loadProgressBar);
 
 			(Application as SavvyApp).RetrieveActivityParameters(this);
 
@@ -81,7 +81,7 @@ namespace Savvy.Android
 			_positions = StateHub.Instance.Rate.SectionPositions.ToArray();
 
 			_listView = FindViewById<ListView> (Resource.Id.lstCountries);
-			_loadprogressBar.Visibility = ViewStates.Gone;
+			_loadProgressBar.Visibility = ViewStates.Gone;
 			_listView.Adapter = new SelectCountryIndexedAdapter (this, _displayedItems, _sections, _positions, showRate: ShowRate);
 			_listView.FastScrollEnabled = true;
 			_listView.ItemClick += OnListItemClick;  
