@@ -199,7 +199,7 @@ namespace Savvy.Android
 			_api.AddPhoneNumber(Country.CountryCode, (Country.Prefix + Helper.VerifyPhoneNumberActivity_RawNumber), (_isSms ? "sms" : "voice"), AddNumberSucceeded, AddNumberFailed, null);
 		}
 
-		void AddNumberSucceeded (Dictionary<string, object> resposne)
+		void AddNumberSucceeded (Dictionary<string, object> response)
 		{
 		}
 
@@ -245,7 +245,7 @@ namespace Savvy.Android
 			CallerIDActivity.Start (this);
 		}
 
-		void JumpToAddPone()
+		void JumpToAddPhone()
 		{
 			OnBackPressed ();
 		}
@@ -266,7 +266,7 @@ namespace Savvy.Android
 					case ErrorReason.TOO_MANY_FAILURES:
 						// Only after too many failures does dismissing the alert leave this
 						// screen.
-						this.ConfirmAction (GetString (Resource.String.error_alert_title), GetString (Resource.String.error_too_many_failures), JumpToAddPone);
+						this.ConfirmAction (GetString (Resource.String.error_alert_title), GetString (Resource.String.error_too_many_failures), JumpToAddPhone);
 						break;
 				}
 			}
