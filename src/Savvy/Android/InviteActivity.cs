@@ -297,7 +297,7 @@ namespace Savvy.Android
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            if ((int)resultCode == (int)Result.Ok)
+            if (resultCode == Result.Ok)
             {
                 // Result codes from the contact picker reuse the create and edit request codes;
                 // the picked IDs come from Helper.SelectContactIDs, and the SearchFilters extra
@@ -308,7 +308,7 @@ namespace Savvy.Android
                     List<int> selectIDs = Helper.SelectContactIDs;
                     foreach (int contactId in selectIDs)
                     {
-                        var contact = C3Contact.WithContactId(Convert.ToInt32(contactId));
+                        var contact = C3Contact.WithContactId(contactId);
                         if (contact != null)
                             Contacts.Add(contact);
                     }
