@@ -73,7 +73,7 @@ namespace Savvy.Android
 
             var fb_invite = FindViewById<LinearLayout>(Resource.Id.fb_invite_linearlayout);
             var twitter_invite = FindViewById<LinearLayout>(Resource.Id.twitter_invite_linearlayout);
-            var view_referrra_code = FindViewById<TextView>(Resource.Id.view_referrra_code);
+            var view_referral_code = FindViewById<TextView>(Resource.Id.view_referrra_code);
             this.SetupActionBar(Resource.String.Invite_Title, true);
 
             // Opening with a contact ID extra takes priority over parameters registered through
@@ -113,7 +113,7 @@ namespace Savvy.Android
 
                 fb_invite.Visibility = ViewStates.Gone;
                 twitter_invite.Visibility = ViewStates.Gone;
-                view_referrra_code.Visibility = ViewStates.Gone;
+                view_referral_code.Visibility = ViewStates.Gone;
                 // When contacts are given, the option buttons must not also open the contact
                 // picker, so the picker handlers below are skipped.
                 return;
@@ -126,7 +126,7 @@ namespace Savvy.Android
                 this.PresentSmsUI();
                 fb_invite.Visibility = ViewStates.Gone;
                 twitter_invite.Visibility = ViewStates.Gone;
-                view_referrra_code.Visibility = ViewStates.Gone;
+                view_referral_code.Visibility = ViewStates.Gone;
             }
             else
             {
@@ -136,7 +136,7 @@ namespace Savvy.Android
                 {
                     fb_invite.Visibility = ViewStates.Gone;
                     twitter_invite.Visibility = ViewStates.Gone;
-                    view_referrra_code.Visibility = ViewStates.Gone;
+                    view_referral_code.Visibility = ViewStates.Gone;
                 }
                 else
                 {
@@ -146,8 +146,8 @@ namespace Savvy.Android
                     twitter_invite.Visibility = ViewStates.Visible;
                     twitter_invite.Click += (a, c) => Share(SocialHelper.Twitter, Resources.GetString(Resource.String.Invite_Twitter_Invite_Text));
 
-                    view_referrra_code.Visibility = ViewStates.Visible;
-                    view_referrra_code.Click += (a, c) => ReferralCodeActivity.Start(this);
+                    view_referral_code.Visibility = ViewStates.Visible;
+                    view_referral_code.Click += (a, c) => ReferralCodeActivity.Start(this);
                 }
             }
 
