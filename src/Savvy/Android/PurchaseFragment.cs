@@ -24,8 +24,7 @@ namespace Savvy.Android
             builder.SetTitle(Resource.String.Make_purchase)
                 .SetItems(StateHub.Instance.Store.ProductTitles, (sender, args) => Activity.PurchaseProduct(args.Which))
                 .SetNegativeButton(global::Android.Resource.String.Cancel, (sender, args) => Dismiss());
-            var dialog = builder.Create();
-            return dialog;
+            return builder.Create();
         }
         #endregion
     }
