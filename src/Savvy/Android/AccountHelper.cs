@@ -24,7 +24,7 @@ namespace Savvy.Android
 		{
 			// Balance is stored in ten-thousandths of a unit. For example, 12345 shows as 1.2345
 			// before the template formats it.
-			var value = user.Balance / (1f * 10000);
+			var value = user.Balance / 10000f;
 			view.Text = String.Format(view.Context.GetString(Resource.String.balance_template), value);
 		}
 		
