@@ -185,10 +185,10 @@ namespace Savvy.Android
       if (View == null)
         return;
       var outputMetrics = Resources.DisplayMetrics;
-      var strut = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, outputMetrics);
+      var margin = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 20, outputMetrics);
       var hangupButton = View.FindViewById<ImageButton>(2131624116);
       var grid = (GridLayout)hangupButton.Parent;
-      var sideWidth = (grid.Width - hangupButton.Width - strut * 2) / 2;
+      var sideWidth = (grid.Width - hangupButton.Width - margin * 2) / 2;
 
       var callingRateLayout = View.FindViewById<LinearLayout>(2131624096);
       var callingRateLayoutParams = callingRateLayout.LayoutParameters;
