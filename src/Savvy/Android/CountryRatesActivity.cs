@@ -80,7 +80,7 @@ namespace Savvy.Android
 			case Resource.Id.action_call:
 				// Returns to the main activity, clearing this screen off the stack. The 2 is
 				// passed through as given.
-				this.ReOpenSavvyMainAitivtyAndClearTop(2);
+				this.ReOpenSavvyMainActivityAndClearTop(2);
 				break;
 			default:
 				return base.OnOptionsItemSelected(item);

@@ -354,7 +354,7 @@ namespace Savvy.Android
         /// ClearTop brings an existing SavvyMainActivity to the front and closes the activities
         /// above it. The Tab extra says which tab to show.
         /// </summary>
-        public static void ReOpenSavvyMainAitivtyAndClearTop(this Context context, int tabId)
+        public static void ReOpenSavvyMainActivityAndClearTop(this Context context, int tabId)
         {
             Intent intent = new Intent(context, typeof(SavvyMainActivity));
             intent.PutExtra("Tab", tabId);

@@ -125,7 +125,7 @@ namespace Savvy.Android
 				OnBackPressed ();
 				break;
 			case Resource.Id.action_closeNumbers:
-				Helper.ReOpenSavvyMainAitivtyAndClearTop (this, 2);
+				Helper.ReOpenSavvyMainActivityAndClearTop (this, 2);
 				break;
 			default:
 				return base.OnOptionsItemSelected (item);
@@ -281,7 +281,7 @@ namespace Savvy.Android
 		#endregion
 		void Close ()
 		{
-			Helper.ReOpenSavvyMainAitivtyAndClearTop (this, 2);
+			Helper.ReOpenSavvyMainActivityAndClearTop (this, 2);
 		}
 	}
 }
