@@ -111,7 +111,7 @@ namespace Savvy.Android
                         if (isSavvy)
                         {
                             var phoneLabel = phone.GetLocalizedLabel(this.Resources);
-                            var freeCallBlob = await Helper.GetFreeCallBolb(
+                            var freeCallBlob = await Helper.GetFreeCallBlob(
                                 PhoneNumbers.PhoneNumberUtil.GetInstance().FormatForDialing(phone.ParsedNumber)
                             );
                             CallService.StartCalling(this.Activity, phone.Number, null, phone.ParsedNumber, phone.Rate, _contact, phoneLabel, true, freeCallBlob);

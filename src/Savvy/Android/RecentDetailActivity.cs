@@ -319,8 +319,8 @@ namespace Savvy.Android
 				// The number is formatted for dialing, which needs ParsedNumber. The cache is only
 				// set when ParsedNumber was not null.
 				var pureNumber = pnu.FormatForDialing (Helper.RecordCache.ParsedNumber);
-				var bolb = await Helper.GetFreeCallBolb (pureNumber);
-				CallService.StartCalling (this, Helper.RecordCache.PhoneNumber, null, Helper.RecordCache.ParsedNumber, 0, null, null, true, bolb);
+				var blob = await Helper.GetFreeCallBlob (pureNumber);
+				CallService.StartCalling (this, Helper.RecordCache.PhoneNumber, null, Helper.RecordCache.ParsedNumber, 0, null, null, true, blob);
 			} else {
 				this.ShowMessage (GetString (Resource.String.sorry), GetString (Resource.String.invite_fail));
 			}

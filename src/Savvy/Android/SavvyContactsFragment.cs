@@ -283,7 +283,7 @@ namespace Savvy.Android
 			return rate;
 		}
         
-		public static async System.Threading.Tasks.Task<string> GetFreeCallBolb(string number)
+		public static async System.Threading.Tasks.Task<string> GetFreeCallBlob(string number)
 		{
 			MagellanAPI api = new MagellanAPI();
 			var rates = await api.RateBlobSearchAsync(number, "USD");
