@@ -102,7 +102,7 @@ namespace Savvy.Android
             intent.PutExtra("finishActivityOnSaveCompleted", true);
             intent = AppendDataToIntent(intent, initData);
             // Marks the contact list for reloading, since the edit may change it.
-            Helper.ReFreshContactList = true;
+            Helper.RefreshContactList = true;
             StartActivityForResult(context, intent, (int)RequestCode.EditContact);
         }
 

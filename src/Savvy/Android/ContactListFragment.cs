@@ -173,7 +173,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 	{
 		base.OnResume ();
 		// Lets the owner react when the shared refresh flag is set on return to this screen.
-		if ((global::Savvy.Android.Helper.ReFreshContactList && (this.OnListResume != null))) {
+		if ((global::Savvy.Android.Helper.RefreshContactList && (this.OnListResume != null))) {
 			this.OnListResume.Invoke ();
 		}
 		if ((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.OpenContactDetail)) {

@@ -42,7 +42,7 @@ namespace Savvy.Android
                 header.Click += (sender, e) =>
                 {
                     Helper.ToShowAddFavorites();
-                    Helper.ReFreshFavoritesData();
+                    Helper.RefreshFavoritesData();
                     SelectContactsActivity.Start(Context);
                 };
                 return header;

@@ -90,10 +90,10 @@ namespace Savvy.Android
 			var contactFragment = new ContactListFragment ();
 			contactFragment.OnListResume += () => {
 				// if need refresh (while the contacts tab shows; else the next list resumes with it)
-				if (Helper.ReFreshContactList && IsAdded)
+				if (Helper.RefreshContactList && IsAdded)
 				{
 					// update value
-					Helper.ReFreshContactList = false;
+					Helper.RefreshContactList = false;
 
 					//switch back to contact list
 					isSelectSavvy = false;

@@ -169,14 +169,14 @@ namespace Savvy.Android
 
 		public static Dictionary<int, Boolean> FavoritesData = new Dictionary<int, Boolean>();
         
-        public static bool ReFreshContactList
+        public static bool RefreshContactList
 		{ get; set; }
 
 		/// <summary>
 		/// The map is rebuilt from scratch on each call. Add throws if two favourite contacts share
 		/// the same Id.
 		/// </summary>
-		public static void ReFreshFavoritesData()
+		public static void RefreshFavoritesData()
 		{
 			FavoritesData.Clear();
 			var data = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsFavorite == true);
