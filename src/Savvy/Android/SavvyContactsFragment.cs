@@ -197,7 +197,7 @@ namespace Savvy.Android
         public static ContactListFilters SavvyFilter
         { get; set; }
 
-        private static ContactListFilters _lastSavvFilter = new ContactListFilters();
+        private static ContactListFilters _lastSavvyFilter = new ContactListFilters();
 
         /// <summary>
         /// Puts back the filter that was saved by the most recent To... call. Only one level is
@@ -205,9 +205,9 @@ namespace Savvy.Android
         /// </summary>
         public static void ToLastFilter() 
         {
-            SavvyFilter.ContactFilter = _lastSavvFilter.ContactFilter;
-            SavvyFilter.ItemSelection = _lastSavvFilter.ItemSelection;
-            SavvyFilter.SearchFilters = _lastSavvFilter.SearchFilters;
+            SavvyFilter.ContactFilter = _lastSavvyFilter.ContactFilter;
+            SavvyFilter.ItemSelection = _lastSavvyFilter.ItemSelection;
+            SavvyFilter.SearchFilters = _lastSavvyFilter.SearchFilters;
         }
 
         /// <summary>
@@ -216,9 +216,9 @@ namespace Savvy.Android
         /// </summary>
         static void SaveLastFilter()
         {
-            _lastSavvFilter.ContactFilter = SavvyFilter.ContactFilter;
-            _lastSavvFilter.ItemSelection = SavvyFilter.ItemSelection;
-            _lastSavvFilter.SearchFilters = SavvyFilter.SearchFilters;
+            _lastSavvyFilter.ContactFilter = SavvyFilter.ContactFilter;
+            _lastSavvyFilter.ItemSelection = SavvyFilter.ItemSelection;
+            _lastSavvyFilter.SearchFilters = SavvyFilter.SearchFilters;
         }
 
         public static void ToInviteAllWithOutSavvy() 
@@ -392,7 +392,7 @@ namespace Savvy.Android
             return initials;
         }
 
-        public static void setListViewHeightBasedOnChildren(this ListView listView, int increaseHight = 0)
+        public static void setListViewHeightBasedOnChildren(this ListView listView, int increaseHeight = 0)
         {
             var listAdapter = listView.Adapter;
             if (listAdapter == null)
@@ -416,13 +416,13 @@ namespace Savvy.Android
             var par = listView.LayoutParameters;
             // The height is the sum of the measured row heights plus one divider between each pair
             // of rows, so n rows add n - 1 dividers. For example, 3 rows of 40 px with a 2 px
-            // divider give 120 + 4 = 124, before increaseHight is added.
+            // divider give 120 + 4 = 124, before increaseHeight is added.
             par.Height = totalHeight + (listView.DividerHeight * (listAdapter.Count - 1));
-			par.Height += increaseHight;
+			par.Height += increaseHeight;
             listView.LayoutParameters = par;
         }
 
-        public static void setViewHeightBasedOnChildren(LinearLayout view, int increaseHight = 0)
+        public static void setViewHeightBasedOnChildren(LinearLayout view, int increaseHeight = 0)
         {
             int totalHeight = 0;
             for (int i = 0; i < view.ChildCount; i++)
@@ -435,7 +435,7 @@ namespace Savvy.Android
             var par = view.LayoutParameters;
             // No divider is added here, because a LinearLayout's children are stacked with nothing
             // in between.
-            par.Height = totalHeight + increaseHight;
+            par.Height = totalHeight + increaseHeight;
 			view.LayoutParameters = par;
         }
     }
