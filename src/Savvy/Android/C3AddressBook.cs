@@ -106,14 +106,14 @@ namespace Savvy.Android
                 return new List<C3Contact>();
         }
 
-		public void SetFavoritByContactId(long contactid, bool favorite)
+		public void SetFavoriteByContactId(long contactId, bool favorite)
 		{
 			// Only the first contact with a matching Id is changed; nothing is written to the
 			// database here, unlike MarkAsFavoriteAsync.
-			var findedContact = AllContacts.Find(op => op.Id == contactid);
-			if (findedContact != null) 
+			var foundContact = AllContacts.Find(op => op.Id == contactId);
+			if (foundContact != null) 
 			{
-				findedContact.IsFavorite = favorite;
+				foundContact.IsFavorite = favorite;
 			}
 		}
 

@@ -61,7 +61,7 @@ namespace Savvy.Android
 			switch (item.ItemId) {
 			case Resource.Id.favorite:
 				_contact.IsFavorite = !_contact.IsFavorite;
-				StateHub.Instance.AddressBook.SetFavoritByContactId (_contact.Id, _contact.IsFavorite);
+				StateHub.Instance.AddressBook.SetFavoriteByContactId (_contact.Id, _contact.IsFavorite);
 				item.SetIcon (_contact.IsFavorite ? Resource.Drawable.ic_favorite : Resource.Drawable.ic_unfavorite);
 				break;
 			case Resource.Id.edit:
