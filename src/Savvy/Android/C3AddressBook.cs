@@ -175,7 +175,7 @@ namespace Savvy.Android
         {
             contact = null;
             phoneType = null;
-            bool fInserted = false;
+            bool matched = false;
 
             //get the contact info using the phone number
             var uri = global::Android.Net.Uri.WithAppendedPath(global::Android.Provider.ContactsContract.PhoneLookup.ContentFilterUri, global::Android.Net.Uri.Encode(digits));
@@ -206,7 +206,7 @@ namespace Savvy.Android
 
                     long thisContactId = cursor.GetLong(cursor.GetColumnIndex(global::Android.Provider.ContactsContract.PhoneLookup.InterfaceConsts.Id));
                     contact = GetContactById(thisContactId);
-                    fInserted = true;
+                    matched = true;
                 }
             }
             finally 
@@ -215,7 +215,7 @@ namespace Savvy.Android
                 if (cursor != null)
                     cursor.Close();
             }
-            return fInserted;
+            return matched;
         }
 
         public bool MatchContact(string countryCode, string nationalNumber, out C3Contact contact, out string phoneType) 
