@@ -33,7 +33,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		set;
 	}
 
-	public global::System.Action<global::System.Collections.Generic.List<int>> OnSelectMutipleOver;
+	public global::System.Action<global::System.Collections.Generic.List<int>> OnSelectMultipleOver;
 	public global::System.Action<int> OnSelectOver;
 	public global::System.Action<int> OnLoadFinish;
 	public global::System.Action OnItemChecked;
@@ -308,7 +308,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		_adapter.SwapCursor (null);
 	}
 
-	private void SetActivityActionBarTitileBySelectContactCount ()
+	private void SetActivityActionBarTitleBySelectContactCount ()
 	{
 		global::System.Int32 contactCounts;
 		contactCounts = _adapter.GetSelectCount ();
@@ -330,7 +330,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 				finishMenuItem = menu.FindItem (global::Savvy.Android.Resource.Id.contact_menu_finish);
 				finishMenuItem.SetTitle (global::Savvy.Android.Resource.String.Header_Add);
 			}
-			this.SetActivityActionBarTitileBySelectContactCount ();
+			this.SetActivityActionBarTitleBySelectContactCount ();
 			this.Activity.ActionBar.SetHomeButtonEnabled (true);
 			this.Activity.ActionBar.SetDisplayHomeAsUpEnabled (true);
 			// The handler is attached once per adapter, so preparing the menu again does not make
@@ -338,7 +338,7 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			if ((_itemCheckedAdapter != _adapter)) {
 				_itemCheckedAdapter = _adapter;
 				_adapter.OnItemChecked += new global::System.Action  (() => {
-					this.SetActivityActionBarTitileBySelectContactCount ();
+					this.SetActivityActionBarTitleBySelectContactCount ();
 					if ((this.OnItemChecked != null)) {
 						this.OnItemChecked.Invoke ();
 					}
@@ -371,11 +371,11 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 		if ((itemId == global::Savvy.Android.Resource.Id.contact_menu_finish)) {
 			// In multi-selection mode the selected ids are handed to the caller; the overlay is
 			// shown first except when adding favourites.
-			if (((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.ToggleMultiSelection) && (this.OnSelectMutipleOver != null))) {
+			if (((global::Savvy.Android.Helper.SavvyFilter.ItemSelection == global::Savvy.Android.ContactListFilters.ItemSelections.ToggleMultiSelection) && (this.OnSelectMultipleOver != null))) {
 				if ((global::Savvy.Android.Helper.SavvyFilter.SearchFilters != global::Savvy.Android.ContactListFilters.SearchFilter.AllFavorites)) {
 					this.ShowShaderInviteLayout ();
 				}
-				this.OnSelectMutipleOver (_adapter.GetSelectContactIDs ());
+				this.OnSelectMultipleOver (_adapter.GetSelectContactIDs ());
 			}
 			return true;
 		}

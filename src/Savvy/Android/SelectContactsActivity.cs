@@ -108,7 +108,7 @@ namespace Savvy.Android
                         FindViewById<TextView>(Resource.Id.title_invite_to_call).Text = string.Format(res.GetString(titleID),obj);
                     };
 
-                    _selectContactsFragment.OnSelectMutipleOver+= async (List<int> obj) =>
+                    _selectContactsFragment.OnSelectMultipleOver+= async (List<int> obj) =>
                     {
 						if (Helper.SavvyFilter.SearchFilters==ContactListFilters.SearchFilter.AllFavorites)
 						{
