@@ -10,12 +10,12 @@ namespace Savvy.Android
 {
     /// <summary>
     /// Action-mode callback for the recent-calls edit screen; it shows the selected count as the
-    /// title and raises OnPressDelteteBtn when the Delete item is tapped.
+    /// title and raises OnPressDeleteBtn when the Delete item is tapped.
     /// </summary>
     public class RecentEditActionMode : Java.Lang.Object, ActionMode.ICallback
     {
-        public Action OnDestory;
-        public Action OnPressDelteteBtn;
+        public Action OnDestroy;
+        public Action OnPressDeleteBtn;
         public ActionMode _mode;
 
         public RecentEditActionMode()
@@ -55,11 +55,11 @@ namespace Savvy.Android
         public bool OnActionItemClicked (ActionMode mode, IMenuItem item)
         {
             if (item.ItemId == Resource.Id.Delete) {
-                if (OnPressDelteteBtn != null) {
-                    OnPressDelteteBtn ();
+                if (OnPressDeleteBtn != null) {
+                    OnPressDeleteBtn ();
                 }
-                // The mode is finished after the delete handler runs, so OnDestory fires after
-                // OnPressDelteteBtn.
+                // The mode is finished after the delete handler runs, so OnDestroy fires after
+                // OnPressDeleteBtn.
                 mode.Finish ();
             }
             return true;
@@ -67,8 +67,8 @@ namespace Savvy.Android
 
         public void OnDestroyActionMode (ActionMode mode)
         {
-            if(OnDestory!=null)
-            OnDestory ();
+            if(OnDestroy!=null)
+            OnDestroy ();
         }
     }
 }

@@ -81,8 +81,8 @@ namespace Savvy.Android
 				record.IsFlagged = false;
 			}
 			_editMode = new RecentEditActionMode ();
-			_editMode.OnPressDelteteBtn = DeleteFlaggedAsync;
-			_editMode.OnDestory = () => {
+			_editMode.OnPressDeleteBtn = DeleteFlaggedAsync;
+			_editMode.OnDestroy = () => {
 				_editMode = null;
 				ShowRecords ();
 			};
