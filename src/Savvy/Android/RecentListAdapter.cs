@@ -22,7 +22,7 @@ namespace Savvy.Android
         C3CallRecord[] _items;
         bool IsEditStyle;
         Dictionary<string,CheckBox> checkboxList = new Dictionary<string, CheckBox>();
-        public Action ItemSelectd;
+        public Action ItemSelected;
 
         public RecentListAdapter(Context c, C3CallRecord[] callRecords, bool isEdit = false)
         {
@@ -77,7 +77,7 @@ namespace Savvy.Android
                 checkbox.CheckedChange -= OnCheckBoxSelect;
                 checkbox.CheckedChange += OnCheckBoxSelect;
                 // Setting Checked after the handler is attached raises OnCheckBoxSelect, which
-                // writes the same value back and calls ItemSelectd.
+                // writes the same value back and calls ItemSelected.
                 checkbox.Checked = _items [position].IsFlagged;
             }
 
@@ -97,9 +97,9 @@ namespace Savvy.Android
             if (currentItem != null)
             {
                 currentItem.IsFlagged = e.IsChecked;
-                if(ItemSelectd!=null)
+                if(ItemSelected!=null)
                 {
-                    ItemSelectd();
+                    ItemSelected();
                 }
             }
         }

@@ -115,7 +115,7 @@ namespace Savvy.Android
 		private void ShowRecords ()
 		{
 			var adapter = new RecentListAdapter (Activity, _records, _editMode != null);
-			adapter.ItemSelectd = () => _editMode.SetTitleStr (_records.Count (r => r.IsFlagged));
+			adapter.ItemSelected = () => _editMode.SetTitleStr (_records.Count (r => r.IsFlagged));
 			_listView.Adapter = adapter;
 		}
 
