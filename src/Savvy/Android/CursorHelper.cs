@@ -79,11 +79,11 @@ namespace Savvy.Android
         }
 
         /// <summary>
-        /// Copies the cusors data TO list.
+        /// Copies the cursor's rows to a list.
         /// </summary>
-        /// <returns>The cusors data TO list.</returns>
+        /// <returns>The cursor's rows.</returns>
         /// <param name="cursor">Cursor.</param>
-        public static List<string[]> CopyCusorsDataTOlist(ICursor cursor)
+        public static List<string[]> CopyCursorDataToList(ICursor cursor)
         {
             List<string[]> result = new List<string[]>();
             if (cursor != null)
@@ -105,7 +105,7 @@ namespace Savvy.Android
         /// </summary>
         /// <returns>The to java object.</returns>
         /// <param name="source">Source.</param>
-        public static Java.Lang.Object[] ConverToJavaObject(string[] source)
+        public static Java.Lang.Object[] ConvertToJavaObject(string[] source)
         {
             Java.Lang.Object[] temp = new Java.Lang.Object[source.Length];
             for (int i = 0; i < source.Length; i++)
@@ -150,7 +150,7 @@ namespace Savvy.Android
             {
                 // AddRow appends at the end regardless of position.
                 reTemp.MoveToPosition(-1);
-                reTemp.AddRow(ConverToJavaObject(data));
+                reTemp.AddRow(ConvertToJavaObject(data));
             }
             return reTemp;
 
@@ -169,7 +169,7 @@ namespace Savvy.Android
             // Replaces the caller's list with the filtered, possibly reordered rows used to build
             // the returned cursor.
             contactDataList = new List<string[]>();
-            contactDataList = CopyCusorsDataTOlist(cursor);
+            contactDataList = CopyCursorDataToList(cursor);
             FindUserData(contactDataList, filter.ContactFilter);
             if (reorderIndex.HasValue && reorderIndex.HasValue)
             {
@@ -189,7 +189,7 @@ namespace Savvy.Android
         /// <param name="contactFilters">Contact filters.</param>
         private static void FindUserData(List<string[]> source, ContactListFilters.ContactFilters contactFilters)
         {
-            var savvUsers = StateHub.Instance.AddressBook.SavvyUsers;
+            var savvyUsers = StateHub.Instance.AddressBook.SavvyUsers;
 
             // Iterates backwards so RemoveAt does not shift rows still to be checked.
             for (int i = source.Count - 1; i >= 0; i--)
@@ -204,10 +204,10 @@ namespace Savvy.Android
                         flag = false;
                         break;
                     case ContactListFilters.ContactFilters.NoSavvyUsers:
-                        flag = savvUsers.Exists(op => op.Id.Equals((long)Id));
+                        flag = savvyUsers.Exists(op => op.Id.Equals((long)Id));
                         break;
                     case ContactListFilters.ContactFilters.OnlySavvyUsers:
-                        flag = !savvUsers.Exists(op => op.Id.Equals((long)Id));
+                        flag = !savvyUsers.Exists(op => op.Id.Equals((long)Id));
                         break;
                 }
                 if(flag)
