@@ -171,7 +171,7 @@ namespace Savvy.Android
             contactDataList = new List<string[]>();
             contactDataList = CopyCursorDataToList(cursor);
             FindUserData(contactDataList, filter.ContactFilter);
-            if (reorderIndex.HasValue && reorderIndex.HasValue)
+            if (reorderIndex.HasValue)
             {
                 contactDataList = ReOrderCursorDatas(contactDataList, reorderIndex.Value, reorderIndex.Value);
             }
