@@ -323,8 +323,7 @@ namespace Savvy.Android
             var api = new MagellanAPI ();
 
             Dictionary<string,SavvyUser> Opponents = await api.FindSavvyUsersAsync (hashData, null);
-            bool isExist = Opponents.Count > 0;
-            return isExist;
+            return Opponents.Count > 0;
         }
 
         private async Task ReloadAddressBookAsync()

@@ -178,8 +178,7 @@ namespace Savvy.Android
 
             // The new cursor keeps the source column names, so column indexes stay valid for the
             // rows.
-            var reTemp = CreateCursorByData(contactDataList, cursor.GetColumnNames());
-            return reTemp;
+            return CreateCursorByData(contactDataList, cursor.GetColumnNames());
         }
 
         /// <summary>

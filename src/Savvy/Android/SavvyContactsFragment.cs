@@ -279,8 +279,7 @@ namespace Savvy.Android
 
 		public static async System.Threading.Tasks.Task<bool> IsSavvyNumber(string number)
 		{
-			var rate = await GenesisShared.StateHub.Instance.AddressBook.CheckIsSavvyNumber(number);
-			return rate;
+			return await GenesisShared.StateHub.Instance.AddressBook.CheckIsSavvyNumber(number);
 		}
         
 		public static async System.Threading.Tasks.Task<string> GetFreeCallBlob(string number)
@@ -289,8 +288,7 @@ namespace Savvy.Android
 			var rates = await api.RateBlobSearchAsync(number, "USD");
 			// The result is taken from index 2 of the rate blob array, so the API must return at
 			// least three entries.
-			var rate = rates[2];
-			return rate;
+			return rates[2];
 		}
         /// <summary>
         /// Returns null when the number cannot be parsed. Otherwise it returns the SHA-1 of the

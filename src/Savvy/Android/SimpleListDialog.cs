@@ -30,8 +30,7 @@ namespace Savvy.Android
             builder.SetTitle(_title)
                 .SetItems(_items, (sender, args) => _onSelectItem(args.Which))
                 .SetNegativeButton(global::Android.Resource.String.Cancel, (sender, args) => Dismiss());
-            var dialog = builder.Create();
-            return dialog;
+            return builder.Create();
         }
     }
 }
