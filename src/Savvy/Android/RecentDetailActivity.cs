@@ -109,13 +109,13 @@ namespace Savvy.Android
 
 		protected override void OnActivityResult (int requestCode, Result resultCode, Intent data)
 		{
-			if (resultCode != Result.Ok && requestCode != 2) {
+			if (resultCode != Result.Ok && requestCode != (int)ContactHelper.RequestCode.EditContact) {
 				return;
 			}
 			switch (requestCode) {
-			// Request code 2 reloads the contact info, also when the edit was cancelled.
+			// An edit reloads the contact info, also when it was cancelled.
 			// LoadContactInfo fetches the contact again, because the edit handler cleared the cache.
-			case 2:
+			case (int)ContactHelper.RequestCode.EditContact:
 				{
 					LoadContactInfo ();
 					break;
