@@ -12,13 +12,13 @@ namespace Savvy.Android
     /// <summary>
     /// Contact adapter with the same lookup-only shape; GetView returns no view.
     /// </summary>
-    public class FrquentlyAdapter : BaseAdapter
+    public class FrequentlyAdapter : BaseAdapter
     {
 
         bool _showCheckBox;
         Context _context;
         List<C3Contact> _datas;
-        public FrquentlyAdapter(bool showCheckBox, Context c, List<C3Contact> datas)
+        public FrequentlyAdapter(bool showCheckBox, Context c, List<C3Contact> datas)
         {
             if(datas==null){
                 // The exceptions are created but not thrown, so null or empty data leaves all
