@@ -83,7 +83,7 @@ namespace Savvy.Android
     }
 
     [Activity(Label = "contactelistview_item_linerlayout")]
-    public class ContactelistviewItemLinerlayout : LinearLayout, ICheckable
+    public class ContactListViewItemLinearLayout : LinearLayout, ICheckable
     {
         private static readonly int[] CHECKED_STATE_SET = {
             global::Android.Resource.Attribute.StateChecked
@@ -92,7 +92,7 @@ namespace Savvy.Android
 
         private bool _showcheck;
 
-        public ContactelistviewItemLinerlayout(Context context, IAttributeSet attrs,bool showcheck)
+        public ContactListViewItemLinearLayout(Context context, IAttributeSet attrs,bool showcheck)
             : base(context, attrs)
         {
             _showcheck = showcheck;
