@@ -146,7 +146,7 @@ namespace Savvy.Android
             }
             else 
             {
-                ((LinearLayout)FindViewById<LinearLayout>(Resource.Id.action_bar_container)).RemoveAllViews();
+                FindViewById<LinearLayout>(Resource.Id.action_bar_container).RemoveAllViews();
                 // Single selection returns the chosen contact through the "ContactId" extra.
                 _selectContactsFragment.OnSelectOver += (obj) => 
                 {
