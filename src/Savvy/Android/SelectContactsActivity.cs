@@ -71,7 +71,7 @@ namespace Savvy.Android
 
             _selectContactsFragment.OnItemChecked += () =>
                 {
-                    _UpdateSelectAllButton();
+                    UpdateSelectAllButton();
             };
 
             // Select-all and the multi-select results are wired only for multi-selection when
@@ -95,7 +95,7 @@ namespace Savvy.Android
                     _selectAllButton.Click += (sender, e) =>
                         {
                             _selectContactsFragment.InviteAll();
-                            _UpdateSelectAllButton();
+                            UpdateSelectAllButton();
 								
                          };
 
@@ -196,7 +196,7 @@ namespace Savvy.Android
             base.OnBackPressed();
         }
 
-        private void _UpdateSelectAllButton()
+        private void UpdateSelectAllButton()
         {
             if (_selectAllButton != null && _selectContactsFragment != null)
             {
