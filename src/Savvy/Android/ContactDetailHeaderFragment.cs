@@ -67,7 +67,7 @@ namespace Savvy.Android
             }
             if (drawableFromAvatarUrl != null)
             {
-                // Crop uses offset 0 and length 180, as passed.
+                // A template width of 0 is not positive, so Crop keeps the whole blurred image.
                 drawableFromAvatarUrl = drawableFromAvatarUrl.Crop(0, 180);
             }
             if (drawableFromAvatarUrl != null)
