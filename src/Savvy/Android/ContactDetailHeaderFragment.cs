@@ -53,10 +53,10 @@ namespace Savvy.Android
             {
                 var uri = global::Android.Net.Uri.Parse(_contact.AvatarUrl);
                 // The avatar image is loaded on the UI thread through the content resolver.
-                var bitMapFromAvatarUrl = global::Android.Provider.MediaStore.Images.Media.GetBitmap(this.Activity.ContentResolver, uri);
-                if (bitMapFromAvatarUrl != null)
+                var bitmapFromAvatarUrl = global::Android.Provider.MediaStore.Images.Media.GetBitmap(this.Activity.ContentResolver, uri);
+                if (bitmapFromAvatarUrl != null)
                 {
-                    drawableFromAvatarUrl = new global::Android.Graphics.Drawables.BitmapDrawable(bitMapFromAvatarUrl);
+                    drawableFromAvatarUrl = new global::Android.Graphics.Drawables.BitmapDrawable(bitmapFromAvatarUrl);
                 }
             }
             // Each step may return null. In that case the chain stops and the plain background

@@ -141,8 +141,8 @@ namespace Savvy.Android
                 // 15 per item. For example, 3 emails give 45, which is passed to the height
                 // helper.
                 int oneItemSpace = 15; // The space on screen for one email item.
-                int mListHeight = _contact.Emails.Length * oneItemSpace;
-                emailListView.setListViewHeightBasedOnChildren(mListHeight);
+                int listHeight = _contact.Emails.Length * oneItemSpace;
+                emailListView.setListViewHeightBasedOnChildren(listHeight);
             }
             else
             {

@@ -73,11 +73,11 @@ namespace Savvy.Android
         /// True when any given hash is among the contact's stored hashes; always false if they were
         /// never computed.
         /// </summary>
-        public static bool CheckContactHashNumber(C3Contact contact, List<string> hashs)
+        public static bool CheckContactHashNumber(C3Contact contact, List<string> hashes)
         {
             var check = false;
             if (contact.HashPhoneNumbers != null)
-            foreach (var hash in hashs)
+            foreach (var hash in hashes)
             {
                 var checkHash = contact.HashPhoneNumbers.Find(op => op.Equals(hash));
                 if (checkHash != null)

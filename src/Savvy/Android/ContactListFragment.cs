@@ -254,10 +254,10 @@ public class ContactListFragment : global::Android.App.ListFragment, global::And
 			global::Android.Database.ICursor contactsCursor;
 			contactsCursor = cursorWrapper;
 			if ((contactsCursor.Count > 0)) {
-				global::Savvy.Android.ContactListAdapter mSearchAdapter;
-				mSearchAdapter = new global::Savvy.Android.ContactListAdapter (this.Activity);
-				mSearchAdapter.SwapCursor (contactsCursor);
-				_listViewForSearch.Adapter = mSearchAdapter;
+				global::Savvy.Android.ContactListAdapter searchAdapter;
+				searchAdapter = new global::Savvy.Android.ContactListAdapter (this.Activity);
+				searchAdapter.SwapCursor (contactsCursor);
+				_listViewForSearch.Adapter = searchAdapter;
 				_listViewForSearch.Visibility = global::Android.Views.ViewStates.Visible;
 				_emptyView.Visibility = global::Android.Views.ViewStates.Gone;
 				this.ListView.Visibility = global::Android.Views.ViewStates.Gone;

@@ -169,12 +169,12 @@ namespace Savvy.Android
 				if (!String.IsNullOrEmpty (Record.PhoneNumber)) {
 					// A number that has not been parsed is never checked, so it falls to the savvy
 					// branch.
-					var savvy = Record.ParsedNumber != null;
-					var s = false;
-					if (savvy) {
-						s = await Helper.IsSavvyNumber (Record.ParsedNumber.NationalNumber.ToString ());
+					var parsed = Record.ParsedNumber != null;
+					var isSavvyNumber = false;
+					if (parsed) {
+						isSavvyNumber = await Helper.IsSavvyNumber (Record.ParsedNumber.NationalNumber.ToString ());
 					}
-					if (s) {
+					if (isSavvyNumber) {
 						// The record is kept in the shared cache, because InviteContainer_Click
 						// reads it from there and not from Record.
 						Helper.RecordCache = Record;

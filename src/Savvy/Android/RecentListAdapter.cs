@@ -61,15 +61,15 @@ namespace Savvy.Android
             var item = _items [position];
             convertView.FindViewById<TextView>(Resource.Id.recent_title_txt).Text = item.FormatConsolidatedEventString ();
 
-            var time_txt = convertView.FindViewById<TextView> (Resource.Id.time_txt);
+            var timeText = convertView.FindViewById<TextView> (Resource.Id.time_txt);
             if (IsEditStyle == false) {
-                time_txt.Text = FormatTimeString (item);
-                time_txt.Visibility = ViewStates.Visible;
+                timeText.Text = FormatTimeString (item);
+                timeText.Visibility = ViewStates.Visible;
                 if (checkbox != null) {
                     checkbox.Visibility = ViewStates.Gone;
                 }
             } else {
-                time_txt.Visibility = ViewStates.Gone;
+                timeText.Visibility = ViewStates.Gone;
                 checkbox.Visibility = ViewStates.Visible;
                 checkbox.Tag = position.ToString();
                 // Removing before adding keeps the handler attached only once, however many times
