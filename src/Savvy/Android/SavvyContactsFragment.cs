@@ -60,13 +60,13 @@ namespace Savvy.Android
 
             // Only contacts marked as Savvy users are counted, sorted by display name. When there
             // are none, no adapter is set.
-            var contactist = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsSavvyUser == true).OrderBy(data => data.Name.DisplayName).ToList();
+            var contactList = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsSavvyUser == true).OrderBy(data => data.Name.DisplayName).ToList();
 
-			if (contactist.Count >0)
+			if (contactList.Count >0)
 			{
                 try
                 {
-					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, contactist);
+					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, contactList);
                 }
                 catch (Exception e)
                 {
