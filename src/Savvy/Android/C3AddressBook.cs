@@ -106,14 +106,14 @@ namespace Savvy.Android
                 return new List<C3Contact>();
         }
 
-		public void SetFavoritByContactId(long contactid, bool favorite)
+		public void SetFavoriteByContactId(long contactId, bool favorite)
 		{
 			// Only the first contact with a matching Id is changed; nothing is written to the
 			// database here, unlike MarkAsFavoriteAsync.
-			var findedContact = AllContacts.Find(op => op.Id == contactid);
-			if (findedContact != null) 
+			var foundContact = AllContacts.Find(op => op.Id == contactId);
+			if (foundContact != null) 
 			{
-				findedContact.IsFavorite = favorite;
+				foundContact.IsFavorite = favorite;
 			}
 		}
 
@@ -175,7 +175,7 @@ namespace Savvy.Android
         {
             contact = null;
             phoneType = null;
-            bool fInserted = false;
+            bool matched = false;
 
             //get the contact info using the phone number
             var uri = global::Android.Net.Uri.WithAppendedPath(global::Android.Provider.ContactsContract.PhoneLookup.ContentFilterUri, global::Android.Net.Uri.Encode(digits));
@@ -206,7 +206,7 @@ namespace Savvy.Android
 
                     long thisContactId = cursor.GetLong(cursor.GetColumnIndex(global::Android.Provider.ContactsContract.PhoneLookup.InterfaceConsts.Id));
                     contact = GetContactById(thisContactId);
-                    fInserted = true;
+                    matched = true;
                 }
             }
             finally 
@@ -215,7 +215,7 @@ namespace Savvy.Android
                 if (cursor != null)
                     cursor.Close();
             }
-            return fInserted;
+            return matched;
         }
 
         public bool MatchContact(string countryCode, string nationalNumber, out C3Contact contact, out string phoneType) 
@@ -323,8 +323,7 @@ namespace Savvy.Android
             var api = new MagellanAPI ();
 
             Dictionary<string,SavvyUser> Opponents = await api.FindSavvyUsersAsync (hashData, null);
-            bool isExist = Opponents.Count > 0;
-            return isExist;
+            return Opponents.Count > 0;
         }
 
         private async Task ReloadAddressBookAsync()

@@ -53,10 +53,10 @@ namespace Savvy.Android
             {
                 var uri = global::Android.Net.Uri.Parse(_contact.AvatarUrl);
                 // The avatar image is loaded on the UI thread through the content resolver.
-                var bitMapFromAvatarUrl = global::Android.Provider.MediaStore.Images.Media.GetBitmap(this.Activity.ContentResolver, uri);
-                if (bitMapFromAvatarUrl != null)
+                var bitmapFromAvatarUrl = global::Android.Provider.MediaStore.Images.Media.GetBitmap(this.Activity.ContentResolver, uri);
+                if (bitmapFromAvatarUrl != null)
                 {
-                    drawableFromAvatarUrl = new global::Android.Graphics.Drawables.BitmapDrawable(bitMapFromAvatarUrl);
+                    drawableFromAvatarUrl = new global::Android.Graphics.Drawables.BitmapDrawable(bitmapFromAvatarUrl);
                 }
             }
             // Each step may return null. In that case the chain stops and the plain background
@@ -67,7 +67,7 @@ namespace Savvy.Android
             }
             if (drawableFromAvatarUrl != null)
             {
-                // Crop uses offset 0 and length 180, as passed.
+                // A template width of 0 is not positive, so Crop keeps the whole blurred image.
                 drawableFromAvatarUrl = drawableFromAvatarUrl.Crop(0, 180);
             }
             if (drawableFromAvatarUrl != null)

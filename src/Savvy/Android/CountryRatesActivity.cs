@@ -79,7 +79,7 @@ namespace Savvy.Android
 				break;
 			case Resource.Id.action_call:
 				// Returns to the main activity's account tab, clearing this screen off the stack.
-				this.ReOpenSavvyMainAitivtyAndClearTop((int)GenesisApp.MainActivity.Tabs.TAB_ACCOUNT);
+				this.ReOpenSavvyMainActivityAndClearTop((int)GenesisApp.MainActivity.Tabs.TAB_ACCOUNT);
 				break;
 			default:
 				return base.OnOptionsItemSelected(item);

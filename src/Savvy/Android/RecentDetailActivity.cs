@@ -109,13 +109,13 @@ namespace Savvy.Android
 
 		protected override void OnActivityResult (int requestCode, Result resultCode, Intent data)
 		{
-			if (resultCode != Result.Ok && requestCode != 2) {
+			if (resultCode != Result.Ok && requestCode != (int)ContactHelper.RequestCode.EditContact) {
 				return;
 			}
 			switch (requestCode) {
-			// Request code 2 reloads the contact info, also when the edit was cancelled.
+			// An edit reloads the contact info, also when it was cancelled.
 			// LoadContactInfo fetches the contact again, because the edit handler cleared the cache.
-			case 2:
+			case (int)ContactHelper.RequestCode.EditContact:
 				{
 					LoadContactInfo ();
 					break;
@@ -169,12 +169,12 @@ namespace Savvy.Android
 				if (!String.IsNullOrEmpty (Record.PhoneNumber)) {
 					// A number that has not been parsed is never checked, so it falls to the savvy
 					// branch.
-					var savvy = Record.ParsedNumber != null;
-					var s = false;
-					if (savvy) {
-						s = await Helper.IsSavvyNumber (Record.ParsedNumber.NationalNumber.ToString ());
+					var parsed = Record.ParsedNumber != null;
+					var isSavvyNumber = false;
+					if (parsed) {
+						isSavvyNumber = await Helper.IsSavvyNumber (Record.ParsedNumber.NationalNumber.ToString ());
 					}
-					if (s) {
+					if (isSavvyNumber) {
 						// The record is kept in the shared cache, because InviteContainer_Click
 						// reads it from there and not from Record.
 						Helper.RecordCache = Record;
@@ -319,8 +319,8 @@ namespace Savvy.Android
 				// The number is formatted for dialing, which needs ParsedNumber. The cache is only
 				// set when ParsedNumber was not null.
 				var pureNumber = pnu.FormatForDialing (Helper.RecordCache.ParsedNumber);
-				var bolb = await Helper.GetFreeCallBolb (pureNumber);
-				CallService.StartCalling (this, Helper.RecordCache.PhoneNumber, null, Helper.RecordCache.ParsedNumber, 0, null, null, true, bolb);
+				var blob = await Helper.GetFreeCallBlob (pureNumber);
+				CallService.StartCalling (this, Helper.RecordCache.PhoneNumber, null, Helper.RecordCache.ParsedNumber, 0, null, null, true, blob);
 			} else {
 				this.ShowMessage (GetString (Resource.String.sorry), GetString (Resource.String.invite_fail));
 			}

@@ -22,7 +22,7 @@ namespace Savvy.Android
         C3CallRecord[] _items;
         bool IsEditStyle;
         Dictionary<string,CheckBox> checkboxList = new Dictionary<string, CheckBox>();
-        public Action ItemSelectd;
+        public Action ItemSelected;
 
         public RecentListAdapter(Context c, C3CallRecord[] callRecords, bool isEdit = false)
         {
@@ -61,15 +61,15 @@ namespace Savvy.Android
             var item = _items [position];
             convertView.FindViewById<TextView>(Resource.Id.recent_title_txt).Text = item.FormatConsolidatedEventString ();
 
-            var time_txt = convertView.FindViewById<TextView> (Resource.Id.time_txt);
+            var timeText = convertView.FindViewById<TextView> (Resource.Id.time_txt);
             if (IsEditStyle == false) {
-                time_txt.Text = FormatTimeString (item);
-                time_txt.Visibility = ViewStates.Visible;
+                timeText.Text = FormatTimeString (item);
+                timeText.Visibility = ViewStates.Visible;
                 if (checkbox != null) {
                     checkbox.Visibility = ViewStates.Gone;
                 }
             } else {
-                time_txt.Visibility = ViewStates.Gone;
+                timeText.Visibility = ViewStates.Gone;
                 checkbox.Visibility = ViewStates.Visible;
                 checkbox.Tag = position.ToString();
                 // Removing before adding keeps the handler attached only once, however many times
@@ -77,7 +77,7 @@ namespace Savvy.Android
                 checkbox.CheckedChange -= OnCheckBoxSelect;
                 checkbox.CheckedChange += OnCheckBoxSelect;
                 // Setting Checked after the handler is attached raises OnCheckBoxSelect, which
-                // writes the same value back and calls ItemSelectd.
+                // writes the same value back and calls ItemSelected.
                 checkbox.Checked = _items [position].IsFlagged;
             }
 
@@ -97,9 +97,9 @@ namespace Savvy.Android
             if (currentItem != null)
             {
                 currentItem.IsFlagged = e.IsChecked;
-                if(ItemSelectd!=null)
+                if(ItemSelected!=null)
                 {
-                    ItemSelectd();
+                    ItemSelected();
                 }
             }
         }

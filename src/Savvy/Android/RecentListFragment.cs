@@ -81,8 +81,8 @@ namespace Savvy.Android
 				record.IsFlagged = false;
 			}
 			_editMode = new RecentEditActionMode ();
-			_editMode.OnPressDelteteBtn = DeleteFlaggedAsync;
-			_editMode.OnDestory = () => {
+			_editMode.OnPressDeleteBtn = DeleteFlaggedAsync;
+			_editMode.OnDestroy = () => {
 				_editMode = null;
 				ShowRecords ();
 			};
@@ -115,7 +115,7 @@ namespace Savvy.Android
 		private void ShowRecords ()
 		{
 			var adapter = new RecentListAdapter (Activity, _records, _editMode != null);
-			adapter.ItemSelectd = () => _editMode.SetTitleStr (_records.Count (r => r.IsFlagged));
+			adapter.ItemSelected = () => _editMode.SetTitleStr (_records.Count (r => r.IsFlagged));
 			_listView.Adapter = adapter;
 		}
 

@@ -60,13 +60,13 @@ namespace Savvy.Android
 
             // Only contacts marked as Savvy users are counted, sorted by display name. When there
             // are none, no adapter is set.
-            var contactist = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsSavvyUser == true).OrderBy(data => data.Name.DisplayName).ToList();
+            var contactList = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsSavvyUser == true).OrderBy(data => data.Name.DisplayName).ToList();
 
-			if (contactist.Count >0)
+			if (contactList.Count >0)
 			{
                 try
                 {
-					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, contactist);
+					_savvycontactsListView.Adapter = new contacts_sortAdapter(Activity, contactList);
                 }
                 catch (Exception e)
                 {
@@ -83,7 +83,7 @@ namespace Savvy.Android
     }
 
     [Activity(Label = "contactelistview_item_linerlayout")]
-    public class ContactelistviewItemLinerlayout : LinearLayout, ICheckable
+    public class ContactListViewItemLinearLayout : LinearLayout, ICheckable
     {
         private static readonly int[] CHECKED_STATE_SET = {
             global::Android.Resource.Attribute.StateChecked
@@ -92,7 +92,7 @@ namespace Savvy.Android
 
         private bool _showcheck;
 
-        public ContactelistviewItemLinerlayout(Context context, IAttributeSet attrs,bool showcheck)
+        public ContactListViewItemLinearLayout(Context context, IAttributeSet attrs,bool showcheck)
             : base(context, attrs)
         {
             _showcheck = showcheck;
@@ -169,14 +169,14 @@ namespace Savvy.Android
 
 		public static Dictionary<int, Boolean> FavoritesData = new Dictionary<int, Boolean>();
         
-        public static bool ReFreshContactList
+        public static bool RefreshContactList
 		{ get; set; }
 
 		/// <summary>
 		/// The map is rebuilt from scratch on each call. Add throws if two favourite contacts share
 		/// the same Id.
 		/// </summary>
-		public static void ReFreshFavoritesData()
+		public static void RefreshFavoritesData()
 		{
 			FavoritesData.Clear();
 			var data = GenesisShared.StateHub.Instance.AddressBook.AllContacts.FindAll(op => op.IsFavorite == true);
@@ -197,7 +197,7 @@ namespace Savvy.Android
         public static ContactListFilters SavvyFilter
         { get; set; }
 
-        private static ContactListFilters _lastSavvFilter = new ContactListFilters();
+        private static ContactListFilters _lastSavvyFilter = new ContactListFilters();
 
         /// <summary>
         /// Puts back the filter that was saved by the most recent To... call. Only one level is
@@ -205,9 +205,9 @@ namespace Savvy.Android
         /// </summary>
         public static void ToLastFilter() 
         {
-            SavvyFilter.ContactFilter = _lastSavvFilter.ContactFilter;
-            SavvyFilter.ItemSelection = _lastSavvFilter.ItemSelection;
-            SavvyFilter.SearchFilters = _lastSavvFilter.SearchFilters;
+            SavvyFilter.ContactFilter = _lastSavvyFilter.ContactFilter;
+            SavvyFilter.ItemSelection = _lastSavvyFilter.ItemSelection;
+            SavvyFilter.SearchFilters = _lastSavvyFilter.SearchFilters;
         }
 
         /// <summary>
@@ -216,9 +216,9 @@ namespace Savvy.Android
         /// </summary>
         static void SaveLastFilter()
         {
-            _lastSavvFilter.ContactFilter = SavvyFilter.ContactFilter;
-            _lastSavvFilter.ItemSelection = SavvyFilter.ItemSelection;
-            _lastSavvFilter.SearchFilters = SavvyFilter.SearchFilters;
+            _lastSavvyFilter.ContactFilter = SavvyFilter.ContactFilter;
+            _lastSavvyFilter.ItemSelection = SavvyFilter.ItemSelection;
+            _lastSavvyFilter.SearchFilters = SavvyFilter.SearchFilters;
         }
 
         public static void ToInviteAllWithOutSavvy() 
@@ -279,18 +279,16 @@ namespace Savvy.Android
 
 		public static async System.Threading.Tasks.Task<bool> IsSavvyNumber(string number)
 		{
-			var rate = await GenesisShared.StateHub.Instance.AddressBook.CheckIsSavvyNumber(number);
-			return rate;
+			return await GenesisShared.StateHub.Instance.AddressBook.CheckIsSavvyNumber(number);
 		}
         
-		public static async System.Threading.Tasks.Task<string> GetFreeCallBolb(string number)
+		public static async System.Threading.Tasks.Task<string> GetFreeCallBlob(string number)
 		{
 			MagellanAPI api = new MagellanAPI();
 			var rates = await api.RateBlobSearchAsync(number, "USD");
 			// The result is taken from index 2 of the rate blob array, so the API must return at
 			// least three entries.
-			var rate = rates[2];
-			return rate;
+			return rates[2];
 		}
         /// <summary>
         /// Returns null when the number cannot be parsed. Otherwise it returns the SHA-1 of the
@@ -354,7 +352,7 @@ namespace Savvy.Android
         /// ClearTop brings an existing SavvyMainActivity to the front and closes the activities
         /// above it. The Tab extra says which tab to show.
         /// </summary>
-        public static void ReOpenSavvyMainAitivtyAndClearTop(this Context context, int tabId)
+        public static void ReOpenSavvyMainActivityAndClearTop(this Context context, int tabId)
         {
             Intent intent = new Intent(context, typeof(SavvyMainActivity));
             intent.PutExtra("Tab", tabId);
@@ -392,7 +390,7 @@ namespace Savvy.Android
             return initials;
         }
 
-        public static void setListViewHeightBasedOnChildren(this ListView listView, int increaseHight = 0)
+        public static void setListViewHeightBasedOnChildren(this ListView listView, int increaseHeight = 0)
         {
             var listAdapter = listView.Adapter;
             if (listAdapter == null)
@@ -416,13 +414,13 @@ namespace Savvy.Android
             var par = listView.LayoutParameters;
             // The height is the sum of the measured row heights plus one divider between each pair
             // of rows, so n rows add n - 1 dividers. For example, 3 rows of 40 px with a 2 px
-            // divider give 120 + 4 = 124, before increaseHight is added.
+            // divider give 120 + 4 = 124, before increaseHeight is added.
             par.Height = totalHeight + (listView.DividerHeight * (listAdapter.Count - 1));
-			par.Height += increaseHight;
+			par.Height += increaseHeight;
             listView.LayoutParameters = par;
         }
 
-        public static void setViewHeightBasedOnChildren(LinearLayout view, int increaseHight = 0)
+        public static void setViewHeightBasedOnChildren(LinearLayout view, int increaseHeight = 0)
         {
             int totalHeight = 0;
             for (int i = 0; i < view.ChildCount; i++)
@@ -435,7 +433,7 @@ namespace Savvy.Android
             var par = view.LayoutParameters;
             // No divider is added here, because a LinearLayout's children are stacked with nothing
             // in between.
-            par.Height = totalHeight + increaseHight;
+            par.Height = totalHeight + increaseHeight;
 			view.LayoutParameters = par;
         }
     }

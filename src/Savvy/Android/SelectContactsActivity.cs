@@ -71,7 +71,7 @@ namespace Savvy.Android
 
             _selectContactsFragment.OnItemChecked += () =>
                 {
-                    _UpdateSelectAllButton();
+                    UpdateSelectAllButton();
             };
 
             // Select-all and the multi-select results are wired only for multi-selection when
@@ -95,7 +95,7 @@ namespace Savvy.Android
                     _selectAllButton.Click += (sender, e) =>
                         {
                             _selectContactsFragment.InviteAll();
-                            _UpdateSelectAllButton();
+                            UpdateSelectAllButton();
 								
                          };
 
@@ -108,7 +108,7 @@ namespace Savvy.Android
                         FindViewById<TextView>(Resource.Id.title_invite_to_call).Text = string.Format(res.GetString(titleID),obj);
                     };
 
-                    _selectContactsFragment.OnSelectMutipleOver+= async (List<int> obj) =>
+                    _selectContactsFragment.OnSelectMultipleOver+= async (List<int> obj) =>
                     {
 						if (Helper.SavvyFilter.SearchFilters==ContactListFilters.SearchFilter.AllFavorites)
 						{
@@ -146,7 +146,7 @@ namespace Savvy.Android
             }
             else 
             {
-                ((LinearLayout)FindViewById<LinearLayout>(Resource.Id.action_bar_container)).RemoveAllViews();
+                FindViewById<LinearLayout>(Resource.Id.action_bar_container).RemoveAllViews();
                 // Single selection returns the chosen contact through the "ContactId" extra.
                 _selectContactsFragment.OnSelectOver += (obj) => 
                 {
@@ -196,7 +196,7 @@ namespace Savvy.Android
             base.OnBackPressed();
         }
 
-        private void _UpdateSelectAllButton()
+        private void UpdateSelectAllButton()
         {
             if (_selectAllButton != null && _selectContactsFragment != null)
             {
