@@ -27,7 +27,7 @@ namespace GenesisShared
 
 		System.Threading.Tasks.Task LoadContactsAsync();
 
-		System.Threading.Tasks.Task FindSavvyUsersAsync(System.Action successcallback = null);
+		System.Threading.Tasks.Task FindSavvyUsersAsync(System.Action successCallback = null);
 	}
 }
 

@@ -58,10 +58,10 @@ namespace GenesisShared
 		/// <summary>
 		/// Does nothing while the XMPP link is down, and the callback is then never invoked.
 		/// </summary>
-		public async System.Threading.Tasks.Task FindSavvyUsersAsync(Action successcallback = null)
+		public async System.Threading.Tasks.Task FindSavvyUsersAsync(Action successCallback = null)
 		{
 			if (EventHub.Instance.XmppConnected()) {
-				await StateHub.Instance.AddressBook.FindSavvyUsersAsync (successcallback);
+				await StateHub.Instance.AddressBook.FindSavvyUsersAsync (successCallback);
 			}
 		}		
 		

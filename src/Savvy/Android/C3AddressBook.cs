@@ -139,12 +139,12 @@ namespace Savvy.Android
 			AllContacts.AddRange(contacts);
 		}
 
-        public async Task FindSavvyUsersAsync(Action successcallback = null)
+        public async Task FindSavvyUsersAsync(Action successCallback = null)
         {
             // Any failure while matching is swallowed, and then the finished-matching event is not
             // raised.
             try {
-                await this.FindSavvyUsersAsync(AllContacts, successcallback);
+                await this.FindSavvyUsersAsync(AllContacts, successCallback);
                 EventHub.Instance.TriggerContactsFinishedMatching ();
             }
             catch (Exception) {
@@ -258,7 +258,7 @@ namespace Savvy.Android
         /// Contacts already known to be users are skipped; contacts whose flag is null or false are
         /// checked again.
         /// </summary>
-        public async Task FindSavvyUsersAsync(List<C3Contact> contacts, Action successcallback = null)
+        public async Task FindSavvyUsersAsync(List<C3Contact> contacts, Action successCallback = null)
         {
             List<string> hashData = new List<string> ();
             List<C3Contact> allOpponents = new List<C3Contact> ();
@@ -276,7 +276,7 @@ namespace Savvy.Android
                 var allHashNumbers = ContactHelper.GetPhonesHashDataWithContact(contact);
 
                 // The hashes of all remaining contacts go out in one request; with none to send,
-                // no call is made and successcallback never runs.
+                // no call is made and successCallback never runs.
                 phoneHashStrings.AddRange (allHashNumbers);
             }
 
@@ -308,8 +308,8 @@ namespace Savvy.Android
                 // finished.
                 await Task.WhenAll (updateTask);
 
-                if (successcallback != null)
-                    successcallback ();
+                if (successCallback != null)
+                    successCallback ();
             }
 
         }
