@@ -57,11 +57,16 @@ namespace Android.Media
 
         public void PrepareAsync() => Phone.Current.Post(() => { if (!_released) Prepared?.Invoke(this, EventArgs.Empty); });
 
+        /// <summary>Start, Stop and Release may come from two threads (the UI thread's Prepared handler
+        /// and a stop from the voice library's), so each runs whole; a released player stays silent.</summary>
         public void Start()
         {
-            if (_released) return;
-            IsPlaying = true;
-            Phone.Current.Note("[sound] " + _source + (Looping ? " (looping)" : string.Empty) + " on " + _stream);
+            lock (this)
+            {
+                if (_released) return;
+                IsPlaying = true;
+                Phone.Current.Note("[sound] " + _source + (Looping ? " (looping)" : string.Empty) + " on " + _stream);
+            }
             if (!Looping)
                 new Android.OS.Handler(Android.OS.Looper.MainLooper).PostDelayed(() => {
                     if (!IsPlaying || _released) return;
@@ -72,10 +77,22 @@ namespace Android.Media
 
         public void Stop()
         {
-            if (IsPlaying) Phone.Current.Note("[sound] stop " + _source);
-            IsPlaying = false;
+            lock (this)
+            {
+                if (IsPlaying) Phone.Current.Note("[sound] stop " + _source);
+                IsPlaying = false;
+            }
         }
 
-        public void Release() { IsPlaying = false; _released = true; }
+        /// <summary>As on a phone, releasing a player that plays stops its sound.</summary>
+        public void Release()
+        {
+            lock (this)
+            {
+                if (IsPlaying) Phone.Current.Note("[sound] stop " + _source);
+                IsPlaying = false;
+                _released = true;
+            }
+        }
     }
 }
