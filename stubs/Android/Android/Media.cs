@@ -89,8 +89,7 @@ namespace Android.Media
         {
             lock (this)
             {
-                if (IsPlaying) Phone.Current.Note("[sound] stop " + _source);
-                IsPlaying = false;
+                Stop();
                 _released = true;
             }
         }
